@@ -1,0 +1,45 @@
+using System.Web.Services;
+using System.Security.Cryptography;
+
+using ShanRui.Data;
+using ShanRui.Web;
+
+/// <summary>
+/// WS_Member 的摘要说明
+/// </summary>
+[WebService(Namespace = "http://tempuri.org.sr/")]
+[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
+[System.Web.Script.Services.ScriptService]
+public class WS_Member : System.Web.Services.WebService {
+    public WS_Member () {
+    }
+    [WebMethod(EnableSession=true)]
+    public bool Login(string memberName, string password)
+    {
+        string name = memberName;
+        string pass = password;
+        bool flag = !Strings.RegexValid(name, @"^[a-zA-Z0-9]{0,12}$");
+        if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(pass) || flag)
+        {
+            return false;
+        }
+        return MemberLogin.Login(name, pass);
+    }
+    [WebMethod(EnableSession = true)]
+    public void Out()
+    {
+        MemberLogin.Out();
+    }
+    [WebMethod(EnableSession = true)]
+    public string Validate()
+    {
+        if (MemberLogin.Validate())
+        {
+            return MemberLogin.GetMemberName();
+        }
+        else
+        {
+            return "null";
+        }
+    }
+}
