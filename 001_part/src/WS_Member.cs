@@ -1,8 +1,8 @@
 using System.Web.Services;
 using System.Security.Cryptography;
 
-using ShanRui.Data;
-using ShanRui.Web;
+using PelsaVio.Data;
+using PelsaVio.Web;
 
 /// <summary>
 /// WS_Member 的摘要说明

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Web;
 using System.Data.SqlClient;
-using ShanRui.Data;
+using PelsaVio.Data;
 using System.Web.SessionState;
 using System.Web.Services;
 /// <summary>

@@ -8,8 +8,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using ShanRui.Data;
-using ShanRui.Web;
+using PelsaVio.Data;
+using PelsaVio.Web;
 using AjaxControlToolkit;
 
 public partial class manage_Message : System.Web.UI.Page
@@ -120,7 +120,7 @@ public partial class manage_Message : System.Web.UI.Page
 
         // 取得常规匹配表达式列表
         SortedList RegularExpressionList = new SortedList();
-        ShanRui.Data.Xml.XmlProvider xmlDoc = new ShanRui.Data.Xml.XmlProvider();
+        PelsaVio.Data.Xml.XmlProvider xmlDoc = new PelsaVio.Data.Xml.XmlProvider();
         xmlDoc.FilePath = HttpContext.Current.Server.MapPath("~/App_Data/RegularExpressionList.xml");
         RegularExpressionList = xmlDoc.ReadNode("descendant::RegularExpressionList", "Value", "Text");
 

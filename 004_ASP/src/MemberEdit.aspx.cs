@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PelsaVio.Data;
-using PelsaVio;
+using Web = PelsaVio.Web;
 
 public partial class MemberEdit : System.Web.UI.Page
 {

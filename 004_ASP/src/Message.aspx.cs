@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PelsaVio.Data;
 using FredCK.FCKeditorV2;
-using PelsaVio;
+using Web = PelsaVio.Web;
 
 public partial class Message : System.Web.UI.Page
 {

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using PelsaVio.Control;
 using PelsaVio.Data;
 using PelsaVio.Web;
-public partial class Page : System.Web.UI.Page
+public partial class PageView : System.Web.UI.Page
 {
     protected override void InitializeCulture()
     {
@@ -100,7 +100,7 @@ public partial class Page : System.Web.UI.Page
 
                 string Mid = string.Format("0_{0},", (string)myDataRow["SinglePageId"]);
 
-                bool WhetherSecure = MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
+                bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
                 if (WhetherSecure)
                 {
                     NoLoginPanel.Visible = true;

@@ -6,8 +6,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using ShanRui.Data;
-using ShanRui.Web;
+using PelsaVio.Data;
+using PelsaVio.Web;
 
 public partial class Product : System.Web.UI.Page {
 

@@ -174,7 +174,7 @@ public partial class MessageList : Page
                 string Mid = string.Format("4_{0}_a", (string)myConfigDataRow["MessageConfigId"]);
 
 
-                bool WhetherSecure = MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
+                bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
                 if (WhetherSecure)
                 {
                     NoLoginPanel.Visible = true;

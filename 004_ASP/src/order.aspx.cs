@@ -74,7 +74,7 @@ public partial class Order : Page
 
         
 
-        if (MemberLogin.Validate())
+        if (PelsaVio.Web.MemberLogin.Validate())
         {
             DataRow Dr = db.TopRow("*", "member", string.Format("memberId={0}", (string)Session["memberId"]), "");
 

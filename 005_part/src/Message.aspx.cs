@@ -8,7 +8,7 @@ using FredCK.FCKeditorV2;
 using PelsaVio.Data;
 using PelsaVio.Web;
 
-public partial class manage_Message : System.Web.UI.Page
+public partial class manage_JobConfig : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

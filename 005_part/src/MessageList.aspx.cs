@@ -7,8 +7,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using ShanRui.Data;
-using ShanRui.Web;
+using PelsaVio.Data;
+using PelsaVio.Web;
 
 public partial class manage_MessageList : System.Web.UI.Page
 {

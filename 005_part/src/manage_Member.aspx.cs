@@ -11,9 +11,9 @@ using System; using System.Data; using System.Configuration; using System.Collec
     //邦定会员资料
     protected void Bind()
     {
-        ShanRui.Data.DbFactory db = new ShanRui.Data.DbFactory();
+        PelsaVio.Data.DbFactory db = new PelsaVio.Data.DbFactory();
         //将Idb更换为任一数据库类，比如Access: Data.Access.AccessDb
-        ShanRui.Data.IDb SqlDb = db.DriverDb();
+        PelsaVio.Data.IDb SqlDb = db.DriverDb();
         SqlDb.Open();
         //读取当前管理平台设置的系统语言
 
@@ -22,7 +22,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
         if (IsSearch.Value == "1")
         {
             //有查询条件
-            SearchConditions = string.Format("SiteLanguage={0} ", ShanRui.Web.ManageSiteInfo.SiteLanguage());
+            SearchConditions = string.Format("SiteLanguage={0} ", PelsaVio.Web.ManageSiteInfo.SiteLanguage());
             string memberNameKey = MemberNameKey.Text;
             if (memberNameKey != "" && memberNameKey != null)
             {
@@ -33,7 +33,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
         else
         {
             //无查询条件
-            SearchConditions = string.Format("SiteLanguage={0} ", ShanRui.Web.ManageSiteInfo.SiteLanguage());
+            SearchConditions = string.Format("SiteLanguage={0} ", PelsaVio.Web.ManageSiteInfo.SiteLanguage());
         }
         DataTable dt = SqlDb.DataTable(
             "MemberId,MemberName,FullName,Email,Tel,RegTime,RegIp",
@@ -63,8 +63,8 @@ using System; using System.Data; using System.Configuration; using System.Collec
         int RowIndex = e.RowIndex;
         string id = MemberList.DataKeys[RowIndex].Values[0].ToString();
         //执行删除操作
-        ShanRui.Data.DbFactory db = new ShanRui.Data.DbFactory();
-        ShanRui.Data.IDb SqlDb = db.DriverDb();
+        PelsaVio.Data.DbFactory db = new PelsaVio.Data.DbFactory();
+        PelsaVio.Data.IDb SqlDb = db.DriverDb();
         SqlDb.Open();
         SqlDb.Delete("member", string.Format("MemberId={0}", id));
         SqlDb.Close();
@@ -101,11 +101,11 @@ using System; using System.Data; using System.Configuration; using System.Collec
         //只要其中有一个权限为空时，表示当前浏览行不为数据行，可以省略编辑和删除权限控制
         if (delBt != null)
         {
-            if (!ShanRui.Web.ManagerLogin.ValidateRole("D_Member.aspx_a"))
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Member.aspx_a"))
             {
                 editBt.Enabled = false;
             }
-            if (!ShanRui.Web.ManagerLogin.ValidateRole("D_Member.aspx_b"))
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Member.aspx_b"))
             {
                 delBt.Enabled = false;
             }
@@ -133,8 +133,8 @@ using System; using System.Data; using System.Configuration; using System.Collec
         //给编辑ID赋值
         EditId.Value = id;
         //读取相关数据
-        ShanRui.Data.DbFactory db = new ShanRui.Data.DbFactory();
-        ShanRui.Data.IDb SqlDb = db.DriverDb();
+        PelsaVio.Data.DbFactory db = new PelsaVio.Data.DbFactory();
+        PelsaVio.Data.IDb SqlDb = db.DriverDb();
         SqlDb.Open();
         DataRow dr = SqlDb.TopRow(
             "*",
@@ -145,7 +145,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
         DataTable memberRoleDt = SqlDb.DataTable(
                 "RoleId,[Title]",
                 "memberRole",
-                string.Format("SiteLanguage={0}", ShanRui.Web.ManageSiteInfo.SiteLanguage()),
+                string.Format("SiteLanguage={0}", PelsaVio.Web.ManageSiteInfo.SiteLanguage()),
                 ""
                 );
         SqlDb.Close();
@@ -184,11 +184,11 @@ using System; using System.Data; using System.Configuration; using System.Collec
             if (PasswordStr != "" && PasswordStr != null)
             {
 
-                TempPassword.Value = ShanRui.Web.Function.MD5(PasswordStr);
+                TempPassword.Value = PelsaVio.Web.Function.MD5(PasswordStr);
             }
             //向数据库写入会员资料
-            ShanRui.Data.DbFactory db = new ShanRui.Data.DbFactory();
-            ShanRui.Data.IDb SqlDb = db.DriverDb();
+            PelsaVio.Data.DbFactory db = new PelsaVio.Data.DbFactory();
+            PelsaVio.Data.IDb SqlDb = db.DriverDb();
             SqlDb.Open();
             string[,] memberValue = new string[11, 4] {
                     { "MemberName", MemberName.Text.ToString(), "NVarChar", "32" },

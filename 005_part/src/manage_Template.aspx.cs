@@ -9,7 +9,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
         //设定信息框CSS
         Msg.CssClass = "msg";
         //读取当前使用的模板
-        _defaultTemplate = ShanRui.Web.FSO.ReadFile(Server.MapPath("~/App_Data/DefaultTemplate.txt")).ToString().Trim();
+        _defaultTemplate = PelsaVio.Web.FSO.ReadFile(Server.MapPath("~/App_Data/DefaultTemplate.txt")).ToString().Trim();
         Msg.Visible = false;
         if (!IsPostBack)
         {
@@ -33,7 +33,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
     protected void Bind()
     {
         string templateDir = Server.MapPath("~/Template/");
-        SortedList templateListSortedList = ShanRui.Web.FSO.FolderLsit(templateDir);
+        SortedList templateListSortedList = PelsaVio.Web.FSO.FolderLsit(templateDir);
         //绑定模板列表
         TemplateList.DataSource = templateListSortedList;
         TemplateList.DataBind();
@@ -72,15 +72,15 @@ using System; using System.Data; using System.Configuration; using System.Collec
         //只要其中有一个权限为空时，表示当前浏览行不为数据行，可以省略编辑和删除权限控制
         if (delBt != null)
         {
-            if (!ShanRui.Web.ManagerLogin.ValidateRole("D_Template.aspx_a"))
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Template.aspx_a"))
             {
                 enabledBt.Enabled = false;
             }
-            if (!ShanRui.Web.ManagerLogin.ValidateRole("D_Template.aspx_b"))
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Template.aspx_b"))
             {
                 updateBt.Enabled = false;
             }
-            if (!ShanRui.Web.ManagerLogin.ValidateRole("D_Template.aspx_c"))
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Template.aspx_c"))
             {
                 delBt.Enabled = false;
             }
@@ -201,12 +201,12 @@ using System; using System.Data; using System.Configuration; using System.Collec
             string dirPath = d.FullName;
             if (!dirPath.Contains("Default"))
             {
-                ShanRui.Web.FSO.Del(dirPath);
+                PelsaVio.Web.FSO.Del(dirPath);
 
             }
         }
         //从模板目录复制文件到母版目录
-        ShanRui.Web.FSO.Copy(templateDir, masterDir);
+        PelsaVio.Web.FSO.Copy(templateDir, masterDir);
         //从新读取模板文件进行安装处理
         masterDirectoryInfo = new DirectoryInfo(masterDir);
         masterSubDirectoryInfo = masterDirectoryInfo.GetDirectories();
@@ -221,18 +221,18 @@ using System; using System.Data; using System.Configuration; using System.Collec
                 //读取模板文件的完整路径
                 string templatePath = fileInfo.FullName;
                 //读取htm的模板内容
-                string templateCont = ShanRui.Web.FSO.ReadFile(templatePath);
+                string templateCont = PelsaVio.Web.FSO.ReadFile(templatePath);
                 //解析母版页模板
                 string masterCont = ParseTemplate(templateCont, d);
                 //写入母版文件
-                ShanRui.Web.FSO.WriteFile(templatePath, masterCont);
+                PelsaVio.Web.FSO.WriteFile(templatePath, masterCont);
                 //修改文件的后缀名为.master
                 fileInfo.MoveTo(templatePath.Replace(fileInfo.Extension, ".master"));
             }
         }
 
         //记录当前默认模板值
-        ShanRui.Web.FSO.WriteFile(Server.MapPath("~/App_Data/DefaultTemplate.txt"), commandArgument);
+        PelsaVio.Web.FSO.WriteFile(Server.MapPath("~/App_Data/DefaultTemplate.txt"), commandArgument);
         _defaultTemplate = commandArgument;
         Bind();
 
@@ -288,7 +288,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
 
         //读取母版页模板
         string masterPageTemplatePath = Server.MapPath("~/App_Data/Template.master");
-        string masterPageTemplate = ShanRui.Web.FSO.ReadFile(masterPageTemplatePath);
+        string masterPageTemplate = PelsaVio.Web.FSO.ReadFile(masterPageTemplatePath);
         //替换
         masterPageTemplate = masterPageTemplate.Replace("$HeadContent$", headCont);
         masterPageTemplate = masterPageTemplate.Replace("$BodyContent$", bodyCont);
@@ -300,15 +300,15 @@ using System; using System.Data; using System.Configuration; using System.Collec
     protected void DeleteTemplate(string commandArgument)
     {
         string folderPath = Server.MapPath(string.Format("~/Template/{0}/", commandArgument));
-        ShanRui.Web.FSO.Del(folderPath);
+        PelsaVio.Web.FSO.Del(folderPath);
         Bind();
     }
     //隐藏登录 
     protected void PostLogin()
     {
-        ShanRui.Data.DbFactory db = new ShanRui.Data.DbFactory();
+        PelsaVio.Data.DbFactory db = new PelsaVio.Data.DbFactory();
         //将Idb更换为任一数据库类，比如Access: Data.Access.AccessDb
-        ShanRui.Data.IDb SqlDb = db.DriverDb();
+        PelsaVio.Data.IDb SqlDb = db.DriverDb();
         SqlDb.Open();
         //隐藏登录验证
         string postMangerName = PostMangerName.Value;

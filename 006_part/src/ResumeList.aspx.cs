@@ -1,8 +1,8 @@
 using System;
 using System.Web.UI.WebControls;
 using System.Data;
-using ShanRui.Data;
-using ShanRui.Web;
+using PelsaVio.Data;
+using PelsaVio.Web;
 
 public partial class manage_ResumeList : System.Web.UI.Page  
 {

@@ -11,7 +11,7 @@ using System.Web.UI.WebControls.WebParts;
 using PelsaVio.Data;
 using PelsaVio.Data.Xml;
 using PelsaVio.Web;
-public partial class manage_Website : System.Web.UI.Page
+public partial class manage_MemberAgreement : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -81,20 +81,20 @@ namespace ASP {
             // ColumnsNum setter set.
             if (System.Web.HttpContext.Current.Cache[cacheKey] == null) {
                 PicList.RepeatColumns = _columnsNum;
-                ShanRui.Data.DbFactory factory = new ShanRui.Data.DbFactory();
-                ShanRui.Data.IDb db = factory.DriverDb();
+                PelsaVio.Data.DbFactory factory = new PelsaVio.Data.DbFactory();
+                PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
                 // The whole PicClass table is read so ChildIdList can walk ParentId links down
                 // from _classId and collect the category and all its subcategories.
                 System.Data.DataTable classTable = db.DataTable("OrderId,ClassName,FileName,ParentId,PicClassId", "PicClass", "", "OrderId ASC");
-                string childIds = ShanRui.Web.Function.ChildIdList(classTable, "PicClassId", "ParentId", _classId.ToString(), true);
+                string childIds = PelsaVio.Web.Function.ChildIdList(classTable, "PicClassId", "ParentId", _classId.ToString(), true);
                 // TOP is rows times columns so the grid is filled exactly; with the defaults 5 * 3
                 // = 15 pictures.
                 string fields = string.Format("TOP {0} ClassName,PicId,Title,PicPathSmall,PicShortContent,FileName", _rowNum * _columnsNum);
                 // childIds is placed straight into the IN list, so it must be a comma-separated
                 // list of numeric ids; an empty list would give "IN ()", which the SQL would
                 // reject.
-                string where = string.Format("SiteLanguage={0}  AND PicClassId IN ({1})", ShanRui.Web.Website.GetLanguage(), childIds);
+                string where = string.Format("SiteLanguage={0}  AND PicClassId IN ({1})", PelsaVio.Web.Website.GetLanguage(), childIds);
                 // Newest first; OrderId and then PicId break ties between pictures added at the
                 // same time.
                 picTable = db.DataTable(fields, "PicList", where, "AddTime DESC,OrderId ASC ,PicId DESC");
@@ -336,9 +336,9 @@ namespace ASP {
         /// language.
         /// </summary>
         protected void Page_Load(object sender, System.EventArgs e) {
-            EditLink.NavigateUrl = "~/MemberEdit.aspx?Language=" + ShanRui.Web.Website.GetLanguage();
-            OrderLink.NavigateUrl = "~/MemberOrder.aspx?Language=" + ShanRui.Web.Website.GetLanguage();
-            MessageLink.NavigateUrl = "~/MemberMessage.aspx?Language=" + ShanRui.Web.Website.GetLanguage();
+            EditLink.NavigateUrl = "~/MemberEdit.aspx?Language=" + PelsaVio.Web.Website.GetLanguage();
+            OrderLink.NavigateUrl = "~/MemberOrder.aspx?Language=" + PelsaVio.Web.Website.GetLanguage();
+            MessageLink.NavigateUrl = "~/MemberMessage.aspx?Language=" + PelsaVio.Web.Website.GetLanguage();
         }
         
         /// <summary>
@@ -346,8 +346,8 @@ namespace ASP {
         /// by default, and nothing after it runs.
         /// </summary>
         protected void EditLinkButton_Click(object sender, System.EventArgs e) {
-            ShanRui.Web.MemberLogin.Out();
-            System.Web.HttpContext.Current.Response.Redirect(string.Format("~/Index.aspx?Language={0}", ShanRui.Web.Website.GetLanguage()));
+            PelsaVio.Web.MemberLogin.Out();
+            System.Web.HttpContext.Current.Response.Redirect(string.Format("~/Index.aspx?Language={0}", PelsaVio.Web.Website.GetLanguage()));
         }
     }
 }
@@ -428,7 +428,7 @@ namespace ASP {
             try {
                 // The currency symbol comes from site settings; if that read throws, the default
                 // "￥" stays in use.
-                _moneyUnit = ShanRui.Web.Website.GetMenuConfigHtmlValue("MoneyUnit");
+                _moneyUnit = PelsaVio.Web.Website.GetMenuConfigHtmlValue("MoneyUnit");
             }
             catch {
             }
@@ -444,18 +444,18 @@ namespace ASP {
             // a hit binds the cached table.
             if (System.Web.HttpContext.Current.Cache[cacheKey] == null) {
                 ProductList.RepeatColumns = _columnsNum;
-                ShanRui.Data.DbFactory factory = new ShanRui.Data.DbFactory();
-                ShanRui.Data.IDb db = factory.DriverDb();
+                PelsaVio.Data.DbFactory factory = new PelsaVio.Data.DbFactory();
+                PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
                 // The whole ProductClass table is loaded so ChildIdList can gather the category
                 // and all its descendants from ParentId links.
                 System.Data.DataTable classTable = db.DataTable("OrderId,ClassName,FileName,ParentId,ProductClassId", "ProductClass", "", "OrderId ASC");
-                string childIds = ShanRui.Web.Function.ChildIdList(classTable, "ProductClassId", "ParentId", _classId.ToString(), true);
+                string childIds = PelsaVio.Web.Function.ChildIdList(classTable, "ProductClassId", "ParentId", _classId.ToString(), true);
                 // The row limit equals one full grid: with the defaults 5 * 3 = 15 products.
                 string fields = string.Format("TOP {0} ClassName,ProductId,ProductName,ProductNumber,Price,PicPathSmall,ProductShortContent,FileName", _rowNum * _columnsNum);
                 // childIds is put into the SQL text as is and must be a comma-separated numeric
                 // list; an empty list would give "IN ()".
-                string where = string.Format("SiteLanguage={0}  AND ProductClassId IN ({1})", ShanRui.Web.Website.GetLanguage(), childIds);
+                string where = string.Format("SiteLanguage={0}  AND ProductClassId IN ({1})", PelsaVio.Web.Website.GetLanguage(), childIds);
                 // Newest products come first; OrderId and then ProductId settle ties in AddTime.
                 productTable = db.DataTable(fields, "ProductList", where, "AddTime DESC,OrderId ASC,ProductId DESC");
                 // Close runs only when the queries succeed; an exception before it leaves the

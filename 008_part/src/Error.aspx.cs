@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PelsaVio.Web;
-public partial class Error : System.Web.UI.Page
+public partial class manage_Error : System.Web.UI.Page
 {
     /// <summary>
     /// Nothing runs on load; the page shows only its own markup.

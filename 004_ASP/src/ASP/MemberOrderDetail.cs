@@ -13,7 +13,7 @@ namespace ASP {
         /// <summary>
         /// MemberControlMenu1 控件。
         /// </summary>
-        protected global::Controls_MemberControlMenu MemberControlMenu1;
+        protected global::ASP.Controls_MemberControlMenu MemberControlMenu1;
         
         /// <summary>
         /// SiteMapPath 控件。

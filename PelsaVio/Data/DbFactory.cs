@@ -1,0 +1,10 @@
+namespace PelsaVio.Data
+{
+    public class DbFactory
+    {
+        public IDb DriverDb()
+        {
+            return new SqliteDb();
+        }
+    }
+}
