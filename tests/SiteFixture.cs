@@ -57,9 +57,16 @@ namespace Site.Tests
         /// <summary>Runs SQL on the test copy's database (for rows a test needs or checks).</summary>
         public object Sql(string sql, params object[] args)
         {
+            bool fresh = !File.Exists(DbFile);
             using (var c = new SqliteConnection("Data Source=" + DbFile))
             {
                 c.Open();
+                if (fresh) // the site has not opened it yet: create it from the same script the site uses
+                    using (var init = c.CreateCommand())
+                    {
+                        init.CommandText = "BEGIN;" + File.ReadAllText(Path.ChangeExtension(DbFile, ".sql")) + ";COMMIT;";
+                        init.ExecuteNonQuery();
+                    }
                 using (var cmd = c.CreateCommand())
                 {
                     cmd.CommandText = sql;
