@@ -262,8 +262,8 @@ public partial class manage_Menu : System.Web.UI.Page, System.Web.SessionState.I
     /// </summary>
     protected void MenuList_RowDataBound(object sender, GridViewRowEventArgs e)
     {
-        DropDownList targetList = (DropDownList)e.Row.FindControl("TargetList");
-        DropDownList locationList = (DropDownList)e.Row.FindControl("LocationList");
+        DropDownList targetList = e.Row.FindControl("TargetList") as DropDownList;
+        DropDownList locationList = e.Row.FindControl("LocationList") as DropDownList;
         if (targetList != null)
         {
             MenuProvider provider = new MenuProvider();
