@@ -72,10 +72,9 @@ namespace ASP {
         
         protected void Bind() {
             System.Data.DataTable picTable;
-            // The cache key holds the class id and control ID but not the site language, row count
-            // or column count, so two languages share one cached list for ten minutes; whichever
-            // language loads first is served to both.
-            string cacheKey = string.Concat("PicModule", _classId, this.ID);
+            // The cache key holds the class id, control ID and site language but not the row count
+            // or column count, so those changes do not show until the entry expires.
+            string cacheKey = string.Concat("PicModule", _classId, this.ID, PelsaVio.Web.Website.GetLanguage());
             // On a cache miss the list is read from the database and stored; on a hit the cached
             // table is bound as is, and RepeatColumns is then only what the markup or the
             // ColumnsNum setter set.
@@ -437,9 +436,9 @@ namespace ASP {
         
         protected void Bind() {
             System.Data.DataTable productTable;
-            // As in the picture list, the key leaves out the language, row count and column count,
+            // As in the picture list, the key leaves out the row count and column count,
             // so those changes do not show until the entry expires.
-            string cacheKey = string.Concat("ProductModule", _classId, this.ID);
+            string cacheKey = string.Concat("ProductModule", _classId, this.ID, PelsaVio.Web.Website.GetLanguage());
             // A cache miss reads the category tree and products from the database and caches them;
             // a hit binds the cached table.
             if (System.Web.HttpContext.Current.Cache[cacheKey] == null) {

@@ -149,7 +149,10 @@ namespace PelsaVio.Web
             return html.ToString();
         }
 
-        /// <summary>The front URL of a class/page: rewritten "{F}-{code}_{L}.{ext}" or "{Page}.aspx?FileName={F}&amp;Language={L}".</summary>
+        /// <summary>
+        /// The front URL of a class/page/menu: rewritten "{F}-{code}_{L}.{ext}" or "{page}.aspx?FileName={F}&amp;Language={L}",
+        /// the file names as search.aspx.cs writes them (the server's file names are case-sensitive).
+        /// </summary>
         internal static string ClassUrl(string fileName, string moduleCode)
         {
             if (Website.IsURLRewriter())
@@ -158,9 +161,11 @@ namespace PelsaVio.Web
             switch (moduleCode)
             {
                 case "1": page = "Article.aspx"; break;
-                case "2": page = "Pic.aspx"; break;
-                case "3": page = "Product.aspx"; break;
-                default: page = "Page.aspx"; break;
+                case "2": page = "pic.aspx"; break;
+                case "3": page = "product.aspx"; break;
+                case "4": page = "Message.aspx"; break;
+                case "5": page = "Job.aspx"; break;
+                default: page = "page.aspx"; break;
             }
             return string.Format("{0}?FileName={1}&Language={2}", page, HttpUtility.UrlEncode(fileName), Website.GetLanguage());
         }

@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ASP.Index" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="DetailContent" runat="server">
+</asp:Content>
