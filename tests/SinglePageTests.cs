@@ -44,7 +44,7 @@ namespace Site.Tests
         }
 
         [Fact]
-        public void AdminWritesRootContent()
+        public void AdminWritesContentAndVisitorReadsIt()
         {
             string file = Unique("p"), name = "关于" + file;
             long menuId = NewMenu(name, file);
@@ -55,6 +55,10 @@ namespace Site.Tests
             Assert.Contains("内容更新成功", b.Html);
             Assert.Equal(content, site.Sql("select PageContent from SinglePage where MenuId=@p0 and ParentId=0", menuId));
             Assert.Equal(content, b.Get("/manage/Page.aspx?MenuId=" + menuId).Value("PageContent"));
+
+            var visitor = site.NewBrowser().Get("/page.aspx?FileName=" + file + "&Language=0");
+            Assert.Contains(content, visitor.Html);
+            Assert.Matches("<title>\\s*" + name + " - ", visitor.Html);
         }
 
         [Fact]
@@ -116,6 +120,40 @@ namespace Site.Tests
             Assert.Equal(2L, site.Sql("select count(*) from SinglePage where MenuId=@p0", menuId));
             Assert.Equal(0L, site.Sql("select count(*) from SinglePage where FileName in (@p0,@p1)", child, grandchild));
             Assert.DoesNotContain(">" + grandchild + "<", b.Html);
+        }
+    
+        [Fact]
+        public void ChildPagesAppearInSideMenuAndBreadcrumb()
+        {
+            string file = Unique("p"), child = Unique("c"), second = Unique("s");
+            long menuId = NewMenu("单页" + file, file);
+            long childId = AddPage(menuId, PageId(file), "第二" + child, child, "<i>子页内容</i>", 2);
+            AddPage(menuId, PageId(file), "第一" + second, second, "", 1);
+            var b = site.NewBrowser().Get("/page.aspx?FileName=" + file + "&Language=0");
+            string side = Regex.Match(b.Html, "<div class=\"sideMenu\">.*?</div>", RegexOptions.Singleline).Value;
+            Assert.Contains("<a href=\"page.aspx?FileName=" + child + "&amp;Language=0\">第二" + child + "</a>", side);
+            Assert.True(side.IndexOf(second) < side.IndexOf(child));
+
+            b.Get("/page.aspx?FileName=" + child + "&Language=0");
+            Assert.Contains("<i>子页内容</i>", b.Html);
+            Assert.Contains("首页</a>&gt;<a href=\"page.aspx?FileName=" + file + "&amp;Language=0\" >单页" + file + "</a>&gt;<a href=\"page.aspx?FileName=" + child, b.Html);
+        }
+
+        [Fact]
+        public void MembersOnlyPageShowsTheSignInBoxInstead()
+        {
+            string file = Unique("p"), member = Unique("m");
+            long menuId = NewMenu("会员" + file, file, encrypt: 1);
+            site.Sql("update SinglePage set PageContent=@p0 where FileName=@p1", "<p>秘密" + file + "</p>", file);
+            var b = site.NewBrowser().Get("/page.aspx?FileName=" + file + "&Language=0");
+            Assert.DoesNotContain("秘密" + file, b.Html);
+            Assert.Contains("请先登录", b.Text);
+
+            long roleId = (long)site.Sql("insert into memberRole (Title,SiteLanguage,RoleList) values (@p0,0,@p1); select last_insert_rowid()", member, "0_" + PageId(file) + ",");
+            site.Sql("insert into member (MemberName,Password,RoleId,SiteLanguage) values (@p0,@p1,@p2,0)", member, "E10ADC3949BA59ABBE56E057F20F883E", roleId);
+            b.Post(new Dictionary<string, string> { { b.NameOf("MemberLogin1$MemberName"), member }, { b.NameOf("MemberLogin1$Password"), "123456" } }, b.NameOf("MemberLogin1$LoginBt"));
+            Assert.Contains("<p>秘密" + file + "</p>", b.Html);
+            Assert.DoesNotContain("请先登录", b.Text);
         }
     }
 }
