@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Site.Tests
+{
+    [Collection("site")]
+    public class PictureTests
+    {
+        readonly SiteFixture site;
+        public PictureTests(SiteFixture site) { this.site = site; }
+
+        // A 1x1 GIF.
+        static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
+
+        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+        /// <summary>A picture menu and its root class, as manage_Menu's Add_Click writes them; returns the MenuId.</summary>
+        string NewMenu(string file, int encrypt = 0)
+        {
+            site.Sql("insert into menu (MenuName,FileName,Attributer,SiteLanguage,Encrypt,Show,Location,Target,OrderId,Href) values (@p0,@p0,2,0,@p1,1,1,'_self',0,'')", file, encrypt);
+            string id = site.Sql("select MenuId from menu where FileName=@p0", file).ToString();
+            site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,OrderId,SiteLanguage) values (@p0,0,@p1,@p1,0,0)", id, file);
+            return id;
+        }
+
+        string ClassId(string file) { return site.Sql("select PicClassId from PicClass where FileName=@p0", file).ToString(); }
+
+        void NewPic(string menuId, string classId, string title, string addTime = "2020-01-01 00:00:00")
+        {
+            site.Sql("insert into Pic (PicClassId,Title,PicShortContent,PicContent,PicPathSmall,PicPathBig,MenuId,AddTime,SiteLanguage) values (@p0,@p1,'短','<p>长</p>','/UpLoad/s.gif','/UpLoad/b.gif',@p2,@p3,0)",
+                int.Parse(classId), title, int.Parse(menuId), addTime);
+        }
+
+        /// <summary>Uploads through the popup (the menu comes from the session) and returns the path it hands to UpLoadOk.</summary>
+        static string Upload(Browser b, string type, string fileName)
+        {
+            b.Get("/manage/UpLoad.aspx?type=" + type).PostFile("PicUpLoad", fileName, Gif, "UploadBt");
+            var m = Regex.Match(b.Html, "UpLoadOk\\('" + type + "','([^']*)'\\)");
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        /// <summary>The name prefix of the grid row that shows <paramref name="text"/>.</summary>
+        static string RowOf(Browser b, string grid, string text)
+        {
+            int at = b.Html.IndexOf(text, StringComparison.Ordinal);
+            Assert.True(at >= 0, text + " is not listed");
+            return Regex.Match(b.Html.Substring(at), "name=\"([^\"]*\\$" + grid + "\\$ctl\\d+\\$)").Groups[1].Value;
+        }
+
+        [Fact]
+        public void UploadedImageIsSavedUnderTheMenuAndHandedToTheForm()
+        {
+            string id = NewMenu(Unique("up"));
+            var b = site.Admin().Get("/manage/Pic.aspx?MenuId=" + id);
+            string path = Upload(b, "small", "photo.JPG");
+            Assert.Contains("上传成功", b.Text);
+            Assert.Matches("^/UpLoad/" + id + "/small/[^/]+\\.jpg$", path);
+            Assert.Equal(Gif, b.Bytes(path));
+        }
+
+        [Fact]
+        public void UploadRefusesOtherFilesAndAMissingMenu()
+        {
+            string id = NewMenu(Unique("upx"));
+            var b = site.Admin().Get("/manage/Pic.aspx?MenuId=" + id);
+            Assert.Null(Upload(b, "big", "notes.txt"));
+            Assert.Contains("图片格式错误，应为：.jpg|.gif|.png|.bmp", b.Text);
+            Assert.False(Directory.Exists(Path.Combine(site.SiteDir, "UpLoad", id)));
+
+            var fresh = site.Admin();
+            Assert.Null(Upload(fresh, "big", "photo.gif"));
+            Assert.EndsWith("/manage/Login.aspx", fresh.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void AddedPictureIsListedInTheGridAndItsDetail()
+        {
+            string file = Unique("pic"), title = Unique("图片");
+            string id = NewMenu(file);
+            var b = site.Admin().Get("/manage/Pic.aspx?MenuId=" + id);
+            string small = Upload(b, "small", "s.gif"), big = Upload(b, "big", "b.png");
+            b.Get("/manage/Pic.aspx?MenuId=" + id).Post(new Dictionary<string, string> {
+                { "PicTitle", title }, { "PicSmall", small }, { "PicBig", big }, { "AddTime", "2030-05-06 07:08:09" },
+                { "PicShortContent", "简介" + title }, { "PicContent", "<p>正文" + title + "</p>" } }, "Save");
+            Assert.Contains("图文添加成功！", b.Html);
+            Assert.Contains(title, b.Text);
+            Assert.Equal(small, site.Sql("select PicPathSmall from Pic where Title=@p0 and MenuId=@p1 and PicClassId=@p2 and AddTime='2030-05-06 07:08:09'", title, int.Parse(id), int.Parse(ClassId(file))));
+            Assert.Equal(big, site.Sql("select PicPathBig from Pic where Title=@p0", title));
+            string picId = site.Sql("select PicId from Pic where Title=@p0", title).ToString();
+
+            var v = site.NewBrowser().Get("/Pic.aspx?FileName=" + file + "&Language=0");
+            Assert.Contains(title, v.Text);
+            Assert.Contains(small, v.Html);
+            Assert.Contains("PicDetail.aspx?FileName=" + file, v.Html);
+
+            v.Get("/PicDetail.aspx?FileName=" + file + "&Id=" + picId + "&Language=0");
+            Assert.Contains(title, v.Text);
+            Assert.Contains("正文" + title, v.Text);
+            Assert.Contains("src=\"" + big + "\"", v.Html);
+        }
+
+        [Fact]
+        public void EditKeepsTheImagesWhenNoneIsUploaded()
+        {
+            string file = Unique("ed"), title = Unique("旧"), renamed = Unique("新");
+            string id = NewMenu(file);
+            NewPic(id, ClassId(file), title);
+            var b = site.Admin().Get("/manage/Pic.aspx?MenuId=" + id);
+            b.Post(button: RowOf(b, "PicList", title) + "EditBt");
+            Assert.Equal(title, b.Value("PicTitle"));
+            Assert.Equal("/UpLoad/s.gif", b.Value("PicSmall"));
+            b.Post(new Dictionary<string, string> { { "PicTitle", renamed } }, "Save");
+            Assert.Contains("图文更新成功！", b.Html);
+            Assert.Equal(0L, site.Sql("select count(*) from Pic where Title=@p0", title));
+            Assert.Equal("/UpLoad/s.gif|/UpLoad/b.gif", site.Sql("select PicPathSmall||'|'||PicPathBig from Pic where Title=@p0", renamed));
+        }
+
+        [Fact]
+        public void SearchListsTheMatchingPicturesOnly()
+        {
+            string file = Unique("se"), key = Unique("key");
+            string id = NewMenu(file);
+            NewPic(id, ClassId(file), "甲" + key);
+            NewPic(id, ClassId(file), "乙other");
+            var b = site.Admin().Get("/manage/Pic.aspx?MenuId=" + id);
+            Assert.Contains("乙other", b.Text);
+            b.Post(new Dictionary<string, string> { { "SearchKey", key } }, "SearchBt");
+            Assert.Contains("甲" + key, b.Text);
+            Assert.DoesNotContain("乙other", b.Text);
+        }
+
+        [Fact]
+        public void DeleteRemovesThePicture()
+        {
+            string file = Unique("de"), title = Unique("删");
+            string id = NewMenu(file);
+            NewPic(id, ClassId(file), title);
+            var b = site.Admin().Get("/manage/Pic.aspx?MenuId=" + id);
+            b.Post(button: RowOf(b, "PicList", title) + "DelBt");
+            Assert.Contains("图文删除成功！", b.Html);
+            Assert.Equal(0L, site.Sql("select count(*) from Pic where Title=@p0", title));
+        }
+
+        [Fact]
+        public void ClassIsAddedUnderAParentAndItsFileNameMustBeNew()
+        {
+            string file = Unique("cl"), sub = Unique("sub");
+            string id = NewMenu(file);
+            var b = site.Admin().Get("/manage/PicClass.aspx?MenuId=" + id);
+            var add = new Dictionary<string, string> { { "ClassList", ClassId(file) }, { "ClassName", "子类" + sub }, { "ctl00$ContentPlaceHolder1$FileName", sub }, { "OrderId", "3" } };
+            b.Post(add, "AddClass");
+            Assert.Contains("分类添加成功！", b.Html);
+            Assert.Contains("子类" + sub, b.Text);
+            Assert.Equal(1L, site.Sql("select count(*) from PicClass where FileName=@p0 and ParentId=@p1 and MenuId=@p2 and OrderId=3", sub, int.Parse(ClassId(file)), int.Parse(id)));
+            b.Post(add, "AddClass");
+            Assert.Contains("文件名已存在", b.Html);
+            Assert.Equal(1L, site.Sql("select count(*) from PicClass where FileName=@p0", sub));
+        }
+
+        [Fact]
+        public void ClassIsRenamedInTheGrid()
+        {
+            string file = Unique("cr"), sub = Unique("sub"), renamed = Unique("ren");
+            string id = NewMenu(file);
+            site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,SiteLanguage) values (@p0,@p1,'旧分类',@p2,0)", int.Parse(id), int.Parse(ClassId(file)), sub);
+            var b = site.Admin().Get("/manage/PicClass.aspx?MenuId=" + id);
+            b.Post(button: RowOf(b, "PicClassList", sub) + "EditBt");
+            string row = RowOf(b, "PicClassList", "value=\"" + sub + "\"");
+            b.Post(new Dictionary<string, string> { { row + "ClassName", "新分类" }, { row + "FileName", renamed } }, row + "UpdateBt");
+            Assert.Contains("分类编辑成功！", b.Html);
+            Assert.Equal("新分类", site.Sql("select ClassName from PicClass where FileName=@p0", renamed));
+        }
+
+        [Fact]
+        public void DeletingAClassRemovesItsSubclassesAndPictures()
+        {
+            string file = Unique("cd"), sub = Unique("sub"), subsub = Unique("ss");
+            string id = NewMenu(file);
+            site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,SiteLanguage) values (@p0,@p1,'子',@p2,0)", int.Parse(id), int.Parse(ClassId(file)), sub);
+            site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,SiteLanguage) values (@p0,@p1,'孙',@p2,0)", int.Parse(id), int.Parse(ClassId(sub)), subsub);
+            NewPic(id, ClassId(subsub), "孙图");
+            NewPic(id, ClassId(file), "根图");
+            var b = site.Admin().Get("/manage/PicClass.aspx?MenuId=" + id);
+            b.Post(button: RowOf(b, "PicClassList", sub) + "DelBt");
+            Assert.Contains("分类删除成功！", b.Html);
+            Assert.Equal(0L, site.Sql("select count(*) from PicClass where FileName in (@p0,@p1)", sub, subsub));
+            Assert.Equal("根图", site.Sql("select group_concat(Title) from Pic where MenuId=@p0", int.Parse(id)));
+        }
+
+        [Fact]
+        public void PublicGridPagesThroughTheClassAndItsSubclasses()
+        {
+            string file = Unique("pg"), sub = Unique("sub");
+            string id = NewMenu(file);
+            site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,SiteLanguage) values (@p0,@p1,'子',@p2,0)", int.Parse(id), int.Parse(ClassId(file)), sub);
+            // 2 rows x 4 columns a page (MenuConfig.xml); the oldest of nine goes to page 2.
+            NewPic(id, ClassId(sub), "最旧" + sub, "2001-01-01 00:00:00");
+            for (int i = 0; i < 8; i++) NewPic(id, ClassId(file), "新" + i + sub, "2010-01-0" + (i + 1) + " 00:00:00");
+            var v = site.NewBrowser().Get("/Pic.aspx?FileName=" + file + "&Language=0");
+            Assert.Contains("新7" + sub, v.Text);
+            Assert.DoesNotContain("最旧" + sub, v.Text);
+            v.Get("/Pic.aspx?FileName=" + file + "&Language=0&page=2");
+            Assert.Contains("最旧" + sub, v.Text);
+            Assert.DoesNotContain("新7" + sub, v.Text);
+            Assert.Contains("最旧" + sub, site.NewBrowser().Get("/Pic.aspx?FileName=" + sub + "&Language=0").Text);
+        }
+
+        [Fact]
+        public void MembersOnlyMenuAsksGuestsToSignIn()
+        {
+            string file = Unique("mo");
+            string id = NewMenu(file, 1);
+            NewPic(id, ClassId(file), "秘密" + file);
+            string picId = site.Sql("select PicId from Pic where Title=@p0", "秘密" + file).ToString();
+            var v = site.NewBrowser().Get("/Pic.aspx?FileName=" + file + "&Language=0");
+            Assert.DoesNotContain("秘密" + file, v.Text);
+            Assert.Contains("MemberLogin1", v.Html);
+            v.Get("/PicDetail.aspx?FileName=" + file + "&Id=" + picId + "&Language=0");
+            Assert.DoesNotContain("<p>长</p>", v.Html);
+            Assert.Contains("MemberLogin1", v.Html);
+        }
+    }
+}
