@@ -91,15 +91,20 @@ namespace Site.Tests
             Assert.Equal(big, site.Sql("select PicPathBig from Pic where Title=@p0", title));
             string picId = site.Sql("select PicId from Pic where Title=@p0", title).ToString();
 
-            var v = site.NewBrowser().Get("/Pic.aspx?FileName=" + file + "&Language=0");
+            var v = site.NewBrowser().Get("/pic.aspx?FileName=" + file + "&Language=0");
             Assert.Contains(title, v.Text);
             Assert.Contains(small, v.Html);
-            Assert.Contains("PicDetail.aspx?FileName=" + file, v.Html);
+            Assert.Contains("picDetail.aspx?FileName=" + file, v.Html);
 
-            v.Get("/PicDetail.aspx?FileName=" + file + "&Id=" + picId + "&Language=0");
+            v.Get("/picDetail.aspx?FileName=" + file + "&Id=" + picId + "&Language=0");
             Assert.Contains(title, v.Text);
             Assert.Contains("正文" + title, v.Text);
             Assert.Contains("src=\"" + big + "\"", v.Html);
+
+            // the home page's module lists the newest pictures once the admin has cleared the cache
+            b.Post(button: "ClearCacheButton");
+            v.Get("/Index.aspx?Language=0");
+            Assert.Contains(string.Format("href=\"picDetail.aspx?FileName={0}&amp;Language=0&amp;Id={1}\"><img src=\"{2}\"", file, picId, small), v.Html);
         }
 
         [Fact]
@@ -199,13 +204,13 @@ namespace Site.Tests
             // 2 rows x 4 columns a page (MenuConfig.xml); the oldest of nine goes to page 2.
             NewPic(id, ClassId(sub), "最旧" + sub, "2001-01-01 00:00:00");
             for (int i = 0; i < 8; i++) NewPic(id, ClassId(file), "新" + i + sub, "2010-01-0" + (i + 1) + " 00:00:00");
-            var v = site.NewBrowser().Get("/Pic.aspx?FileName=" + file + "&Language=0");
+            var v = site.NewBrowser().Get("/pic.aspx?FileName=" + file + "&Language=0");
             Assert.Contains("新7" + sub, v.Text);
             Assert.DoesNotContain("最旧" + sub, v.Text);
-            v.Get("/Pic.aspx?FileName=" + file + "&Language=0&page=2");
+            v.Get("/pic.aspx?FileName=" + file + "&Language=0&page=2");
             Assert.Contains("最旧" + sub, v.Text);
             Assert.DoesNotContain("新7" + sub, v.Text);
-            Assert.Contains("最旧" + sub, site.NewBrowser().Get("/Pic.aspx?FileName=" + sub + "&Language=0").Text);
+            Assert.Contains("最旧" + sub, site.NewBrowser().Get("/pic.aspx?FileName=" + sub + "&Language=0").Text);
         }
 
         [Fact]
@@ -215,10 +220,10 @@ namespace Site.Tests
             string id = NewMenu(file, 1);
             NewPic(id, ClassId(file), "秘密" + file);
             string picId = site.Sql("select PicId from Pic where Title=@p0", "秘密" + file).ToString();
-            var v = site.NewBrowser().Get("/Pic.aspx?FileName=" + file + "&Language=0");
+            var v = site.NewBrowser().Get("/pic.aspx?FileName=" + file + "&Language=0");
             Assert.DoesNotContain("秘密" + file, v.Text);
             Assert.Contains("MemberLogin1", v.Html);
-            v.Get("/PicDetail.aspx?FileName=" + file + "&Id=" + picId + "&Language=0");
+            v.Get("/picDetail.aspx?FileName=" + file + "&Id=" + picId + "&Language=0");
             Assert.DoesNotContain("<p>长</p>", v.Html);
             Assert.Contains("MemberLogin1", v.Html);
         }

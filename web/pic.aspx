@@ -12,7 +12,7 @@
         string language = PelsaVio.Web.Website.GetLanguage();
         if (PelsaVio.Web.Website.IsURLRewriter())
             return string.Format("{0}-D2_{1}_{2}.{3}", fileName, picId, language, PelsaVio.Web.Website.HTMLExtension());
-        return string.Format("PicDetail.aspx?FileName={0}&amp;Id={1}&amp;Language={2}", fileName, picId, language);
+        return string.Format("picDetail.aspx?FileName={0}&amp;Id={1}&amp;Language={2}", fileName, picId, language);
     }
 </script>
 <asp:Content ID="Content1" ContentPlaceHolderID="DetailContent" runat="server">
