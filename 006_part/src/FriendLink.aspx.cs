@@ -189,6 +189,7 @@ public partial class manage_FriendLink : System.Web.UI.Page
                 this.PicLogoEditSpan.Visible = true;
                 this.PicLogoHyperLink.Visible = true;
                 this.PicLogoCustomValidator.Enabled = false;
+                this.PicLogo.Value = "无";
                
                 this.EditId.Value = Key;
                 long Id;
