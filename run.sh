@@ -9,6 +9,10 @@ SOCK=$TMP/fastcgi.sock
 mkdir -p "$TMP/body" "$TMP/fastcgi"
 USERLINE=""
 [ "$(id -u)" = 0 ] && USERLINE="user root;"
+# Links and visitors spell page names in any case (the site was made for a case-insensitive server):
+# map each page's name, in any case, to the file's own spelling.
+CASEMAP=$(cd "$SITE" && find . -maxdepth 2 \( -name '*.aspx' -o -name '*.asmx' \) | sed 's|^\.||' |
+  while read -r f; do printf '    "~*^%s$" "%s";\n' "$(printf '%s' "$f" | sed 's/[.]/[.]/g')" "$f"; done)
 cat > "$TMP/nginx.conf" <<CONF
 $USERLINE
 worker_processes 1;
@@ -25,7 +29,12 @@ http {
   scgi_temp_path $TMP/body;
   client_max_body_size 20m;
   include /etc/nginx/mime.types;
+  map \$uri \$canon {
+    default "";
+$CASEMAP
+  }
   server {
+    if (\$canon) { rewrite ^ \$canon last; }
     listen 127.0.0.1:$PORT;
     root $SITE;
     index Index.aspx;
@@ -34,6 +43,7 @@ http {
       include /etc/nginx/fastcgi_params;
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
       fastcgi_param PATH_INFO "";
+      fastcgi_param REQUEST_URI \$uri\$is_args\$args;
       fastcgi_index Index.aspx;
     }
   }
