@@ -120,7 +120,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
                         Msg.Text = "正在启用模板，请稍等。。。";
                         //刷新当前页
                         System.Web.UI.ClientScriptManager cs =  this.Page.ClientScript;
-                        String cstext = cs.GetPostBackEventReference(e.CommandSource as Control, "");
+                        String cstext = cs.GetPostBackEventReference(e.CommandSource as Control, "") + ";";
                         ScriptManager.RegisterStartupScript(this.Page, typeof(Page), "reload", cstext, true);
                     }
 
@@ -156,7 +156,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
                         Msg.Text = "正在更新模板，请稍等。。。";
                         //刷新当前页
                         System.Web.UI.ClientScriptManager cs = this.Page.ClientScript;
-                        String cstext = cs.GetPostBackEventReference(e.CommandSource as Control, "");
+                        String cstext = cs.GetPostBackEventReference(e.CommandSource as Control, "") + ";";
                         ScriptManager.RegisterStartupScript(this.Page, typeof(Page), "reload", cstext, true);
                     }
                 }
