@@ -143,7 +143,7 @@ public class ProductDetail : System.Web.UI.Page, System.Web.SessionState.IRequir
                     this.ProductTitle.Text = (string)dr["ProductName"];
                     this.ClassName.Text = (string)dr["ClassName"];
                     this.ProductNumber.Text = (string)dr["ProductNumber"];
-                    this.Price.Text = _moneyUnit + System.Convert.ToSingle((string)dr["Price"]).ToString(".00");
+                    this.Price.Text = _moneyUnit + System.Convert.ToSingle((string)dr["Price"]).ToString("0.00");
                     this.ProductShortContent.Text = (string)dr["ProductShortContent"];
                     this.ProductContent.Text = (string)dr["ProductContent"];
                     this.BigImage.ImageUrl = (string)dr["PicPathBig"];
