@@ -197,7 +197,7 @@ public partial class manage_OrderList : System.Web.UI.Page
                  IDb Db;
                  Db = DbF.DriverDb();
                  Db.Open();
-                 DataRow Order = Db.TopRow("*", "orderList", String.Format("SiteLanguage={0} AND OrderId={1}", Website.GetLanguage(), OrderId), "OrderId DESC");
+                 DataRow Order = Db.TopRow("*", "orderList", String.Format("SiteLanguage={0} AND OrderId={1}", ManageSiteInfo.SiteLanguage(), OrderId), "OrderId DESC");
                  this.OrderId.Text = (String)Order["OrderId"];
                  this.ConsigneeName.Text = (String)Order["ConsigneeName"];
                  this.ConsigneeEmail.Text = (String)Order["ConsigneeEmail"];
@@ -222,7 +222,7 @@ public partial class manage_OrderList : System.Web.UI.Page
                
 
 
-                 DataTable GoodsListDT = Db.DataTable("*", "goodsList", String.Format("SiteLanguage={0} AND OrderNum='{1}'", Website.GetLanguage(), this.OrderNum.Text.Replace("'", "''")), "GoodsId DESC");
+                 DataTable GoodsListDT = Db.DataTable("*", "goodsList", String.Format("SiteLanguage={0} AND OrderNum='{1}'", ManageSiteInfo.SiteLanguage(), this.OrderNum.Text.Replace("'", "''")), "GoodsId DESC");
                  GoodsList.DataSource = GoodsListDT;
                  GoodsList.DataBind();
 

@@ -92,7 +92,7 @@ namespace ASP
 			//写入总价
 			CartObj.SetGross(allPrice);
 			
-			this.Gross.Text = this.GetLocalResourceObject("Gross.Text").ToString() + _moneyUnit + allPrice.ToString(".00");
+			this.Gross.Text = this.GetLocalResourceObject("Gross.Text").ToString() + _moneyUnit + allPrice.ToString("0.00");
 				
 			
 			//绑定下一步按钮
