@@ -117,7 +117,10 @@ namespace Site.Tests
             }
             var action = Attr(Regex.Match(Html, "<form\\b[^>]*>", RegexOptions.IgnoreCase).Value, "action");
             Uri target = string.IsNullOrEmpty(action) ? Url : new Uri(Url, action);
-            var body = new FormUrlEncodedContent(fields);
+            // FormUrlEncodedContent refuses values longer than 32766 characters (a large view state)
+            var body = new StringContent(string.Join("&", fields.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value))),
+                System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
+            body.Headers.ContentType.CharSet = null;
             return Take(http.PostAsync(target, body).Result);
         }
 

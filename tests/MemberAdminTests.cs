@@ -35,7 +35,7 @@ namespace Site.Tests
             Assert.Equal(string.Format("1_{1}_b,1_{0},", ids[1], ids[2]), site.Sql("select RoleList from memberRole where RoleId=@p0", role));
             Assert.Equal(title + "2", site.Sql("select Title from memberRole where RoleId=@p0", role));
 
-            b.Post(button: ManagerTests.Row(b, "MemberRoleList", ">注册会员<") + "$DelBt");
+            b.Post(button: ManagerTests.Row(b, "MemberRoleList", ">游客<") + "$DelBt");
             Assert.Contains("此组被设置为“未登录会员组”或“会员注册默认组”", b.Html);
             site.Sql("insert into member(MemberName,Password,SiteLanguage,RoleId) values(@p0,'',0,@p1)", Unique("inrole"), role);
             b.Post(button: ManagerTests.Row(b, "MemberRoleList", ">" + title + "2<") + "$DelBt");
