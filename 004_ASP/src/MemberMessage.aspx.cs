@@ -89,7 +89,7 @@ public partial class MemberMessage : System.Web.UI.Page {
     }
 
     protected void MessageListPager_PageChanged(object src, EventArgs e) {
-        Bind();
+        if (MemberLogin.Validate()) Bind();
     }
 
     protected void MessageListPager_PageChanging(object src, Wuqi.Webdiyer.PageChangingEventArgs e) {
