@@ -89,7 +89,7 @@ public partial class MemberMessage : System.Web.UI.Page {
     }
 
     protected void MessageListPager_PageChanged(object src, EventArgs e) {
-        if (MemberLogin.Validate()) Bind();
+        Bind();
     }
 
     protected void MessageListPager_PageChanging(object src, Wuqi.Webdiyer.PageChangingEventArgs e) {

@@ -55,7 +55,7 @@ namespace Wuqi.Webdiyer
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (UrlPaging && !Page.IsPostBack)
+            if (UrlPaging && !Page.IsPostBack && Visible) // a hidden pager shows no page to change
             {
                 int index;
                 if (!int.TryParse(Page.Request.QueryString[UrlPageIndexName], out index) || index < 1)
