@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -11,7 +12,6 @@ namespace Site.Tests
         readonly SiteFixture site;
         public ArticleTests(SiteFixture site) { this.site = site; }
 
-        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
 
         /// <summary>Adds an article menu at Menu.aspx; returns its MenuId.</summary>
         long AddMenu(Browser b, string name, string fileName)
@@ -31,13 +31,6 @@ namespace Site.Tests
                 { "ctl00$ContentPlaceHolder1$ClassName", name }, { "ctl00$ContentPlaceHolder1$FileName", fileName } }, "AddClass");
         }
 
-        /// <summary>The name prefix of the grid row showing <paramref name="text"/>.</summary>
-        static string RowOf(Browser b, string grid, string text)
-        {
-            int at = b.Html.IndexOf(text, StringComparison.Ordinal);
-            Assert.True(at >= 0, text + " is not listed");
-            return Regex.Match(b.Html.Substring(at), "name=\"([^\"]*\\$" + grid + "\\$ctl\\d+\\$)").Groups[1].Value;
-        }
 
         [Fact]
         public void ClassAndArticleAddedInTheBackOfficeAreReadOnThePublicPages()
@@ -203,7 +196,7 @@ namespace Site.Tests
             site.Sql("update menu set Encrypt=1 where MenuId=@p0", menuId);
             long root = ClassId(menuFile), id = AddArticle(menuId, root, title, "<p>机密</p>");
             site.Sql("insert into memberRole (Title, SiteLanguage, RoleList) values (@p0, 0, @p1)", name, "1_" + root + "_a,");
-            string hash = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes("pw"))).Replace("-", "");
+            string hash = Md5("pw");
             site.Sql("insert into member (MemberName, Password, RoleId) values (@p0, @p1, (select RoleId from memberRole where Title=@p0))", name, hash);
 
             string list = "/Article.aspx?FileName=" + menuFile + "&Language=0", detail = "/ArticleDetail.aspx?FileName=" + menuFile + "&Id=" + id + "&Language=0";

@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -15,7 +16,7 @@ namespace Site.Tests
         readonly SiteFixture site;
         public ExtrasTests(SiteFixture site) { this.site = site; }
 
-        static string Key() { return Guid.NewGuid().ToString("N").Substring(0, 10); }
+        static string Key() { return Unique(""); }
 
         // Clicks a button of the grid row that shows the text.
         static Browser Click(Browser b, string rowText, string button)

@@ -5,6 +5,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -19,7 +20,7 @@ namespace Site.Tests
             site.NewBrowser().Get("/search.aspx?key=x");
         }
 
-        static string Word() { return "w" + Guid.NewGuid().ToString("N").Substring(0, 10); }
+        static string Word() { return Unique("w"); }
 
         long Insert(string sql, params object[] args)
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -14,7 +15,7 @@ namespace Site.Tests
         /// <summary>A new message-board menu (kind 4) added on Menu.aspx; returns its MenuId and FileName.</summary>
         string Board(Browser admin, out string fileName)
         {
-            fileName = "gb" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            fileName = Unique("gb");
             admin.Get("/manage/Menu.aspx").Post(new Dictionary<string, string> {
                 { "MenuName", "留言" + fileName }, { "ctl00$ContentPlaceHolder1$FileName", fileName }, { "OrderId", "6" },
                 { "LocationList", "1" }, { "AttributerList", "4" }, { "Href", "" } }, "Add");
@@ -37,15 +38,11 @@ namespace Site.Tests
             return site.Sql("select MessageId from Message where Title=@p0", title).ToString();
         }
 
-        static string MD5(string s)
-        {
-            return BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(s))).Replace("-", "");
-        }
 
         string NewMember(out string id)
         {
-            string name = "m" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            site.Sql("insert into member (MemberName,Password,FullName,RoleId,SiteLanguage) values (@p0,@p1,'王五',2,0)", name, MD5("pw1234"));
+            string name = Unique("m");
+            site.Sql("insert into member (MemberName,Password,FullName,RoleId,SiteLanguage) values (@p0,@p1,'王五',2,0)", name, Md5("pw1234"));
             id = site.Sql("select MemberId from member where MemberName=@p0", name).ToString();
             return name;
         }

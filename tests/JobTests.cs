@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -14,7 +15,7 @@ namespace Site.Tests
         /// <summary>A new job menu (kind 5) added on Menu.aspx; returns its MenuId and FileName.</summary>
         string JobMenu(Browser admin, out string fileName)
         {
-            fileName = "job" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            fileName = Unique("job");
             admin.Get("/manage/Menu.aspx").Post(new Dictionary<string, string> {
                 { "MenuName", "招聘" + fileName }, { "ctl00$ContentPlaceHolder1$FileName", fileName }, { "OrderId", "5" },
                 { "LocationList", "1" }, { "AttributerList", "5" }, { "Href", "" } }, "Add");

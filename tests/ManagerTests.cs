@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -11,13 +12,7 @@ namespace Site.Tests
         readonly SiteFixture site;
         public ManagerTests(SiteFixture site) { this.site = site; }
 
-        public static string Md5(string text)
-        {
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-                return BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "");
-        }
 
-        static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         /// <summary>"{grid}$ctlNN" of the grid row whose HTML holds text.</summary>
         public static string Row(Browser b, string grid, string text)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -10,7 +11,6 @@ namespace Site.Tests
         readonly SiteFixture site;
         public MemberAdminTests(SiteFixture site) { this.site = site; }
 
-        static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         [Fact]
         public void AdminDefinesAMemberGroupAndItsRights()
@@ -65,7 +65,7 @@ namespace Site.Tests
             b.Post(new Dictionary<string, string> { { "FullName", "李四" }, { "Sex", "false" }, { "RoleList", "1" }, { "Tel", "123" }, { "PassWord", "newpw" } }, "Save");
             Assert.Contains("会员资料更新成功", b.Html);
             Assert.Equal("李四|0|1|123", site.Sql("select FullName||'|'||Sex||'|'||RoleId||'|'||Tel from member where MemberName=@p0", name));
-            Assert.Equal(ManagerTests.Md5("newpw"), site.Sql("select Password from member where MemberName=@p0", name));
+            Assert.Equal(Md5("newpw"), site.Sql("select Password from member where MemberName=@p0", name));
 
             b.Post(button: ManagerTests.Row(b, "MemberList", ">" + name + "<") + "$DelBt");
             Assert.Contains("会员删除成功", b.Html);

@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -13,19 +14,14 @@ namespace Site.Tests
         readonly SiteFixture site;
         public MemberTests(SiteFixture site) { this.site = site; }
 
-        static string Unique() { return "m" + Guid.NewGuid().ToString("N").Substring(0, 10); }
 
-        static string MD5(string s)
-        {
-            return BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(s))).Replace("-", "");
-        }
 
         /// <summary>A member row in the given group (default: the registered group of language 0).</summary>
         string NewMember(string password, long roleId = 2)
         {
-            string name = Unique();
+            string name = Unique("m");
             site.Sql("insert into member (MemberName, Password, FullName, Sex, Email, Tel, Address, RoleId) values (@p0, @p1, '张三', 1, 'a@b.cn', '123', '北京', @p2)",
-                name, MD5(password), roleId);
+                name, Md5(password), roleId);
             return name;
         }
 
@@ -46,7 +42,7 @@ namespace Site.Tests
         [Fact]
         public void VisitorRegistersAndIsSignedInAsAMemberOfTheRegistrationGroup()
         {
-            string name = Unique();
+            string name = Unique("m");
             var b = site.NewBrowser().Get("/Register.aspx?Language=0");
             Assert.Contains("请遵守国家法律法规", b.Html);
             Register(b, name, Captcha.Read(b.Bytes("/manage/Code.aspx")));
@@ -54,7 +50,7 @@ namespace Site.Tests
             Assert.Contains("欢迎您， <b>" + name + "</b>", b.Html);
             Assert.Equal("李四|0|li@example.cn|010-1234|上海|12345|li@msn.cn|0|2", site.Sql(
                 "select FullName||'|'||Sex||'|'||Email||'|'||Tel||'|'||Address||'|'||QQ||'|'||Msn||'|'||SiteLanguage||'|'||RoleId from member where MemberName=@p0 and Password=@p1",
-                name, MD5("secret1")));
+                name, Md5("secret1")));
         }
 
         [Fact]
@@ -62,7 +58,7 @@ namespace Site.Tests
         {
             string taken = NewMember("pw");
             var b = site.NewBrowser().Get("/Register.aspx?Language=0");
-            foreach (string name in new[] { taken, "Upper" + Unique(), "a-b" + Unique() })
+            foreach (string name in new[] { taken, "Upper" + Unique("m"), "a-b" + Unique("m") })
             {
                 Register(b, name, Captcha.Read(b.Bytes("/manage/Code.aspx")));
                 Assert.Contains("用户名已被使用", b.Text);
@@ -75,7 +71,7 @@ namespace Site.Tests
         [Fact]
         public void RegistrationRefusesAWrongCode()
         {
-            string name = Unique();
+            string name = Unique("m");
             var b = site.NewBrowser().Get("/Register.aspx?Language=0");
             string code = Captcha.Read(b.Bytes("/manage/Code.aspx"));
             Register(b, name, code == "1234" ? "4321" : "1234");
@@ -141,11 +137,11 @@ namespace Site.Tests
             b.Post(new Dictionary<string, string> { { "FullName", "王五" }, { "SexList", "false" }, { "Email", "wang@example.cn" }, { "Tel", "555" },
                 { "Fax", "666" }, { "Address", "广州" }, { "QQ", "888" }, { "Msn", "w@msn.cn" } }, "SaveButton");
             Assert.Contains("资料已保存", b.Text);
-            Assert.Equal("王五|0|wang@example.cn|555|666|广州|888|w@msn.cn|" + MD5("old"), site.Sql(
+            Assert.Equal("王五|0|wang@example.cn|555|666|广州|888|w@msn.cn|" + Md5("old"), site.Sql(
                 "select FullName||'|'||Sex||'|'||Email||'|'||Tel||'|'||Fax||'|'||Address||'|'||QQ||'|'||Msn||'|'||Password from member where MemberName=@p0", name));
 
             b.Post(new Dictionary<string, string> { { b.NameOf("DetailContent$Password"), "new" } }, "SaveButton");
-            Assert.Equal(MD5("new"), site.Sql("select Password from member where MemberName=@p0", name));
+            Assert.Equal(Md5("new"), site.Sql("select Password from member where MemberName=@p0", name));
 
             b.Post(eventTarget: b.NameOf("MemberControlMenu1$EditLinkButton"));
             Assert.EndsWith("/Index.aspx?Language=0", b.Url.PathAndQuery);
@@ -156,7 +152,7 @@ namespace Site.Tests
         [Fact]
         public void MembersOnlyArticleIsShownOnlyWhileAMemberWhoseGroupHoldsTheRightIsSignedIn()
         {
-            string menuFile = Unique(), title = Unique(), group = Unique();
+            string menuFile = Unique("m"), title = Unique("m"), group = Unique("m");
             site.Sql("insert into menu (MenuName, FileName, Attributer, SiteLanguage, Encrypt, Show, Location, Target, OrderId, Href) values ('会员专区', @p0, 1, 0, 1, 1, 1, '_self', 0, '')", menuFile);
             long menuId = (long)site.Sql("select MenuId from menu where FileName=@p0", menuFile);
             site.Sql("insert into ArticleClass (MenuId, ParentId, ClassName, FileName, OrderId, SiteLanguage) values (@p0, 0, '会员专区', @p1, 0, 0)", menuId, menuFile);

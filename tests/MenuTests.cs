@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -12,7 +13,6 @@ namespace Site.Tests
         readonly SiteFixture site;
         public MenuTests(SiteFixture site) { this.site = site; }
 
-        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
 
         Browser AddMenu(Browser b, string name, string fileName, string kind, string href = "")
         {

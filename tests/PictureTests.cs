@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -15,7 +16,6 @@ namespace Site.Tests
         // A 1x1 GIF.
         static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
 
-        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
 
         /// <summary>A picture menu and its root class, as manage_Menu's Add_Click writes them; returns the MenuId.</summary>
         string NewMenu(string file, int encrypt = 0)
@@ -42,13 +42,6 @@ namespace Site.Tests
             return m.Success ? m.Groups[1].Value : null;
         }
 
-        /// <summary>The name prefix of the grid row that shows <paramref name="text"/>.</summary>
-        static string RowOf(Browser b, string grid, string text)
-        {
-            int at = b.Html.IndexOf(text, StringComparison.Ordinal);
-            Assert.True(at >= 0, text + " is not listed");
-            return Regex.Match(b.Html.Substring(at), "name=\"([^\"]*\\$" + grid + "\\$ctl\\d+\\$)").Groups[1].Value;
-        }
 
         [Fact]
         public void UploadedImageIsSavedUnderTheMenuAndHandedToTheForm()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -16,7 +17,7 @@ namespace Site.Tests
             site.NewBrowser().Get("/search.aspx?key=x");
         }
 
-        static string Word() { return "p" + Guid.NewGuid().ToString("N").Substring(0, 10); }
+        static string Word() { return Unique("p"); }
 
         long Insert(string sql, params object[] args)
         {
@@ -48,13 +49,6 @@ namespace Site.Tests
                 "values(@p0,@p1,@p2,'N1',10,'/UpLoad/s.jpg','/UpLoad/b.jpg','a0','a1',@p3,0)", cls, menu, name, addTime);
         }
 
-        /// <summary>The name prefix ("…$ProductList$ctl03$") of the grid row showing <paramref name="text"/>.</summary>
-        static string RowOf(Browser b, string grid, string text)
-        {
-            int at = b.Html.IndexOf(text, StringComparison.Ordinal);
-            Assert.True(at >= 0, text + " is not listed");
-            return Regex.Match(b.Html.Substring(at), "name=\"([^\"]*\\$" + grid + "\\$ctl\\d+\\$)").Groups[1].Value;
-        }
 
         [Fact]
         public void AdminConfiguresTwoAttributes()

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -89,11 +90,6 @@ namespace Site.Tests
             return site.NewBrowser().SignIn(name, password);
         }
 
-        static string Md5(string s)
-        {
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-                return string.Concat(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(s)).Select(x => x.ToString("X2")));
-        }
 
         [Fact]
         public void ManagerChangesPenNameAndPassword()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -11,7 +12,6 @@ namespace Site.Tests
         readonly SiteFixture site;
         public ShopTests(SiteFixture site) { this.site = site; }
 
-        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
 
         // A product menu (kind 3) with its root class and attribute row, as manage_Menu.Add_Click writes them; returns the class id.
         long NewShop(out long menuId)

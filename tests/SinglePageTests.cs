@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -11,7 +12,6 @@ namespace Site.Tests
         readonly SiteFixture site;
         public SinglePageTests(SiteFixture site) { this.site = site; }
 
-        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 10); }
 
         // A single-page menu (kind 0) with its root page, the rows manage_Menu.Add_Click writes.
         long NewMenu(string name, string fileName, int encrypt = 0, bool rootPage = true)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Site.Tests.TestData;
 
 namespace Site.Tests
 {
@@ -142,11 +143,9 @@ namespace Site.Tests
         public void ManagerWithoutARightSeesItsButtonDisabled()
         {
             site.Admin();
-            string name = "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            string name = Unique("t");
             long role = (long)site.Sql("insert into managerRole (Title,SiteLanguage,RoleList,IsAdmin) values (@p0,0,'C_Template.aspx,D_Template.aspx_a,',0); select last_insert_rowid();", name);
-            string hash;
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-                hash = BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("pw" + name))).Replace("-", "");
+            string hash = Md5("pw" + name);
             site.Sql("insert into manager (ManagerName,Password,PenName,RoleId) values (@p0,@p1,@p0,@p2)", name, hash, "," + role + ",");
             var b = site.NewBrowser().SignIn(name, "pw" + name).Get("/manage/Template.aspx");
             Func<string, bool> disabled = id => Regex.IsMatch(b.Html, "<input[^>]*name=\"" + Regex.Escape(Button(b, "Plain", id)) + "\"[^>]*disabled=\"disabled\"");
