@@ -83,10 +83,7 @@ namespace PelsaVio.Web
             {
                 string id = row[valueField].ToString();
                 TreeNode node = RightsNode(row[textField].ToString(), attributer + "_" + id, roleList);
-                StringBuilder text = new StringBuilder(node.Text);
-                for (int i = 0; i < labels.Length; i++)
-                    text.Append(CheckBox(i + 1, string.Format("{0}_{1}_{2}", attributer, id, (char)('a' + i)), labels[i], roleList));
-                node.Text = text.ToString();
+                node.Text += ActionBoxes(attributer, id, labels, roleList);
                 parent.ChildNodes.Add(node);
                 PopulateTreeNode(table, node, textField, valueField, parentField, Convert.ToInt32(row[valueField]), fileNameField, attributer, roleList);
             }
@@ -111,16 +108,13 @@ namespace PelsaVio.Web
             {
                 string id = row[valueField].ToString();
                 TreeNode node = RightsNode(row[textField].ToString(), attributer + "_" + id, roleList);
-                StringBuilder text = new StringBuilder(node.Text);
-                for (int i = 0; i < labels.Length; i++)
-                    text.Append(CheckBox(i + 1, string.Format("{0}_{1}_{2}", attributer, id, (char)('a' + i)), labels[i], roleList));
+                node.Text += ActionBoxes(attributer, id, labels, roleList);
                 if (attributer == "3" && rootParentId == 0)
                 {
                     string menuId = row["MenuId"].ToString();
-                    text.Append(CheckBox(7, string.Format("m{0}_g", menuId), "订单/支付/配送", roleList));
-                    text.Append(CheckBox(8, string.Format("m{0}_h", menuId), "产品属性", roleList));
+                    node.Text += CheckBox(7, string.Format("m{0}_g", menuId), "订单/支付/配送", roleList)
+                        + CheckBox(8, string.Format("m{0}_h", menuId), "产品属性", roleList);
                 }
-                node.Text = text.ToString();
                 parent.ChildNodes.Add(node);
                 PopulateManagerTreeNode(table, node, textField, valueField, parentField, Convert.ToInt32(row[valueField]), fileNameField, attributer, roleList);
             }
@@ -195,6 +189,15 @@ namespace PelsaVio.Web
             node.Checked = HasRole(roleList, value);
             node.Expand();
             return node;
+        }
+
+        /// <summary>checkbox1… holding "{attributer}_{id}_{a…}", one a label.</summary>
+        static string ActionBoxes(string attributer, string id, string[] labels, string roleList)
+        {
+            StringBuilder html = new StringBuilder();
+            for (int i = 0; i < labels.Length; i++)
+                html.Append(CheckBox(i + 1, string.Format("{0}_{1}_{2}", attributer, id, (char)('a' + i)), labels[i], roleList));
+            return html.ToString();
         }
 
         static string CheckBox(int number, string value, string label, string roleList)
