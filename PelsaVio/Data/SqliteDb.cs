@@ -118,13 +118,13 @@ namespace PelsaVio.Data
                 if (limit == null) limit = top.Groups[1].Value;
             }
             string sql = "SELECT " + fields + " FROM " + table + Where(where);
-            if (!string.IsNullOrEmpty(orderBy) && orderBy.Trim() != "") sql += " ORDER BY " + orderBy;
+            if (!string.IsNullOrWhiteSpace(orderBy)) sql += " ORDER BY " + orderBy;
             return limit == null ? sql : sql + " LIMIT " + limit;
         }
 
         static string Where(string where)
         {
-            if (string.IsNullOrEmpty(where) || where.Trim() == "") return "";
+            if (string.IsNullOrWhiteSpace(where)) return "";
             return " WHERE " + LiteralRegex.Replace(where, DateLiteral);
         }
 

@@ -2,7 +2,8 @@ using System;
 using System.Configuration;
 using System.Web;
 using System.Web.Hosting;
-using System.Xml;
+using System.Data;
+using PelsaVio.Data.Xml;
 
 namespace PelsaVio.Web
 {
@@ -88,11 +89,8 @@ namespace PelsaVio.Web
         {
             try
             {
-                XmlDocument doc = new XmlDocument();
-                doc.Load(HostingEnvironment.MapPath(virtualPath));
-                XmlNode node = doc.SelectSingleNode(xpath);
-                XmlNode child = node == null ? null : node.SelectSingleNode(key);
-                return child == null ? "" : child.InnerText;
+                DataRow row = new XmlProvider(HostingEnvironment.MapPath(virtualPath)).ReadNode(xpath);
+                return row != null && row.Table.Columns.Contains(key) ? (string)row[key] : "";
             }
             catch (Exception)
             {
