@@ -191,8 +191,11 @@ namespace Site.Tests
             admin.Post(button: RowButton(admin, kept, "DisposalBt"));
             Assert.DoesNotContain("$Button0\"", admin.Html);
 
-            admin.Get("/manage/OrderList.aspx?MenuId=" + menuId);
-            admin.Post(button: RowButton(admin, cancelled, "DisposalBt")).Post(button: "Button0");
+            // the next order opened on the same page has its buttons back
+            admin.Post(new Dictionary<string, string> { { "BargainorStateList", "0,1,2,3" } }, "Search");
+            admin.Post(button: RowButton(admin, cancelled, "DisposalBt"));
+            Assert.DoesNotMatch("name=\"[^\"]*\\$Button1\"[^>]*disabled", admin.Html);
+            admin.Post(button: "Button0");
             Assert.Contains("订单取消操作成功", admin.Html);
             Assert.Equal(0L, site.Sql("select count(*) from orderTable where OrderId=@p0", cancelledId));
             Assert.Equal(0L, site.Sql("select count(*) from goods where OrderNum=@p0", cancelled));

@@ -94,6 +94,26 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void EnablingTheDefaultPackageReturnsToTheDefaultMasters()
+        {
+            string before = DefaultTemplate;
+            try
+            {
+                var b = site.Admin().Get("/manage/Template.aspx");
+                b.Post(button: Button(b, "Plain", "EnabledBt"));
+                Assert.Contains("<div id=\"plainIndex\">", site.NewBrowser().Get("/Index.aspx").Html);
+                b.Post(button: Button(b, "Default", "EnabledBt"));
+                Assert.Contains("模板启用成功！", b.Html);
+                Assert.Equal("Default", DefaultTemplate);
+                Assert.False(Directory.Exists(SitePath("Master/zh-CN")));
+                var v = site.NewBrowser().Get("/Index.aspx");
+                Assert.DoesNotContain("plainIndex", v.Html);
+                Assert.Contains("<div id=\"top\">", v.Html);
+            }
+            finally { Restore(before); }
+        }
+
+        [Fact]
         public void UpdatingAPackageInstallsItsEditedPages()
         {
             string before = DefaultTemplate, package = CopyOfPlain();

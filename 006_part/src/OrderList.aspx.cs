@@ -231,6 +231,12 @@ public partial class manage_OrderList : System.Web.UI.Page
                      this.Button2.Enabled = false;
                      this.Button0.Visible = false;
                  }
+                 else
+                 {
+                     this.Button1.Enabled = true;
+                     this.Button2.Enabled = true;
+                     this.Button0.Visible = true;
+                 }
                  Db.Close();
                  break;
        }
