@@ -39,6 +39,11 @@ namespace Site.Tests
             Assert.EndsWith("/manage/Login.aspx", b.Url.AbsolutePath);
             b.SignIn();
             Assert.EndsWith("/manage/Desktop.aspx", b.Url.AbsolutePath);
+            // the gate runs before the page's own code, which needs a MenuId
+            b = site.NewBrowser().Get("/manage/Article.aspx");
+            Assert.EndsWith("/manage/Login.aspx", b.Url.AbsolutePath);
+            b.SignIn();
+            Assert.EndsWith("/manage/Article.aspx", b.Url.AbsolutePath);
         }
 
         [Fact]

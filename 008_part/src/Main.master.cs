@@ -9,6 +9,11 @@ using System.Web.UI.HtmlControls;
 using PelsaVio.Web;
 public partial class manage_Main : System.Web.UI.MasterPage
 {
+    // The sign-in gate runs at the master's Init, before any content page's Load.
+    protected void Page_Init(object sender, EventArgs e)
+    {
+        ManagerLogin.Validate();
+    }
     protected void Page_Load(object sender, EventArgs e)
     {
         if (ManagerLogin.Validate())
