@@ -110,6 +110,56 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void HomePageShowsTheNewestPollWhoseBoxVotes()
+        {
+            string title = "投票" + Key();
+            site.Admin().Get("/manage/Vote.aspx").Post(new Dictionary<string, string> { { "VoteTitle", title }, { "TypeList", "true" },
+                { "LockedList", "false" }, { "LabelStr", "甲\r\n乙\r\n丙" }, { "ValueStr", "0\r\n1\r\n2" } }, "Save");
+            var home = site.NewBrowser().Get("/Index.aspx");
+            var box = Regex.Match(home.Html, "<div id=\"([^\"]*)\" data-vote=\"(\\d+)\" data-service=\"/WS_Vote.asmx\"");
+            Assert.True(box.Success);
+            Assert.Contains("<div class=\"voteTitle\">" + title + "</div>", home.Html);
+            Assert.Equal(3, Regex.Matches(home.Html, "type=\"checkbox\" name=\"" + box.Groups[1].Value + "_item\"").Count);
+            Assert.Contains(">丙</label>", home.Html);
+            Assert.Contains("onclick=\"VoteModuleVote(", home.Html);
+            // the box's script sends one flag per option
+            Assert.Equal("1|1|3", new Voter(site).Submit(long.Parse(box.Groups[2].Value), "1|0|1"));
+            Assert.DoesNotContain(title, home.Get("/Index.aspx?Language=1").Html);
+
+            // a locked poll shows its counts and no vote button
+            Sql("update Vote set Locked=1 where Title=@p0", title);
+            home.Get("/Index.aspx");
+            Assert.Contains(">丙</label><span id=\"" + box.Groups[1].Value + "_c2\"> 3 票</span>", home.Html);
+            Assert.DoesNotContain("onclick=\"VoteModuleVote(", home.Html);
+        }
+
+        [Fact]
+        public void HomePageListsANewNoticeWhoseLinkOpensIt()
+        {
+            string k = Key(), title = "公告" + k;
+            site.Admin().Get("/manage/Notice.aspx").Post(new Dictionary<string, string> { { "NoticeTitle", title }, { "NoticeContent", "<p>正文" + k + "</p>" } }, "Save");
+            var b = site.NewBrowser().Get("/Index.aspx");
+            var link = Regex.Match(b.Html, "<a href=\"(NoticeDatail\\.aspx\\?Id=\\d+)&amp;Language=0\">" + title + "</a>");
+            Assert.True(link.Success);
+            Assert.Contains("<p>正文" + k + "</p>", b.Get("/" + link.Groups[1].Value + "&Language=0").Html);
+            Assert.DoesNotContain(title, b.Get("/Index.aspx?Language=1").Html);
+        }
+
+        [Fact]
+        public void HomePageShowsTextAndLogoLinks()
+        {
+            string k = Key();
+            var b = site.Admin().Get("/manage/FriendLink.aspx");
+            b.Post(new Dictionary<string, string> { { "TypeList", "false" }, { "FriendLinkTitle", "文字" + k }, { "Url", "http://t" + k + ".example/" } }, "Save");
+            b.Post(new Dictionary<string, string> { { "TypeList", "true" }, { "FriendLinkTitle", "图" + k }, { "Url", "http://l" + k + ".example/" },
+                { "PicLogo", "/UpLoad/FriendLink/" + k + ".png" } }, "Save");
+            var home = site.NewBrowser().Get("/Index.aspx");
+            Assert.Contains("<li><a href=\"http://l" + k + ".example/\"><img src=\"/UpLoad/FriendLink/" + k + ".png\" alt=\"图" + k + "\" /></a></li>"
+                + "<li><a href=\"http://t" + k + ".example/\">文字" + k + "</a></li>", home.Html);
+            Assert.DoesNotContain(k, home.Get("/Index.aspx?Language=1").Html);
+        }
+
+        [Fact]
         public void VotesAddOneToEachChosenOption()
         {
             long id = NewPoll();

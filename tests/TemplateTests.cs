@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -111,6 +112,25 @@ namespace Site.Tests
                 Assert.Contains("<div id=\"top\">", v.Html);
             }
             finally { Restore(before); }
+        }
+
+        [Fact]
+        public void APackageShowsItsCustomTagAndTheHomeModules()
+        {
+            string before = DefaultTemplate, package = CopyOfPlain(), name = Unique("tag");
+            site.Admin().Get("/manage/CustomTag.aspx").Post(new Dictionary<string, string> { { "CustomTagName", name }, { "CustomTagContent", "<b>热线" + name + "</b>" } }, "Save");
+            site.Sql("insert into Notice (Title,SiteLanguage) values (@p0,0)", "公告" + name);
+            string index = SitePath("Template/" + package + "/zh-CN/Index.htm");
+            File.WriteAllText(index, File.ReadAllText(index).Replace("<div id=\"plainFoot\">", "<div id=\"plainFoot\"><%CustomTag TagName=\"" + name + "\"%>"));
+            try
+            {
+                var b = site.Admin().Get("/manage/Template.aspx");
+                b.Post(button: Button(b, package, "EnabledBt"));
+                var v = site.NewBrowser().Get("/Index.aspx");
+                Assert.Contains("<div id=\"plainFoot\"><b>热线" + name + "</b>", v.Html);
+                Assert.Contains(">公告" + name + "</a>", v.Html);
+            }
+            finally { Restore(before, package); }
         }
 
         [Fact]

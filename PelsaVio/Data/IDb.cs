@@ -6,8 +6,8 @@ namespace PelsaVio.Data
     {
         void Open();
         void Close();
-        DataRow TopRow(string fields, string table, string where, string orderBy);
-        System.Data.DataTable DataTable(string fields, string table, string where, string orderBy);
+        DataRow TopRow(string fields, string table, string where, string orderBy, params object[] args);
+        System.Data.DataTable DataTable(string fields, string table, string where, string orderBy, params object[] args);
         int Scalar(string expression, string table, string where);
         void Insert(string table, string[,] columns);
         void Update(string table, string[,] columns, string where);

@@ -42,12 +42,13 @@ namespace PelsaVio.Data
             conn = null;
         }
 
-        public DataRow TopRow(string fields, string table, string where, string orderBy)
+        // args: the values of the where clause's parameters @p0, @p1, …
+        public DataRow TopRow(string fields, string table, string where, string orderBy, params object[] args)
         {
             List<object[]> rows;
             string[] names, declared;
             Type[] guessed;
-            Read(Select(fields, table, where, orderBy, "1"), out names, out declared, out guessed, out rows);
+            Read(Select(fields, table, where, orderBy, "1"), args, out names, out declared, out guessed, out rows);
             if (rows.Count == 0) return null;
             System.Data.DataTable dt = new System.Data.DataTable();
             object[] values = new object[names.Length];
@@ -59,9 +60,9 @@ namespace PelsaVio.Data
             return dt.Rows.Add(values);
         }
 
-        public System.Data.DataTable DataTable(string fields, string table, string where, string orderBy)
+        public System.Data.DataTable DataTable(string fields, string table, string where, string orderBy, params object[] args)
         {
-            return Table(Select(fields, table, where, orderBy, null));
+            return Table(Select(fields, table, where, orderBy, null), args);
         }
 
         public System.Data.DataTable DataTablePageSplit(string fields, string table, string where, string orderBy, string pageIndex, string pageSize, string keyField)
@@ -69,7 +70,7 @@ namespace PelsaVio.Data
             int index, size;
             if (!int.TryParse(pageIndex, out index) || index < 1) index = 1;
             if (!int.TryParse(pageSize, out size) || size < 1) return DataTable(fields, table, where, orderBy);
-            return Table(Select(fields, table, where, orderBy, size + " OFFSET " + ((long)(index - 1) * size)));
+            return Table(Select(fields, table, where, orderBy, size + " OFFSET " + ((long)(index - 1) * size)), null);
         }
 
         public int Scalar(string expression, string table, string where)
@@ -157,10 +158,10 @@ namespace PelsaVio.Data
             using (SqliteCommand cmd = Command(sql, values)) cmd.ExecuteNonQuery();
         }
 
-        void Read(string sql, out string[] names, out string[] declared, out Type[] guessed, out List<object[]> rows)
+        void Read(string sql, object[] values, out string[] names, out string[] declared, out Type[] guessed, out List<object[]> rows)
         {
             rows = new List<object[]>();
-            using (SqliteCommand cmd = Command(sql, null))
+            using (SqliteCommand cmd = Command(sql, values == null ? null : new List<object>(values)))
             using (SqliteDataReader r = cmd.ExecuteReader())
             {
                 int n = r.FieldCount;
@@ -193,12 +194,12 @@ namespace PelsaVio.Data
             }
         }
 
-        System.Data.DataTable Table(string sql)
+        System.Data.DataTable Table(string sql, object[] values)
         {
             List<object[]> rows;
             string[] names, declared;
             Type[] guessed;
-            Read(sql, out names, out declared, out guessed, out rows);
+            Read(sql, values, out names, out declared, out guessed, out rows);
             System.Data.DataTable dt = new System.Data.DataTable();
             Type[] types = new Type[names.Length];
             for (int i = 0; i < names.Length; i++)
