@@ -87,6 +87,7 @@ function VoteModuleVote(id) {
             bool locked = (string)vote["Locked"] == "True";
             string type = (string)vote["Type"] == "True" ? "checkbox" : "radio";
             string[] labels = ((string)vote["LabelStr"]).Split('|'), counts = ((string)vote["ValueStr"]).Split('|');
+            string unit = Attributes["data-unit"];
             StringBuilder html = new StringBuilder();
             html.AppendFormat("<div class=\"voteTitle\">{0}</div><ul>", HttpUtility.HtmlEncode((string)vote["Title"]));
             for (int i = 0; i < labels.Length; i++)
@@ -95,7 +96,7 @@ function VoteModuleVote(id) {
                 if (!locked)
                     html.AppendFormat("<input type=\"{0}\" name=\"{1}_item\" id=\"{1}_{2}\" value=\"{2}\" />", type, ClientID, i);
                 html.AppendFormat("<label for=\"{0}_{1}\">{2}</label><span id=\"{0}_c{1}\">{3}</span></li>", ClientID, i, HttpUtility.HtmlEncode(labels[i]),
-                    locked && i < counts.Length ? HttpUtility.HtmlEncode(" " + counts[i] + " " + Text("VoteModule_VoteUnit")) : "");
+                    locked && i < counts.Length ? HttpUtility.HtmlEncode(" " + counts[i] + " " + unit) : "");
             }
             html.Append("</ul>");
             if (!locked)
