@@ -17,6 +17,15 @@ namespace Site.Tests
                 return BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", "");
         }
 
+        /// <summary>A browser signed in as a new manager whose group (not an admin group) holds <paramref name="roleList"/>.</summary>
+        public static Browser ManagerWith(SiteFixture site, string roleList)
+        {
+            string name = Unique("m");
+            long role = (long)site.Sql("insert into managerRole(Title,SiteLanguage,RoleList,IsAdmin) values(@p0,0,@p1,0); select last_insert_rowid()", name, roleList);
+            site.Sql("insert into manager(ManagerName,Password,PenName,RoleId,LoginUrl) values(@p0,@p1,@p0,@p2,'Default.aspx')", name, Md5("admin888"), "," + role + ",");
+            return site.NewBrowser().SignIn(name, "admin888");
+        }
+
         /// <summary>The name prefix ("…$Grid$ctl03$") of the grid row showing <paramref name="text"/>.</summary>
         public static string RowOf(Browser b, string grid, string text)
         {
