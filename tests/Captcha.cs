@@ -7,7 +7,7 @@ using System.Linq;
 namespace Site.Tests
 {
     /// <summary>Reads the sign-in code from the PNG that manage/Code.aspx serves, by drawing every code that
-    /// manage_Code can draw (four digits 0-8, no digit twice in a row) the same way and comparing the pixels.</summary>
+    /// manage_Code can draw (four digits 0-9, no digit twice in a row) the same way and comparing the pixels.</summary>
     public static class Captcha
     {
         public static string Read(byte[] png)
@@ -27,7 +27,7 @@ namespace Site.Tests
 
         static System.Collections.Generic.IEnumerable<string> Codes()
         {
-            for (int a = 0; a < 9; a++) for (int b = 0; b < 9; b++) for (int c = 0; c < 9; c++) for (int d = 0; d < 9; d++)
+            for (int a = 0; a < 10; a++) for (int b = 0; b < 10; b++) for (int c = 0; c < 10; c++) for (int d = 0; d < 10; d++)
                 if (a != b && b != c && c != d) yield return "" + a + b + c + d;
         }
 

@@ -30,6 +30,14 @@ namespace Site.Tests
             Assert.Contains("用户或密码错误", b.Html);
             b.Get("/manage/Default.aspx");
             Assert.EndsWith("/manage/Login.aspx", b.Url.AbsolutePath);
+            // a code serves one try: after a wrong password the same code no longer signs in
+            var form = new Dictionary<string, string> { { "UserName", "admin" }, { "Password", "wrong" }, { "Code", Captcha.Read(b.Bytes("/manage/Code.aspx")) } };
+            b.Post(form, "LoginBt");
+            Assert.Contains("用户或密码错误", b.Html);
+            form["Password"] = "admin888";
+            b.Post(form, "LoginBt");
+            Assert.Contains("验证码错误", b.Html);
+            Assert.EndsWith("/manage/Login.aspx", b.Url.AbsolutePath);
         }
 
         [Fact]

@@ -83,23 +83,25 @@ namespace ASP {
                 PelsaVio.Data.DbFactory factory = new PelsaVio.Data.DbFactory();
                 PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
-                // The whole PicClass table is read so ChildIdList can walk ParentId links down
-                // from _classId and collect the category and all its subcategories.
-                System.Data.DataTable classTable = db.DataTable("OrderId,ClassName,FileName,ParentId,PicClassId", "PicClass", "", "OrderId ASC");
-                string childIds = PelsaVio.Web.Function.ChildIdList(classTable, "PicClassId", "ParentId", _classId.ToString(), true);
-                // TOP is rows times columns so the grid is filled exactly; with the defaults 5 * 3
-                // = 15 pictures.
-                string fields = string.Format("TOP {0} ClassName,PicId,Title,PicPathSmall,PicShortContent,FileName", _rowNum * _columnsNum);
-                // childIds is placed straight into the IN list, so it must be a comma-separated
-                // list of numeric ids; an empty list would give "IN ()", which the SQL would
-                // reject.
-                string where = string.Format("SiteLanguage={0}  AND PicClassId IN ({1})", PelsaVio.Web.Website.GetLanguage(), childIds);
-                // Newest first; OrderId and then PicId break ties between pictures added at the
-                // same time.
-                picTable = db.DataTable(fields, "PicList", where, "AddTime DESC,OrderId ASC ,PicId DESC");
-                // Close is only reached when no call above throws, so an exception leaves the
-                // connection open.
-                db.Close();
+                try {
+                    // The whole PicClass table is read so ChildIdList can walk ParentId links down
+                    // from _classId and collect the category and all its subcategories.
+                    System.Data.DataTable classTable = db.DataTable("OrderId,ClassName,FileName,ParentId,PicClassId", "PicClass", "", "OrderId ASC");
+                    string childIds = PelsaVio.Web.Function.ChildIdList(classTable, "PicClassId", "ParentId", _classId.ToString(), true);
+                    // TOP is rows times columns so the grid is filled exactly; with the defaults 5 * 3
+                    // = 15 pictures.
+                    string fields = string.Format("TOP {0} ClassName,PicId,Title,PicPathSmall,PicShortContent,FileName", _rowNum * _columnsNum);
+                    // childIds is placed straight into the IN list, so it must be a comma-separated
+                    // list of numeric ids; an empty list would give "IN ()", which the SQL would
+                    // reject.
+                    string where = string.Format("SiteLanguage={0}  AND PicClassId IN ({1})", PelsaVio.Web.Website.GetLanguage(), childIds);
+                    // Newest first; OrderId and then PicId break ties between pictures added at the
+                    // same time.
+                    picTable = db.DataTable(fields, "PicList", where, "AddTime DESC,OrderId ASC ,PicId DESC");
+                }
+                finally {
+                    db.Close();
+                }
                 // Absolute expiry is MaxValue and sliding expiry is ten minutes, so the entry
                 // lives until ten minutes pass with no read of it.
                 System.Web.HttpContext.Current.Cache.Insert(cacheKey, picTable, null, System.DateTime.MaxValue, System.TimeSpan.FromMinutes(10));
@@ -446,20 +448,22 @@ namespace ASP {
                 PelsaVio.Data.DbFactory factory = new PelsaVio.Data.DbFactory();
                 PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
-                // The whole ProductClass table is loaded so ChildIdList can gather the category
-                // and all its descendants from ParentId links.
-                System.Data.DataTable classTable = db.DataTable("OrderId,ClassName,FileName,ParentId,ProductClassId", "ProductClass", "", "OrderId ASC");
-                string childIds = PelsaVio.Web.Function.ChildIdList(classTable, "ProductClassId", "ParentId", _classId.ToString(), true);
-                // The row limit equals one full grid: with the defaults 5 * 3 = 15 products.
-                string fields = string.Format("TOP {0} ClassName,ProductId,ProductName,ProductNumber,Price,PicPathSmall,ProductShortContent,FileName", _rowNum * _columnsNum);
-                // childIds is put into the SQL text as is and must be a comma-separated numeric
-                // list; an empty list would give "IN ()".
-                string where = string.Format("SiteLanguage={0}  AND ProductClassId IN ({1})", PelsaVio.Web.Website.GetLanguage(), childIds);
-                // Newest products come first; OrderId and then ProductId settle ties in AddTime.
-                productTable = db.DataTable(fields, "ProductList", where, "AddTime DESC,OrderId ASC,ProductId DESC");
-                // Close runs only when the queries succeed; an exception before it leaves the
-                // connection open.
-                db.Close();
+                try {
+                    // The whole ProductClass table is loaded so ChildIdList can gather the category
+                    // and all its descendants from ParentId links.
+                    System.Data.DataTable classTable = db.DataTable("OrderId,ClassName,FileName,ParentId,ProductClassId", "ProductClass", "", "OrderId ASC");
+                    string childIds = PelsaVio.Web.Function.ChildIdList(classTable, "ProductClassId", "ParentId", _classId.ToString(), true);
+                    // The row limit equals one full grid: with the defaults 5 * 3 = 15 products.
+                    string fields = string.Format("TOP {0} ClassName,ProductId,ProductName,ProductNumber,Price,PicPathSmall,ProductShortContent,FileName", _rowNum * _columnsNum);
+                    // childIds is put into the SQL text as is and must be a comma-separated numeric
+                    // list; an empty list would give "IN ()".
+                    string where = string.Format("SiteLanguage={0}  AND ProductClassId IN ({1})", PelsaVio.Web.Website.GetLanguage(), childIds);
+                    // Newest products come first; OrderId and then ProductId settle ties in AddTime.
+                    productTable = db.DataTable(fields, "ProductList", where, "AddTime DESC,OrderId ASC,ProductId DESC");
+                }
+                finally {
+                    db.Close();
+                }
                 // A sliding ten-minute expiry with no absolute end: the list is refreshed only
                 // after ten minutes pass with no request reading it.
                 System.Web.HttpContext.Current.Cache.Insert(cacheKey, productTable, null, System.DateTime.MaxValue, System.TimeSpan.FromMinutes(10));

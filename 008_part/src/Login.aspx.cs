@@ -46,6 +46,8 @@ public partial class manage_Login : System.Web.UI.Page
     {
         if (args.Value == (string)Session["code"])
         {
+            // A code serves one try only, right or wrong, so each sign-in needs a newly drawn image.
+            Session["code"] = null;
             args.IsValid = true;
         }
         else

@@ -51,8 +51,8 @@ public partial class manage_Code : System.Web.UI.Page
                 do
                 {
                     rng.GetBytes(buffer);
-                } while (buffer[0] >= 252);
-                int intR = buffer[0] % 9;
+                } while (buffer[0] >= 250);
+                int intR = buffer[0] % 10;
                 // Two equal digits in a row restart the whole code from scratch.
                 if (j != -1 && j == intR)
                 {

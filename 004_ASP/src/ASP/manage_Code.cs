@@ -44,7 +44,7 @@ namespace ASP {
                 byte[] buffer = new byte[4];
                 for (int i = 1; i < VcodeNum + 1; i++) {
                     rng.GetBytes(buffer);
-                    int index = (int)(BitConverter.ToUInt32(buffer, 0) % 9);
+                    int index = (int)(BitConverter.ToUInt32(buffer, 0) % 10);
                     if (previous != -1 && previous == index) {
                         return RndNum(VcodeNum);
                     }
