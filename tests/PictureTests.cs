@@ -143,6 +143,44 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ManagerCannotDeleteOrOverwriteAPictureOutsideTheirRights()
+        {
+            string file = Unique("ri"), sub = Unique("sub"), other = Unique("他"), own = Unique("己");
+            string id = NewMenu(file);
+            site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,SiteLanguage) values (@p0,@p1,'子',@p2,0)", int.Parse(id), int.Parse(ClassId(file)), sub);
+            NewPic(id, ClassId(file), other);
+            NewPic(id, ClassId(sub), own);
+            var b = ManagerWith(site, "2_" + ClassId(sub) + "_a,").Get("/manage/Pic.aspx?MenuId=" + id);
+            b.Post(button: RowOf(b, "PicList", other) + "DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from Pic where Title=@p0", other));
+            // the edit of a picture in the other class, saved under the class the manager may edit
+            b.Post(button: RowOf(b, "PicList", other) + "EditBt");
+            b.Post(new Dictionary<string, string> { { "PicClassList", ClassId(sub) }, { "PicTitle", "改" + other } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Assert.Equal(1L, site.Sql("select count(*) from Pic where Title=@p0 and PicClassId=@p1", other, int.Parse(ClassId(file))));
+            b.Post(button: RowOf(b, "PicList", own) + "EditBt");
+            b.Post(new Dictionary<string, string> { { "PicTitle", "改" + own } }, "Save");
+            Assert.Contains("图文更新成功！", b.Html);
+        }
+
+        [Fact]
+        public void PagingASearchKeepsTheSearchedClass()
+        {
+            string file = Unique("sp"), sub = Unique("sub"), sib = Unique("sib");
+            string id = NewMenu(file);
+            foreach (string f in new[] { sib, sub })
+                site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,SiteLanguage) values (@p0,@p1,@p2,@p2,0)", int.Parse(id), int.Parse(ClassId(file)), f);
+            for (int i = 0; i < 21; i++) NewPic(id, ClassId(sub), "子图" + i);
+            NewPic(id, ClassId(sib), "旁图" + sib);
+            var b = site.Admin().Get("/manage/Pic.aspx?MenuId=" + id);
+            b.Post(new Dictionary<string, string> { { "SearchClassList", ClassId(sub) } }, "SearchBt");
+            b.Post(eventTarget: "PicList", eventArgument: "Page$2").Post(eventTarget: "PicList", eventArgument: "Page$1");
+            Assert.Equal(ClassId(sub), b.Value("SearchClassList"));
+            Assert.Contains("子图", b.Text);
+            Assert.DoesNotContain("旁图" + sib, b.Text);
+        }
+
+        [Fact]
         public void ClassIsAddedUnderAParentAndItsFileNameMustBeNew()
         {
             string file = Unique("cl"), sub = Unique("sub");

@@ -63,6 +63,7 @@ namespace Site.Tests
             try
             {
                 var b = site.Admin().Get("/manage/Template.aspx");
+                Assert.DoesNotContain((string)site.Sql("select Password from manager where ManagerName='admin'"), b.Html);
                 b.Post(button: Button(b, "Plain", "EnabledBt"));
                 Assert.Contains("模板启用成功！", b.Html);
                 Assert.True(Checked(b, "Plain"));

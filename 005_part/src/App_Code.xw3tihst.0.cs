@@ -102,10 +102,15 @@ public class manage_Pic : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         PicList.DataSource = dt;
         PicList.DataBind();
 
+        string searchClassValue = SearchClassList.SelectedValue;
         SearchClassList.DataSource = viewTable;
         SearchClassList.DataTextField = "ClassNameText";
         SearchClassList.DataValueField = "PicClassId";
         SearchClassList.DataBind();
+        if (IsSearch.Value == "1")
+        {
+            SearchClassList.SelectedValue = searchClassValue;
+        }
     }
 
     protected void CustomValidator1_ServerValidate(object source, ServerValidateEventArgs args)
@@ -206,6 +211,16 @@ public class manage_Pic : System.Web.UI.Page, System.Web.SessionState.IRequiresS
                                         {"PicContent",PicContent.Value, "NText","0"}};
                 int editId;
                 int.TryParse(EditId.Value, out editId);
+                DataRow editDr = DB.TopRow("PicClassId", "Pic", "PicId=@p0", "", editId);
+                if (editDr != null && !PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("2_{0}_a", (string)editDr["PicClassId"])))
+                {
+                    DB.Close();
+                    Msg.CssClass = "errorMsg";
+                    Msg.Text = "您无此权限";
+                    Msg.Visible = true;
+                    MsgUpdatePanel.Update();
+                    return;
+                }
                 DB.Update("Pic", column, string.Format("PicId ={0}", editId));
                 DB.Close();
                 Msg.Text = "图文更新成功！";
@@ -237,6 +252,11 @@ public class manage_Pic : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     {
         int delRow = e.RowIndex;
         string delPicId = PicList.DataKeys[delRow].Values[0].ToString();
+        if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("2_{0}_b", PicList.DataKeys[delRow].Values[1])))
+        {
+            e.Cancel = true;
+            return;
+        }
 
         PelsaVio.Data.DbFactory df = new PelsaVio.Data.DbFactory();
         PelsaVio.Data.IDb DB = df.DriverDb();

@@ -14,11 +14,9 @@ using System; using System.Data; using System.Configuration; using System.Collec
         if (!IsPostBack)
         {
             string managerName = (string)Session["ManagerName"];
-            string sessionPassword = (string)Session["password"];
             if (managerName != null)
             {
                 PostMangerName.Value = managerName;
-                PostPassword.Value = sessionPassword;
             }
             Bind();
         }
@@ -312,7 +310,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
         SqlDb.Open();
         //隐藏登录验证
         string postMangerName = PostMangerName.Value;
-        string postPassword = PostPassword.Value;
+        string postPassword = (string)Session["password"];
         if (postMangerName != null)
         {
             postMangerName = postMangerName.Replace("'", "''");

@@ -6,6 +6,5 @@ public partial class manage_Template
     protected Label Msg;
     protected UpdatePanel MsgUpdatePanel;
     protected HiddenField PostMangerName;
-    protected HiddenField PostPassword;
     protected GridView TemplateList;
 }

@@ -2,7 +2,6 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h3>模板管理</h3>
     <asp:HiddenField ID="PostMangerName" runat="server" />
-    <asp:HiddenField ID="PostPassword" runat="server" />
     <asp:UpdatePanel ID="MsgUpdatePanel" runat="server" UpdateMode="Conditional">
         <ContentTemplate>
             <asp:Label ID="Msg" runat="server" CssClass="msg" />
