@@ -116,13 +116,19 @@ public class manage_ArticleClass : System.Web.UI.Page, System.Web.SessionState.I
             PelsaVio.Data.DbFactory df = new PelsaVio.Data.DbFactory();
             PelsaVio.Data.IDb DB = df.DriverDb();
             DB.Open();
-            string[,] column ={ { "ClassName", newClassName, "NVarChar", "0" },
-                                    { "FileName", newFileName, "NVarChar", "32" },
-                                    { "OrderId", newOrderId, "int","0"}};
-            string oldClassId = ArticleClassList.DataKeys[newRow].Values[0].ToString();
-            string updateWhere = string.Format("ArticleClassId={0}", oldClassId);
-            DB.Update("ArticleClass", column, updateWhere);
-            DB.Close();
+            try
+            {
+                string[,] column ={ { "ClassName", newClassName, "NVarChar", "0" },
+                                        { "FileName", newFileName, "NVarChar", "32" },
+                                        { "OrderId", newOrderId, "int","0"}};
+                string oldClassId = ArticleClassList.DataKeys[newRow].Values[0].ToString();
+                string updateWhere = string.Format("ArticleClassId={0}", oldClassId);
+                DB.Update("ArticleClass", column, updateWhere);
+            }
+            finally
+            {
+                DB.Close();
+            }
             Msg.Text = "分类编辑成功！";
             Msg.Visible = true;
         }

@@ -174,44 +174,49 @@ public partial class manage_MemberRole : System.Web.UI.Page
         db.Open();
 
         DataRow Data = db.TopRow("*", "memberRole", string.Format("roleId={0}", EditRoleId), "");
-        DataTable MenuDataTable = db.DataTable("MenuId,MenuName,Attributer", "menu", string.Format("Attributer<901 AND SiteLanguage={0} ", ManageSiteInfo.SiteLanguage()), "Location ASC, OrderId ASC,MenuId ASC");
-        for (int i = 0; i < MenuDataTable.Rows.Count; i++)
+        try
         {
-            DataRow row = MenuDataTable.Rows[i];
-            string Attributer = row["Attributer"].ToString();
-            string MenuId = row["MenuId"].ToString();
-            DataTable Table;
-            switch (Attributer)
+            DataTable MenuDataTable = db.DataTable("MenuId,MenuName,Attributer", "menu", string.Format("Attributer<901 AND SiteLanguage={0} ", ManageSiteInfo.SiteLanguage()), "Location ASC, OrderId ASC,MenuId ASC");
+            for (int i = 0; i < MenuDataTable.Rows.Count; i++)
             {
-                case "0": Table = db.DataTable("Title,FileName,ParentId,SinglePageId", "SinglePage", string.Format("MenuId={0}", MenuId), "OrderId ASC");
-                    Table.Columns["Title"].ColumnName = "ClassName";
-                    Table.Columns["SinglePageId"].ColumnName = "id";
-                    break;
-                case "1": Table = db.DataTable("ClassName,FileName,ParentId,ArticleClassId", "articleClass", string.Format("MenuId={0}", MenuId), "OrderId ASC");
-                    Table.Columns["ArticleClassId"].ColumnName = "id";
-                    break;
-                case "2": Table = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", string.Format("MenuId={0}", MenuId), "OrderId ASC");
-                    Table.Columns["PicClassId"].ColumnName = "id";
-                    break;
-                case "3": Table = db.DataTable("ClassName,FileName,ParentId,ProductClassId", "productClass", string.Format("MenuId={0}", MenuId), "OrderId ASC");
-                    Table.Columns["ProductClassId"].ColumnName = "id";
-                    break;
-                case "4": Table = db.DataTable("MenuName,FileName,MessageConfigId,0 as ParentId", "MessageConfig", string.Format("MenuId={0}", MenuId), "");
-                    Table.Columns["MenuName"].ColumnName = "ClassName";
-                    Table.Columns["MessageConfigId"].ColumnName = "id";
-                    break;
-                default: Table = null;
-                    break;
-            }
-            if (Table != null && Table.Rows.Count > 0)
-            {
-                TreeNode Node = new TreeNode();
-                PelsaVio.Web.Function.PopulateTreeNode(Table, Node, "ClassName", "id", "ParentId", 0, "FileName", Attributer, (string)Data["RoleList"]);
-                MemberTreeView.Nodes.Add(Node.ChildNodes[0]);
+                DataRow row = MenuDataTable.Rows[i];
+                string Attributer = row["Attributer"].ToString();
+                string MenuId = row["MenuId"].ToString();
+                DataTable Table;
+                switch (Attributer)
+                {
+                    case "0": Table = db.DataTable("Title,FileName,ParentId,SinglePageId", "SinglePage", string.Format("MenuId={0}", MenuId), "OrderId ASC");
+                        Table.Columns["Title"].ColumnName = "ClassName";
+                        Table.Columns["SinglePageId"].ColumnName = "id";
+                        break;
+                    case "1": Table = db.DataTable("ClassName,FileName,ParentId,ArticleClassId", "articleClass", string.Format("MenuId={0}", MenuId), "OrderId ASC");
+                        Table.Columns["ArticleClassId"].ColumnName = "id";
+                        break;
+                    case "2": Table = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", string.Format("MenuId={0}", MenuId), "OrderId ASC");
+                        Table.Columns["PicClassId"].ColumnName = "id";
+                        break;
+                    case "3": Table = db.DataTable("ClassName,FileName,ParentId,ProductClassId", "productClass", string.Format("MenuId={0}", MenuId), "OrderId ASC");
+                        Table.Columns["ProductClassId"].ColumnName = "id";
+                        break;
+                    case "4": Table = db.DataTable("MenuName,FileName,MessageConfigId,0 as ParentId", "MessageConfig", string.Format("MenuId={0}", MenuId), "");
+                        Table.Columns["MenuName"].ColumnName = "ClassName";
+                        Table.Columns["MessageConfigId"].ColumnName = "id";
+                        break;
+                    default: Table = null;
+                        break;
+                }
+                if (Table != null && Table.Rows.Count > 0)
+                {
+                    TreeNode Node = new TreeNode();
+                    PelsaVio.Web.Function.PopulateTreeNode(Table, Node, "ClassName", "id", "ParentId", 0, "FileName", Attributer, (string)Data["RoleList"]);
+                    MemberTreeView.Nodes.Add(Node.ChildNodes[0]);
+                }
             }
         }
-
-        db.Close();
+        finally
+        {
+            db.Close();
+        }
 
         RoleId.Text = Data["roleId"].ToString();
         RoleTitle.Text = Data["Title"].ToString();

@@ -197,7 +197,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
         foreach (DirectoryInfo d in masterSubDirectoryInfo)
         {
             string dirPath = d.FullName;
-            if (!dirPath.Contains("Default"))
+            if (!d.Name.Contains("Default"))
             {
                 PelsaVio.Web.FSO.Del(dirPath);
 

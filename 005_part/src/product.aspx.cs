@@ -50,6 +50,7 @@ public partial class manage_Product : System.Web.UI.Page
             driver.Insert("ProductConfig",inserts);
         }
         DataRow productConfigRow=driver.TopRow("ProductConfigId,AttributeNum,Attribute0,Attribute1,Attribute2,Attribute3,Attribute4,Attribute5,Attribute6,Attribute7,Attribute8,Attribute9,Attribute10,Attribute11,Attribute12,Attribute13,Attribute14","ProductConfig",string.Format("MenuId={0}",menuId),"");
+        driver.Close();
         ProductConfigId.Value=((string)(productConfigRow["ProductConfigId"])).ToString();
         int attributeNum=Convert.ToInt32((string)(productConfigRow["AttributeNum"]));
         AttributeNum.SelectedValue=attributeNum.ToString();
