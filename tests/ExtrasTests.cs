@@ -232,5 +232,19 @@ namespace Site.Tests
             }
             Assert.Equal(0L, Sql("select count(*) from FriendLink where Title like @p0", "%" + k));
         }
-    }
+    
+
+        [Fact]
+        public void AManagerLackingTheLinkRightsCannotAddEditOrDeleteLinks()
+        {
+            string k = Key(), t = "链" + k;
+            Sql("insert into FriendLink(Title,Type,Url,SiteLanguage) values(@p0,0,'http://a.example/',0)", t);
+            var b = ManagerWith(site, "C_FriendLink.aspx,").Get("/manage/FriendLink.aspx");
+            Click(b, t, "DelBt");
+            b.Post(new Dictionary<string, string> { { "FriendLinkTitle", "新" + k }, { "Url", "http://b.example/" } }, "Save");
+            Click(b, t, "EditBt").Post(new Dictionary<string, string> { { "Url", "http://c.example/" } }, "Save");
+            Assert.Equal(1L, Sql("select count(*) from FriendLink where Title=@p0 and Url='http://a.example/'", t));
+            Assert.Equal(0L, Sql("select count(*) from FriendLink where Title=@p0", "新" + k));
+        }
+}
 }

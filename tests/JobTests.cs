@@ -115,5 +115,18 @@ namespace Site.Tests
             Assert.Contains("简历备注修改成功", admin.Html);
             Assert.Equal("约面试", site.Sql("select Remark from Resume where MenuId=@p0", int.Parse(menuId)));
         }
-    }
+    
+
+        [Fact]
+        public void AManagerLackingTheResumeRightsCannotChangeOrDeleteAResume()
+        {
+            string file, menuId = JobMenu(site.Admin(), out file), name = Unique("李");
+            long id = (long)site.Sql("insert into Resume(MenuId,FullName) values(@p0,@p1); select last_insert_rowid()", int.Parse(menuId), name);
+            var b = ManagerWith(site, "").Get("/manage/ResumeList.aspx?MenuId=" + menuId);
+            string row = RowOf(b, "ResumeList", name);
+            b.Post(button: row + "DelBt");
+            b.Post(button: row + "EditBt").Post(new Dictionary<string, string> { { "Remark", "改" } }, "Edit");
+            Assert.Equal("", site.Sql("select Remark from Resume where ResumeId=@p0", id));
+        }
+}
 }

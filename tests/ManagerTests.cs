@@ -164,5 +164,36 @@ namespace Site.Tests
             Assert.Contains("组删除成功", b.Html);
             Assert.Equal(0L, site.Sql("select count(*) from managerRole where RoleId=@p0", role));
         }
-    }
+    
+
+        [Fact]
+        public void AManagerLackingTheRightCannotAddEditOrDeleteAManager()
+        {
+            site.Admin();
+            string name = Unique("keep"), added = Unique("add");
+            site.Sql("insert into manager(ManagerName,Password,PenName,RoleId,LoginUrl) values(@p0,'x',@p0,',1,','Default.aspx')", name);
+            var b = ManagerWith(site, "C_Manager.aspx,").Get("/manage/Manager.aspx");
+            string row = Row(b, "ManagerList", ">" + name + "<");
+            b.Post(button: row + "$DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from manager where ManagerName=@p0", name));
+            b.Post(button: row + "$EditBt").Post(new Dictionary<string, string> { { b.NameOf(row + "$ChangPassword"), "pw" } }, button: row + "$UpdateBt");
+            Assert.Equal("x", site.Sql("select Password from manager where ManagerName=@p0", name));
+            b.Post(new Dictionary<string, string> { { "ManagerName", added }, { "Password", "pw" } }, "Save");
+            Assert.Equal(0L, site.Sql("select count(*) from manager where ManagerName=@p0", added));
+        }
+
+        [Fact]
+        public void AManagerLackingTheRightCannotAddEditOrDeleteAGroup()
+        {
+            string title = Unique("组");
+            long role = (long)site.Sql("insert into managerRole(Title,SiteLanguage,RoleList,IsAdmin) values(@p0,0,'',0); select last_insert_rowid()", title);
+            var b = ManagerWith(site, "C_ManagerRole.aspx,").Get("/manage/ManagerRole.aspx");
+            string row = Row(b, "ManagerRoleList", ">" + title + "<");
+            b.Post(button: row + "$DelBt");
+            b.Post(button: row + "$EditBt").Post(new Dictionary<string, string> { { "ctl00$ContentPlaceHolder1$IsAdmin", "on" } }, "Save");
+            Assert.Equal("0", site.Sql("select IsAdmin from managerRole where RoleId=@p0", role).ToString());
+            b.Post(new Dictionary<string, string> { { "AddRoleTitle", title + "2" } }, "AddClass");
+            Assert.Equal(0L, site.Sql("select count(*) from managerRole where Title=@p0", title + "2"));
+        }
+}
 }

@@ -279,5 +279,35 @@ namespace Site.Tests
             Assert.DoesNotContain("secret" + w + "</span>", v.Html);
             Assert.Contains("DetailContent_PlealseLogin", v.Html);
         }
-    }
+    
+
+        [Fact]
+        public void AClassRightCoversOnlyItsOwnStep()
+        {
+            var b = site.Admin();
+            string w = Word();
+            long menu = NewMenu(b, w), root = Root(menu);
+            long a = Insert("insert into ProductClass(ParentId,ClassName,FileName,MenuId,SiteLanguage,OrderId) values(@p0,@p1,@p2,@p3,0,1)", root, "A" + w, w + "a", menu);
+            long c = Insert("insert into ProductClass(ParentId,ClassName,FileName,MenuId,SiteLanguage,OrderId) values(@p0,@p1,@p2,@p3,0,2)", root, "C" + w, w + "c", menu);
+            long inA = NewProduct(menu, a, "inA" + w), inC = NewProduct(menu, c, "inC" + w);
+            var m = ManagerWith(site, "3_" + a + "_d,3_" + a + "_a,").Get("/manage/ProductClass.aspx?MenuId=" + menu);
+            m.Post(button: RowOf(m, "ProductClassList", "┠A" + w) + "DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from ProductClass where ProductClassId=@p0", a));
+            foreach (string cls in new[] { "A", "C" })
+            {
+                string row = RowOf(m, "ProductClassList", "┠" + cls + w);
+                m.Post(button: row + "EditBt").Post(new Dictionary<string, string> { { row + "ClassName", cls + "改" + w } }, row + "UpdateBt");
+            }
+            Assert.Equal("A改" + w, site.Sql("select ClassName from ProductClass where ProductClassId=@p0", a));
+            Assert.Equal("C" + w, site.Sql("select ClassName from ProductClass where ProductClassId=@p0", c));
+
+            m.Get("/manage/ProductList.aspx?MenuId=" + menu).Post(button: RowOf(m, "ProductList", ">inA" + w + "<") + "DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from Product where ProductId=@p0", inA));
+            m.Post(button: RowOf(m, "ProductList", ">inA" + w + "<") + "EditBt");
+            m.Post(new Dictionary<string, string> { { "ProductName", "改" + w } }, "Save");
+            Assert.Equal("改" + w, site.Sql("select ProductName from Product where ProductId=@p0", inA));
+            m.Post(new Dictionary<string, string> { { "ProductName", "改" + w }, { "EditId", inC.ToString() } }, "Save");
+            Assert.Equal("inC" + w, site.Sql("select ProductName from Product where ProductId=@p0", inC));
+        }
+}
 }

@@ -334,5 +334,33 @@ namespace Site.Tests
             Assert.Contains("请选择支付方式", b.Text);
             Assert.Equal(0L, site.Sql("select count(*) from orderTable where MemberId=@p0", memberId));
         }
-    }
+    
+
+        [Fact]
+        public void AManagerWithoutTheOrderRightCannotProcessAnOrder()
+        {
+            long menuId, classId = NewShop(out menuId), memberId;
+            NewMember(out memberId);
+            string orderNum;
+            long orderId = NewOrder(memberId, NewProduct(classId, menuId, Unique("柜"), 9m), 0, out orderNum);
+            var b = ManagerWith(site, "").Get("/manage/OrderList.aspx?MenuId=" + menuId);
+            foreach (string button in new[] { "Button1", "Button2", "Button3", "Button0" })
+                b.Post(new Dictionary<string, string> { { "EditId", orderId.ToString() } }, button);
+            Assert.Equal(0, site.Sql("select BargainorState from orderTable where OrderId=@p0", orderId));
+        }
+
+        [Fact]
+        public void MarkupTypedIntoTheConsigneeFieldsShowsAsText()
+        {
+            long menuId, classId = NewShop(out menuId), memberId;
+            NewMember(out memberId);
+            string orderNum;
+            long orderId = NewOrder(memberId, NewProduct(classId, menuId, Unique("柜"), 9m), 0, out orderNum);
+            site.Sql("update orderTable set ConsigneeName='<b>名</b>', ConsigneeRemark=@p1 where OrderId=@p0", orderId, "<i>上午</i>\r\n送");
+            var admin = site.Admin().Get("/manage/OrderList.aspx?MenuId=" + menuId);
+            admin.Post(button: RowButton(admin, orderNum, "DisposalBt"));
+            Assert.Equal("&lt;b&gt;名&lt;/b&gt;", Span(admin, "ConsigneeName"));
+            Assert.Contains("&lt;i&gt;上午&lt;/i&gt;<br />送", admin.Html);
+        }
+}
 }

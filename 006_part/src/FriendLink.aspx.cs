@@ -46,6 +46,11 @@ public partial class manage_FriendLink : System.Web.UI.Page
     }
     protected void FriendLinkList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("D_FriendLink.aspx_c"))
+        {
+            e.Cancel = true;
+            return;
+        }
         int RowIndex = e.RowIndex;
         String Id = FriendLinkList.DataKeys[RowIndex].Values[0].ToString();
         DbFactory DbF = new DbFactory();
@@ -100,6 +105,13 @@ public partial class manage_FriendLink : System.Web.UI.Page
 
             if (type == "添加")
             {
+                if (!ManagerLogin.ValidateRole("D_FriendLink.aspx_a"))
+                {
+                    Msg.Text = "您无此权限";
+                    Msg.Visible = true;
+                    MsgUpdatePanel.Update();
+                    return;
+                }
                 String LogoPath = this.PicLogo.Value;
                 DbFactory DbF = new DbFactory();
                 IDb Db;
@@ -125,6 +137,13 @@ public partial class manage_FriendLink : System.Web.UI.Page
             }
             else
             {
+                if (!ManagerLogin.ValidateRole("D_FriendLink.aspx_b"))
+                {
+                    Msg.Text = "您无此权限";
+                    Msg.Visible = true;
+                    MsgUpdatePanel.Update();
+                    return;
+                }
                 //头像为空，则图片确保为当前图片
                 if (this.PicLogo.Value.Trim() != "无")
                 {

@@ -70,6 +70,11 @@ public partial class manage_Manager : System.Web.UI.Page
 
     protected void ManagerList_RowUpdating(object sender, GridViewUpdateEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("D_Manager.aspx_b"))
+        {
+            e.Cancel = true;
+            return;
+        }
         if (IsValid)
         {
             int index = e.RowIndex;
@@ -116,6 +121,11 @@ public partial class manage_Manager : System.Web.UI.Page
 
     protected void ManagerList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("D_Manager.aspx_c"))
+        {
+            e.Cancel = true;
+            return;
+        }
         //得到该行的物理绑定Key
         int RowIndex = e.RowIndex;
         string manageId = ManagerList.DataKeys[RowIndex].Values[0].ToString();
@@ -171,6 +181,13 @@ public partial class manage_Manager : System.Web.UI.Page
     {
         if (IsValid)
         {
+            if (!ManagerLogin.ValidateRole("D_Manager.aspx_a"))
+            {
+                this.Msg.Text = "您无此权限";
+                this.Msg.Visible = true;
+                this.MsgUpdatePanel.Update();
+                return;
+            }
             string roleId = @",";
             for (int i = 0; i < ManagerRoleCheckBoxList.Items.Count; i++)
             {

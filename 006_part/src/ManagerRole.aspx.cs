@@ -226,6 +226,11 @@ public partial class manage_ManagerRole : System.Web.UI.Page
 
     protected void ManagerRoleList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("D_ManagerRole.aspx_c"))
+        {
+            e.Cancel = true;
+            return;
+        }
         int index = e.RowIndex;
         string myId = ManagerRoleList.DataKeys[index].Values[0].ToString();
 
@@ -296,6 +301,14 @@ public partial class manage_ManagerRole : System.Web.UI.Page
     {
         if (IsValid)
         {
+            if (!ManagerLogin.ValidateRole("D_ManagerRole.aspx_a"))
+            {
+                Msg.CssClass = "errorMsg";
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             DbFactory myDbFactory = new DbFactory();
             IDb myDb = myDbFactory.DriverDb();
             myDb.Open();
@@ -336,6 +349,14 @@ public partial class manage_ManagerRole : System.Web.UI.Page
     {
         if (IsValid)
         {
+            if (!ManagerLogin.ValidateRole("D_ManagerRole.aspx_b"))
+            {
+                Msg.CssClass = "errorMsg";
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             System.Text.StringBuilder myRes = new System.Text.StringBuilder();
 
 

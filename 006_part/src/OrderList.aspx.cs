@@ -89,6 +89,13 @@ public partial class manage_OrderList : System.Web.UI.Page
     }
     protected void Button1_Click(object sender, EventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(String.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+        {
+            Msg.Visible = true;
+            Msg.Text = "您无此权限";
+            MsgUpdatePanel.Update();
+            return;
+        }
         String Key = this.EditId.Value;
         Boolean V = Strings.RegexValid(Key, "^[0-9]{0,30}$");
         if (V)
@@ -113,6 +120,13 @@ public partial class manage_OrderList : System.Web.UI.Page
     }
     protected void Button2_Click(object sender, EventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(String.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+        {
+            Msg.Visible = true;
+            Msg.Text = "您无此权限";
+            MsgUpdatePanel.Update();
+            return;
+        }
         String Key = this.EditId.Value;
         Boolean V = Strings.RegexValid(Key, "^[0-9]{0,30}$");
         if (V)
@@ -135,6 +149,13 @@ public partial class manage_OrderList : System.Web.UI.Page
     }
     protected void Button3_Click(object sender, EventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(String.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+        {
+            Msg.Visible = true;
+            Msg.Text = "您无此权限";
+            MsgUpdatePanel.Update();
+            return;
+        }
         String Key = this.EditId.Value;
         Boolean V = Strings.RegexValid(Key, "^[0-9]{0,30}$");
         if (V)
@@ -157,6 +178,13 @@ public partial class manage_OrderList : System.Web.UI.Page
     }
     protected void Button0_Click(object sender, EventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(String.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+        {
+            Msg.Visible = true;
+            Msg.Text = "您无此权限";
+            MsgUpdatePanel.Update();
+            return;
+        }
         String OrderId = this.EditId.Value;
         String OrderNum = this.OrderNum.Text.Trim();
         Boolean V = Strings.RegexValid(OrderId + OrderNum,"^[0-9]{0,30}$");
@@ -197,47 +225,53 @@ public partial class manage_OrderList : System.Web.UI.Page
                  IDb Db;
                  Db = DbF.DriverDb();
                  Db.Open();
-                 DataRow Order = Db.TopRow("*", "orderList", String.Format("SiteLanguage={0} AND OrderId={1}", ManageSiteInfo.SiteLanguage(), OrderId), "OrderId DESC");
-                 this.OrderId.Text = (String)Order["OrderId"];
-                 this.ConsigneeName.Text = (String)Order["ConsigneeName"];
-                 this.ConsigneeEmail.Text = (String)Order["ConsigneeEmail"];
-                 this.ConsigneeTel.Text = (String)Order["ConsigneeTel"];
-                 this.ConsigneeAddress.Text = (String)Order["ConsigneeAddress"];
-                 this.ConsigneeRemark.Text = ((String)Order["ConsigneeRemark"]).Trim( '\n', '\r' ).Replace("\r\n", "<br />");
-                 this.ConsigneePost.Text = (String)Order["ConsigneePost"];
-                 this.OrderNum1.Text = (String)Order["OrderNum"];
-                 this.OrderNum.Text = (String)Order["OrderNum"];
-                 this.State.Text = GetGlobalResourceObject("WebResourcesGlobal", "BargainorState" + (String)Order["BargainorState"]).ToString() + "[" + GetGlobalResourceObject("WebResourcesGlobal", "PurchaserState" + (String)Order["PurchaserState"]).ToString() + "]";
-                 this.AddTime.Text = Convert.ToDateTime((String)Order["AddTime"]).ToString("yy/MM/dd hh:mm:ss");
-                 this.AddIP.Text = (String)Order["AddIP"];
-                 this.TotalPrices.Text = (String)Order["TotalPrices"];
-                 this.DeliveryName.Text = (String)Order["DeliveryName"];
-                 this.DeliveryMoney.Text = Convert.ToSingle((String)Order["DeliveryMoney"]).ToString("0.00");
-                 this.DeliveryContent.Text = (String)Order["DeliveryContent"];
-                 this.PaymentName.Text = (String)Order["PaymentName"];
-                 this.PaymentContent.Text = (String)Order["PaymentContent"];
+                 try
+                 {
+                     DataRow Order = Db.TopRow("*", "orderList", String.Format("SiteLanguage={0} AND OrderId={1}", ManageSiteInfo.SiteLanguage(), OrderId), "OrderId DESC");
+                     this.OrderId.Text = (String)Order["OrderId"];
+                     this.ConsigneeName.Text = HttpUtility.HtmlEncode((String)Order["ConsigneeName"]);
+                     this.ConsigneeEmail.Text = HttpUtility.HtmlEncode((String)Order["ConsigneeEmail"]);
+                     this.ConsigneeTel.Text = HttpUtility.HtmlEncode((String)Order["ConsigneeTel"]);
+                     this.ConsigneeAddress.Text = HttpUtility.HtmlEncode((String)Order["ConsigneeAddress"]);
+                     this.ConsigneeRemark.Text = HttpUtility.HtmlEncode(((String)Order["ConsigneeRemark"]).Trim( '\n', '\r' )).Replace("\r\n", "<br />");
+                     this.ConsigneePost.Text = HttpUtility.HtmlEncode((String)Order["ConsigneePost"]);
+                     this.OrderNum1.Text = (String)Order["OrderNum"];
+                     this.OrderNum.Text = (String)Order["OrderNum"];
+                     this.State.Text = GetGlobalResourceObject("WebResourcesGlobal", "BargainorState" + (String)Order["BargainorState"]).ToString() + "[" + GetGlobalResourceObject("WebResourcesGlobal", "PurchaserState" + (String)Order["PurchaserState"]).ToString() + "]";
+                     this.AddTime.Text = Convert.ToDateTime((String)Order["AddTime"]).ToString("yy/MM/dd hh:mm:ss");
+                     this.AddIP.Text = (String)Order["AddIP"];
+                     this.TotalPrices.Text = (String)Order["TotalPrices"];
+                     this.DeliveryName.Text = (String)Order["DeliveryName"];
+                     this.DeliveryMoney.Text = Convert.ToSingle((String)Order["DeliveryMoney"]).ToString("0.00");
+                     this.DeliveryContent.Text = (String)Order["DeliveryContent"];
+                     this.PaymentName.Text = (String)Order["PaymentName"];
+                     this.PaymentContent.Text = (String)Order["PaymentContent"];
                  
-                 String PurchaserState= (String)Order["PurchaserState"];
-                 String BargainorState=(String)Order["BargainorState"];
+                     String PurchaserState= (String)Order["PurchaserState"];
+                     String BargainorState=(String)Order["BargainorState"];
                
 
 
-                 DataTable GoodsListDT = Db.DataTable("*", "goodsList", String.Format("SiteLanguage={0} AND OrderNum='{1}'", ManageSiteInfo.SiteLanguage(), this.OrderNum.Text.Replace("'", "''")), "GoodsId DESC");
-                 GoodsList.DataSource = GoodsListDT;
-                 GoodsList.DataBind();
+                     DataTable GoodsListDT = Db.DataTable("*", "goodsList", String.Format("SiteLanguage={0} AND OrderNum='{1}'", ManageSiteInfo.SiteLanguage(), this.OrderNum.Text.Replace("'", "''")), "GoodsId DESC");
+                     GoodsList.DataSource = GoodsListDT;
+                     GoodsList.DataBind();
 
-                 if (BargainorState == "3"){
-                     this.Button1.Enabled = false;
-                     this.Button2.Enabled = false;
-                     this.Button0.Visible = false;
+                     if (BargainorState == "3"){
+                         this.Button1.Enabled = false;
+                         this.Button2.Enabled = false;
+                         this.Button0.Visible = false;
+                     }
+                     else
+                     {
+                         this.Button1.Enabled = true;
+                         this.Button2.Enabled = true;
+                         this.Button0.Visible = true;
+                     }
                  }
-                 else
+                 finally
                  {
-                     this.Button1.Enabled = true;
-                     this.Button2.Enabled = true;
-                     this.Button0.Visible = true;
+                     Db.Close();
                  }
-                 Db.Close();
                  break;
        }
             this.OrderSaveUpdatePanel.Update();

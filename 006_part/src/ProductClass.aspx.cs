@@ -62,6 +62,11 @@ public partial class manage_ProductClass : System.Web.UI.Page
     {
         int index = e.RowIndex;
         string myReportId = ProductClassList.DataKeys[index].Values[0].ToString();
+        if (!ManagerLogin.ValidateRole(String.Format("3_{0}_e", myReportId)))
+        {
+            e.Cancel = true;
+            return;
+        }
 
         DbFactory myDbFactory = new DbFactory();
         IDb myDb = myDbFactory.DriverDb();
@@ -86,6 +91,11 @@ public partial class manage_ProductClass : System.Web.UI.Page
 
     protected void ProductClassList_RowUpdating(object sender, GridViewUpdateEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(String.Format("3_{0}_d", ProductClassList.DataKeys[e.RowIndex].Values[0])))
+        {
+            e.Cancel = true;
+            return;
+        }
         if (IsValid)
         {
 
@@ -97,17 +107,23 @@ public partial class manage_ProductClass : System.Web.UI.Page
             DbFactory myDbFactory = new DbFactory();
             IDb myDb = myDbFactory.DriverDb();
             myDb.Open();
+            try
+            {
 
 
-            string[,] myArray ={ 
-                                     {"ClassName", className,"NVarChar","0"},
-                                     {"FileName", fileName,"NVarChar","32"},
-                                     {"OrderId", orderId,"int","0"}
-                                 };
-            string productClassId = ProductClassList.DataKeys[index].Values[0].ToString();
-            string myWhere = String.Format("ProductClassId={0}", productClassId);
-            myDb.Update("ProductClass", myArray, myWhere);
-            myDb.Close();
+                string[,] myArray ={ 
+                                         {"ClassName", className,"NVarChar","0"},
+                                         {"FileName", fileName,"NVarChar","32"},
+                                         {"OrderId", orderId,"int","0"}
+                                     };
+                string productClassId = ProductClassList.DataKeys[index].Values[0].ToString();
+                string myWhere = String.Format("ProductClassId={0}", productClassId);
+                myDb.Update("ProductClass", myArray, myWhere);
+            }
+            finally
+            {
+                myDb.Close();
+            }
             Msg.Text = "分类编辑成功！";
             Msg.Visible = true;
         }

@@ -118,6 +118,11 @@ public partial class manage_ProductList : System.Web.UI.Page
 
         int rowIndex = e.RowIndex;
         string productId = ProductList.DataKeys[rowIndex].Values[0].ToString();
+        if (!ManagerLogin.ValidateRole(string.Format("3_{0}_b", ProductList.DataKeys[rowIndex].Values[1])))
+        {
+            e.Cancel = true;
+            return;
+        }
 
 
         DbFactory dbf = new DbFactory();
@@ -220,42 +225,48 @@ public partial class manage_ProductList : System.Web.UI.Page
             DbFactory dbf = new DbFactory();
             IDb db = dbf.DriverDb();
             db.Open();
+            try
+            {
 
-            string[,] value =
-            { 
-                { "PicPathSmall",PicSmallHyperLink.NavigateUrl,"NvarChar","0"},
-                   { "PicPathBig", PicBigHyperLink.NavigateUrl ,"NVarChar","0"},
-                    { "Attribute0",attribute[0],"NVarChar","0"},
-                    { "Attribute1",attribute[1],"NVarChar","0"},
-                    { "Attribute2",attribute[2],"NVarChar","0"},
-                    { "Attribute3",attribute[3],"NVarChar","0"},
-                    { "Attribute4",attribute[4],"NVarChar","0"},
-                    { "Attribute5",attribute[5],"NVarChar","0"},
-                    { "Attribute6",attribute[6],"NVarChar","0"},
-                    { "Attribute7",attribute[7],"NVarChar","0"},
-                    { "Attribute8",attribute[8],"NVarChar","0"},
-                    { "Attribute9",attribute[9],"NVarChar","0"},
-                    { "Attribute10",attribute[10],"NVarChar","0"},
-                    { "Attribute11",attribute[11],"NVarChar","0"},
-                    { "Attribute12",attribute[12],"NVarChar","0"},
-                    { "Attribute13",attribute[13],"NVarChar","0"},
-                    { "Attribute14",attribute[14],"NVarChar","0"},
+                string[,] value =
+                { 
+                    { "PicPathSmall",PicSmallHyperLink.NavigateUrl,"NvarChar","0"},
+                       { "PicPathBig", PicBigHyperLink.NavigateUrl ,"NVarChar","0"},
+                        { "Attribute0",attribute[0],"NVarChar","0"},
+                        { "Attribute1",attribute[1],"NVarChar","0"},
+                        { "Attribute2",attribute[2],"NVarChar","0"},
+                        { "Attribute3",attribute[3],"NVarChar","0"},
+                        { "Attribute4",attribute[4],"NVarChar","0"},
+                        { "Attribute5",attribute[5],"NVarChar","0"},
+                        { "Attribute6",attribute[6],"NVarChar","0"},
+                        { "Attribute7",attribute[7],"NVarChar","0"},
+                        { "Attribute8",attribute[8],"NVarChar","0"},
+                        { "Attribute9",attribute[9],"NVarChar","0"},
+                        { "Attribute10",attribute[10],"NVarChar","0"},
+                        { "Attribute11",attribute[11],"NVarChar","0"},
+                        { "Attribute12",attribute[12],"NVarChar","0"},
+                        { "Attribute13",attribute[13],"NVarChar","0"},
+                        { "Attribute14",attribute[14],"NVarChar","0"},
 
-                    { "ProductClassId", ProductClassList.SelectedValue.ToString(),"int","0"},
-                    { "ProductName",ProductName.Text,"NVarChar","0"},
-                    { "ProductNumber",ProductNumber.Text,"NVarChar","32"},
-                    { "price",Price.Text,"money","0"},
-                    { "ProductShortContent",ProductShortContent.Text,"NVarChar","0"},
-                    { "ProductContent",ProductContent.Value.ToString(),"NText","0"},
-                    { "MenuId", PelsaVio.Web.ManageSiteInfo.GetMenuId(),"int","0"},
-                    { "AddTime", AddTime.Text,"DateTime","0"},
-                    { "SiteLanguage", PelsaVio.Web.ManageSiteInfo.SiteLanguage(),"int","0"}
-                };
+                        { "ProductClassId", ProductClassList.SelectedValue.ToString(),"int","0"},
+                        { "ProductName",ProductName.Text,"NVarChar","0"},
+                        { "ProductNumber",ProductNumber.Text,"NVarChar","32"},
+                        { "price",Price.Text,"money","0"},
+                        { "ProductShortContent",ProductShortContent.Text,"NVarChar","0"},
+                        { "ProductContent",ProductContent.Value.ToString(),"NText","0"},
+                        { "MenuId", PelsaVio.Web.ManageSiteInfo.GetMenuId(),"int","0"},
+                        { "AddTime", AddTime.Text,"DateTime","0"},
+                        { "SiteLanguage", PelsaVio.Web.ManageSiteInfo.SiteLanguage(),"int","0"}
+                    };
 
 
 
-            db.Insert("Product", value);
-            db.Close();
+                db.Insert("Product", value);
+            }
+            finally
+            {
+                db.Close();
+            }
             Msg.Text = "产品添加成功！";
             Msg.Visible = true;
 
@@ -317,45 +328,62 @@ public partial class manage_ProductList : System.Web.UI.Page
             DbFactory dbf = new DbFactory();
             IDb db = dbf.DriverDb();
             db.Open();
+            try
+            {
 
-            string[,] value =
-            { 
-                  { "PicPathSmall",PicSmallHyperLink.NavigateUrl,"NvarChar","0"},
-                   { "PicPathBig", PicBigHyperLink.NavigateUrl ,"NVarChar","0"},                   
+                string[,] value =
+                { 
+                      { "PicPathSmall",PicSmallHyperLink.NavigateUrl,"NvarChar","0"},
+                       { "PicPathBig", PicBigHyperLink.NavigateUrl ,"NVarChar","0"},                   
 
-                    { "Attribute0",attribute[0],"NVarChar","0"},
-                    { "Attribute1",attribute[1],"NVarChar","0"},
-                    { "Attribute2",attribute[2],"NVarChar","0"},
-                    { "Attribute3",attribute[3],"NVarChar","0"},
-                    { "Attribute4",attribute[4],"NVarChar","0"},
-                    { "Attribute5",attribute[5],"NVarChar","0"},
-                    { "Attribute6",attribute[6],"NVarChar","0"},
-                    { "Attribute7",attribute[7],"NVarChar","0"},
-                    { "Attribute8",attribute[8],"NVarChar","0"},
-                    { "Attribute9",attribute[9],"NVarChar","0"},
-                    { "Attribute10",attribute[10],"NVarChar","0"},
-                    { "Attribute11",attribute[11],"NVarChar","0"},
-                    { "Attribute12",attribute[12],"NVarChar","0"},
-                    { "Attribute13",attribute[13],"NVarChar","0"},
-                    { "Attribute14",attribute[14],"NVarChar","0"},
+                        { "Attribute0",attribute[0],"NVarChar","0"},
+                        { "Attribute1",attribute[1],"NVarChar","0"},
+                        { "Attribute2",attribute[2],"NVarChar","0"},
+                        { "Attribute3",attribute[3],"NVarChar","0"},
+                        { "Attribute4",attribute[4],"NVarChar","0"},
+                        { "Attribute5",attribute[5],"NVarChar","0"},
+                        { "Attribute6",attribute[6],"NVarChar","0"},
+                        { "Attribute7",attribute[7],"NVarChar","0"},
+                        { "Attribute8",attribute[8],"NVarChar","0"},
+                        { "Attribute9",attribute[9],"NVarChar","0"},
+                        { "Attribute10",attribute[10],"NVarChar","0"},
+                        { "Attribute11",attribute[11],"NVarChar","0"},
+                        { "Attribute12",attribute[12],"NVarChar","0"},
+                        { "Attribute13",attribute[13],"NVarChar","0"},
+                        { "Attribute14",attribute[14],"NVarChar","0"},
                            
-                    { "ProductName",ProductName.Text,"NVarChar","0"},
-                    { "ProductNumber",ProductNumber.Text,"NVarChar","32"},
-                    { "price",Price.Text,"money","0"},
-                    { "ProductShortContent",ProductShortContent.Text.ToString(),"NVarChar","0"},
-                    { "AddTime", AddTimeTemp,"DateTime","0"},
+                        { "ProductName",ProductName.Text,"NVarChar","0"},
+                        { "ProductNumber",ProductNumber.Text,"NVarChar","32"},
+                        { "price",Price.Text,"money","0"},
+                        { "ProductShortContent",ProductShortContent.Text.ToString(),"NVarChar","0"},
+                        { "AddTime", AddTimeTemp,"DateTime","0"},
                
-                    { "ProductClassId", productClassIdTemp,"int","0"},
-                    { "ProductContent",ProductContent.Value.ToString(),"NText","0"}
+                        { "ProductClassId", productClassIdTemp,"int","0"},
+                        { "ProductContent",ProductContent.Value.ToString(),"NText","0"}
 
-                };
+                    };
 
 
 
-            int editId;
-            int.TryParse(EditId.Value, out editId);
-            db.Update("Product", value, string.Format("ProductId ={0}", editId));
-            db.Close();
+                int editId;
+                int.TryParse(EditId.Value, out editId);
+                //原产品所在分类的修改权限
+                DataRow editRow = db.TopRow("ProductClassId", "Product", "ProductId=@p0", "", editId);
+                if (editRow != null && !ManagerLogin.ValidateRole(string.Format("3_{0}_a", (string)editRow["ProductClassId"])))
+                {
+                    Msg.CssClass = "errorMsg";
+                    Msg.Text = "您无此权限";
+                    Msg.Visible = true;
+                    Save.Enabled = false;
+                    MsgUpdatePanel.Update();
+                    return;
+                }
+                db.Update("Product", value, string.Format("ProductId ={0}", editId));
+            }
+            finally
+            {
+                db.Close();
+            }
             Msg.Text = "产品更新成功！";
             Msg.Visible = true;
             IsSearch.Value = "0";

@@ -79,6 +79,11 @@ public partial class manage_ResumeList : System.Web.UI.Page
     protected void ResumeList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
 
+        if (!ManagerLogin.ValidateRole(string.Format("5_{0}_f", ManageSiteInfo.GetMenuId())))
+        {
+            e.Cancel = true;
+            return;
+        }
         int index = e.RowIndex;
         string resumeid = ResumeList.DataKeys[index].Values[0].ToString();
 
@@ -183,6 +188,13 @@ public partial class manage_ResumeList : System.Web.UI.Page
 
         if (Page.IsValid)
         {
+            if (!ManagerLogin.ValidateRole(string.Format("5_{0}_e", ManageSiteInfo.GetMenuId())))
+            {
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             long editId;
             if (!long.TryParse(EditId.Value, out editId))
             {

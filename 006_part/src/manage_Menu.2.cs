@@ -92,44 +92,50 @@ public partial class manage_Menu : System.Web.UI.Page, System.Web.SessionState.I
         DbFactory factory = new DbFactory();
         IDb db = factory.DriverDb();
         db.Open();
-        // The kind is read from the row's hidden field, not the database, so it reflects the value
-        // bound when the grid was last rendered.
-        string attributer = ((HiddenField)MenuList.Rows[rowIndex].FindControl("AttributerHiddenField")).Value;
-        string condition = string.Format("menuId={0}", menuId);
-        // Values outside 0 to 5, such as 901, remove no linked content; only the menu row itself
-        // is deleted below.
-        switch (attributer)
+        try
         {
-            case "0":
-                db.Delete("SinglePage", condition);
-                break;
-            case "1":
-                db.Delete("ArticleClass", condition);
-                db.Delete("Article", condition);
-                break;
-            case "2":
-                db.Delete("picClass", condition);
-                db.Delete("pic", condition);
-                break;
-            case "3":
-                db.Delete("ProductClass", condition);
-                db.Delete("Product", condition);
-                db.Delete("ProductConfig", condition);
-                break;
-            case "4":
-                db.Delete("Message", condition);
-                db.Delete("MessageConfig", condition);
-                break;
-            case "5":
-                db.Delete("Job", condition);
-                db.Delete("Resume", condition);
-                db.Delete("JobConfig", condition);
-                break;
+            // The kind is read from the row's hidden field, not the database, so it reflects the value
+            // bound when the grid was last rendered.
+            string attributer = ((HiddenField)MenuList.Rows[rowIndex].FindControl("AttributerHiddenField")).Value;
+            string condition = string.Format("menuId={0}", menuId);
+            // Values outside 0 to 5, such as 901, remove no linked content; only the menu row itself
+            // is deleted below.
+            switch (attributer)
+            {
+                case "0":
+                    db.Delete("SinglePage", condition);
+                    break;
+                case "1":
+                    db.Delete("ArticleClass", condition);
+                    db.Delete("Article", condition);
+                    break;
+                case "2":
+                    db.Delete("picClass", condition);
+                    db.Delete("pic", condition);
+                    break;
+                case "3":
+                    db.Delete("ProductClass", condition);
+                    db.Delete("Product", condition);
+                    db.Delete("ProductConfig", condition);
+                    break;
+                case "4":
+                    db.Delete("Message", condition);
+                    db.Delete("MessageConfig", condition);
+                    break;
+                case "5":
+                    db.Delete("Job", condition);
+                    db.Delete("Resume", condition);
+                    db.Delete("JobConfig", condition);
+                    break;
+            }
+            // The menu row goes last so that, if a linked delete throws first, the menu is still
+            // listed and the delete can be tried again.
+            db.Delete("Menu", string.Format("MenuId={0}", menuId));
         }
-        // The menu row goes last so that, if a linked delete throws first, the menu is still
-        // listed and the delete can be tried again.
-        db.Delete("Menu", string.Format("MenuId={0}", menuId));
-        db.Close();
+        finally
+        {
+            db.Close();
+        }
         Bind();
         Msg.Text = "栏目删除成功！";
         Msg.Visible = true;
