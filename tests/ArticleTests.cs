@@ -210,5 +210,21 @@ namespace Site.Tests
             Assert.Contains("请先登录", v.Text);
             Assert.DoesNotContain("机密", v.Html);
         }
+
+        [Fact]
+        public void ManagerCanNeitherEditNorDeleteAnArticleOfAClassWithoutTheRight()
+        {
+            string menuFile = Unique("rt"), title = Unique("t");
+            long menuId = AddMenu(site.Admin(), "权限", menuFile);
+            long mine = AddClassRow(menuId, ClassId(menuFile), Unique("m")), other = AddClassRow(menuId, ClassId(menuFile), Unique("o"));
+            long id = AddArticle(menuId, other, title);
+            var b = ManagerWith(site, "1_" + mine + "_a,1_" + mine + "_b,1_" + mine + "_c,").Get("/manage/Article.aspx?MenuId=" + menuId);
+            b.Post(button: RowOf(b, "ArticleList", title) + "EditBt");
+            Assert.Equal(title, b.Value("ArticleTitle"));
+            b.Post(new Dictionary<string, string> { { "ArticleClassList", mine.ToString() }, { "ArticleTitle", "改" + title } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            b.Post(button: RowOf(b, "ArticleList", title) + "DelBt");
+            Assert.Equal(title, site.Sql("select Title from Article where ArticleId=@p0 and ArticleClassId=@p1", id, other));
+        }
     }
 }

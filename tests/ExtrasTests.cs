@@ -232,5 +232,31 @@ namespace Site.Tests
             }
             Assert.Equal(0L, Sql("select count(*) from FriendLink where Title like @p0", "%" + k));
         }
+
+        [Fact]
+        public void MissingVoteCountsAreSavedAsZero()
+        {
+            string title = "投票" + Key();
+            var b = site.Admin().Get("/manage/Vote.aspx");
+            b.Post(new Dictionary<string, string> { { "VoteTitle", title }, { "LabelStr", "甲\r\n乙\r\n丙" }, { "ValueStr", "4" } }, "Save");
+            Assert.Equal("4|0|0", Sql("select ValueStr from Vote where Title=@p0", title));
+            Click(b, title, "EditBt");
+            b.Post(new Dictionary<string, string> { { "LabelStr", "甲\r\n乙" }, { "ValueStr", "" } }, "Save");
+            Assert.Equal("0|0", Sql("select ValueStr from Vote where Title=@p0", title));
+        }
+
+        [Fact]
+        public void ManagerWithoutTheAddOrEditRightSavesNoCustomTag()
+        {
+            string name = "标签" + Key();
+            long id = (long)Sql("insert into CustomTag (CustomTagName,CustomTagContent,CustomTagRemark,SiteLanguage) values (@p0,'c','r',0); select last_insert_rowid()", name);
+            var b = ManagerWith(site, "D_CustomTag.aspx_c,").Get("/manage/CustomTag.aspx");
+            b.Post(new Dictionary<string, string> { { "CustomTagName", name + "新" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Click(b, name, "EditBt");
+            b.Post(new Dictionary<string, string> { { "CustomTagRemark", "改" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Assert.Equal("r", Sql("select group_concat(CustomTagRemark) from CustomTag where CustomTagName like @p0", name + "%"));
+        }
     }
 }

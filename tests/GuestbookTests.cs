@@ -211,5 +211,19 @@ namespace Site.Tests
             Assert.Contains("<p>已回电</p>", m.Html);
             Assert.DoesNotContain("别人的" + file, m.Text);
         }
+
+        [Fact]
+        public void FormSettingsAreSavedOnlyWithTheRightOnThatMenu()
+        {
+            var admin = site.Admin();
+            string file, menuId = Board(admin, out file), mine = Board(admin, out file);
+            string sql = "select Secrecy from MessageConfig where MenuId=@p0";
+            var b = ManagerWith(site, "4_" + mine + "_d,").Get("/manage/Message.aspx?MenuId=" + menuId);
+            string id = b.Value("MessageConfigId"), before = site.Sql(sql, int.Parse(menuId)).ToString();
+            b.Post(new Dictionary<string, string> { { "Secrecy", before == "2" ? "1" : "2" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            b.Get("/manage/Message.aspx?MenuId=" + mine).Post(new Dictionary<string, string> { { "MessageConfigId", id }, { "Secrecy", before == "2" ? "1" : "2" } }, "Save");
+            Assert.Equal(before, site.Sql(sql, int.Parse(menuId)).ToString());
+        }
     }
 }

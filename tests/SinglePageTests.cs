@@ -155,5 +155,18 @@ namespace Site.Tests
             Assert.Contains("<p>秘密" + file + "</p>", b.Html);
             Assert.DoesNotContain("请先登录", b.Text);
         }
+
+        [Fact]
+        public void EditRightOnTheParentDoesNotLetAManagerSaveTheChild()
+        {
+            string file = Unique("p"), child = Unique("c");
+            long menuId = NewMenu("单页" + file, file);
+            long childId = AddPage(menuId, PageId(file), "子", child, "旧");
+            var b = ManagerWith(site, "0_" + PageId(file) + "_a,").Get("/manage/PageChild.aspx?MenuId=" + menuId);
+            b.Post(button: RowButton(b, child, "EditBt"));
+            b.Post(new Dictionary<string, string> { { "PageContent", "新" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Assert.Equal("旧", site.Sql("select PageContent from SinglePage where SinglePageId=@p0", childId));
+        }
     }
 }

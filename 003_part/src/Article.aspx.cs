@@ -148,7 +148,15 @@ public partial class manage_Article : System.Web.UI.Page
 			else
 			{
 				Save.Enabled = true;
-				if (!ManagerLogin.ValidateRole(string.Format("1_{0}_a",ArticleClassList.SelectedValue)))
+				int editId;
+				int.TryParse(EditId.Value, out editId);
+				//编辑权限也须对文章原所在栏目成立
+				IDb classDb = new DbFactory().DriverDb();
+				classDb.Open();
+				DataRow stored = classDb.TopRow("ArticleClassId", "Article", "ArticleId=@p0", "", editId);
+				classDb.Close();
+				if (!ManagerLogin.ValidateRole(string.Format("1_{0}_a",ArticleClassList.SelectedValue))
+					|| (stored != null && !ManagerLogin.ValidateRole(string.Format("1_{0}_a", (string)stored["ArticleClassId"]))))
 				{
 					Msg.CssClass = "errorMsg";
 					Msg.Text = "您无此权限";
@@ -170,8 +178,6 @@ public partial class manage_Article : System.Web.UI.Page
 					{ "ArticleClassId", ArticleClassList.SelectedValue.ToString(),"int","0" },
 					{ "ArticleContent", ArticleContent.Value, "NText","0"}
 				};
-				int editId;
-				int.TryParse(EditId.Value, out editId);
 				//更新数据
 				database.Update("Article", table, string.Format("ArticleId ={0}",editId));
 				database.Close();
@@ -218,6 +224,12 @@ public partial class manage_Article : System.Web.UI.Page
 	protected void ArticleList_RowDeleting(object sender, GridViewDeleteEventArgs e)
 	{
 		int i = e.RowIndex;
+		//删除权限
+		if (!ManagerLogin.ValidateRole(string.Format("1_{0}_b", ArticleList.DataKeys[i].Values[1])))
+		{
+			e.Cancel = true;
+			return;
+		}
 		string id = ArticleList.DataKeys[i].Values[0].ToString();
 		DbFactory dbFactory = new DbFactory();
 		IDb database = dbFactory.DriverDb();

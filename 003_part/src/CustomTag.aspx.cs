@@ -130,6 +130,14 @@ public partial class manage_CustomTag : System.Web.UI.Page
 		if (IsValid)
 		{
 			string saveType = SaveType.Text.Trim();
+			//添加须有添加权限，编辑须有编辑权限
+			if (!ManagerLogin.ValidateRole(saveType == "添加" ? "D_CustomTag.aspx_a" : "D_CustomTag.aspx_b"))
+			{
+				Msg.Text = "您无此权限";
+				Msg.Visible = true;
+				MsgUpdatePanel.Update();
+				return;
+			}
 			if (saveType == "添加")
 			{
 				#region 添加自定义标签

@@ -19,8 +19,13 @@ public partial class manage_Default :  System.Web.UI.Page
             DbFactory factory = new DbFactory();
             IDb db = factory.DriverDb();
             db.Open();
-            DataRow dr = db.TopRow("ManagerName,PenName,AddTime,UpTime,LoginTime,LastLoginTime,LoginIP,LastLoginIP,LoginCount", "manager",string.Format("ManagerName='{0}'",managerName.Replace("'", "''")) , "");
-            db.Close();
+            DataRow dr;
+            try {
+                dr = db.TopRow("ManagerName,PenName,AddTime,UpTime,LoginTime,LastLoginTime,LoginIP,LastLoginIP,LoginCount", "manager",string.Format("ManagerName='{0}'",managerName.Replace("'", "''")) , "");
+            }
+            finally {
+                db.Close();
+            }
             this.ManagerName.Text = (string)dr["ManagerName"];
             this.PenName.Text = (string)dr["PenName"];
             this.LoginCount.Text = (string)dr["LoginCount"];

@@ -141,8 +141,9 @@ public partial class manage_Message : System.Web.UI.Page
 
                 RegexRadioButtonList.Items.Add(myListItem);
 
-                // The handler is only attached here, on the first load and after a save; the lists
-                // receive a new choice only when it was wired in that request.
+                // The markup wires this handler on every list for each request, so a choice is committed
+                // on any postback; this extra subscription lasts only for a request that binds (the first
+                // load, or a save, whose change events have already run).
                 RegexRadioButtonList.SelectedIndexChanged += new EventHandler(RegularExpressionList_SelectedIndexChanged);
             }
 
@@ -167,6 +168,17 @@ public partial class manage_Message : System.Web.UI.Page
         {
             //取得菜单编号
             string MenuId = ManageSiteInfo.GetMenuId();
+            // The same role that enables the save button; only this menu's row is updated below.
+            if (!ManagerLogin.ValidateRole(String.Format("4_{0}_d", MenuId)))
+            {
+                Msg.CssClass = "errorMsg";
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
+            int menuIdValue;
+            int.TryParse(MenuId, out menuIdValue);
             //取得已设置的表单字段数
             int fieldNum = System.Convert.ToInt32(this.FieldNum.SelectedValue);
 
@@ -279,10 +291,10 @@ public partial class manage_Message : System.Web.UI.Page
           };
             int configId;
             // A hidden value that does not parse gives zero, and the update then matches whatever
-            // row has id zero.
+            // row has id zero; the id of another menu's row matches nothing.
             int.TryParse(MessageConfigId.Value, out configId);
             db.Update("MessageConfig", Args,
-            string.Format("MessageConfigId={0}", configId));
+            string.Format("MessageConfigId={0} AND MenuId={1}", configId, menuIdValue));
 
             //关闭数据库连接并释放所占用资源
             db.Close();

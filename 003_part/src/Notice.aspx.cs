@@ -156,8 +156,14 @@ public partial class manage_Notice : System.Web.UI.Page
                 para[3, 2] = "int";
                 para[3, 3] = "0";
 
-                db.Insert("Notice", para);
-                db.Close();
+                try
+                {
+                    db.Insert("Notice", para);
+                }
+                finally
+                {
+                    db.Close();
+                }
                 Msg.Text = "公告添加成功！";
                 Msg.Visible = true;
                 NoticeTitle.Text = "";
@@ -187,8 +193,14 @@ public partial class manage_Notice : System.Web.UI.Page
                 para[2, 3] = "0";
                 int editNoticeId;
                 int.TryParse(EditId.Value, out editNoticeId);
-                db.Update("Notice", para, string.Format("NoticeId ={0}", editNoticeId));
-                db.Close();
+                try
+                {
+                    db.Update("Notice", para, string.Format("NoticeId ={0}", editNoticeId));
+                }
+                finally
+                {
+                    db.Close();
+                }
 
                 Msg.Text = "公告更新成功！";
                 Msg.Visible = true;

@@ -202,8 +202,12 @@ public partial class manage_PageChild : System.Web.UI.Page
                                           {"OrderId",this.OrderId.Text,"int","0"},
                                           {"SiteLanguage",PelsaVio.Web.ManageSiteInfo.SiteLanguage(),"int","0"}
                    };
-                db.Insert("SinglePage",getStr);
-                db.Close();
+                try {
+                    db.Insert("SinglePage",getStr);
+                }
+                finally {
+                    db.Close();
+                }
                 this.Msg.Text = "栏目添加成功！";
                 this.Msg.Visible = true;
                 this.PageTitle.Text = "";
@@ -212,16 +216,17 @@ public partial class manage_PageChild : System.Web.UI.Page
                 this.Bind();
             }
             else {
-                 //首先，验证是否有操作子栏目的权限
-                       if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("0_{0}_a", this.ParentIdList.SelectedValue))) {
+                int Tid;
+                int.TryParse(EditId.Value, out Tid);
+                 //首先，验证是否有操作子栏目的权限（所选上级及所编辑的栏目）
+                       if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("0_{0}_a", this.ParentIdList.SelectedValue))
+                           || !PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("0_{0}_a", Tid))) {
                             this.Msg.CssClass = "errorMsg";
                             this.Msg.Text = "您无此权限";
                             this.Msg.Visible = true;
                             this.MsgUpdatePanel.Update();
                     return;
                 }
-                int Tid;
-                int.TryParse(EditId.Value, out Tid);
                 DbFactory fac = new DbFactory();
                 IDb db = fac.DriverDb();
                 db.Open();
@@ -233,8 +238,12 @@ public partial class manage_PageChild : System.Web.UI.Page
                                              {"PageContent",this.PageContent.Value.ToString(),"NText","0"}
                 };
                 string Values = string.Format("SinglePageId={0}",Tid);
-                db.Update("SinglePage", getStr, Values);
-                db.Close();
+                try {
+                    db.Update("SinglePage", getStr, Values);
+                }
+                finally {
+                    db.Close();
+                }
                 this.Msg.Text = "子栏目编辑成功！";
                 this.Msg.Visible = true;
                 Bind();

@@ -86,6 +86,10 @@ public partial class manage_Vote : System.Web.UI.Page
                 Labels = string.Join("|", Str);
                 Values = this.ValueStr.Text.Trim('\n', '\r').Replace("\r\n", "|");
                 Str = Values.Split('|');
+                //票数行少于选项时（空白即无行），缺的票数记为0
+                int given = Values == "" ? 0 : Str.Length;
+                Array.Resize(ref Str, Math.Max(Str.Length, Num));
+                for (int i = given; i < Num; i++) Str[i] = "0";
                 Values = string.Join("|", Str, 0, Num);
                 DbFactory Fac = new DbFactory();
                 IDb Db = Fac.DriverDb();
@@ -120,6 +124,10 @@ public partial class manage_Vote : System.Web.UI.Page
                 Labels = string.Join("|", Str);
                 Values = this.ValueStr.Text.Trim('\n', '\r').Replace("\r\n", "|");
                 Str = Values.Split('|');
+                //票数行少于选项时（空白即无行），缺的票数记为0
+                int given = Values == "" ? 0 : Str.Length;
+                Array.Resize(ref Str, Math.Max(Str.Length, Num));
+                for (int i = given; i < Num; i++) Str[i] = "0";
                 Values = string.Join("|", Str, 0, Num);
                 DbFactory Fac = new DbFactory();
                 IDb Db = Fac.DriverDb();
