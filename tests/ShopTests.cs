@@ -315,6 +315,42 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void DeliveryFeeComesFromTheDeliveryMethodNotThePostedValue()
+        {
+            long menuId, classId = NewShop(out menuId), memberId;
+            string member = NewMember(out memberId);
+            var b = site.NewBrowser().Get("/Cart.aspx?id=" + NewProduct(classId, menuId, Unique("壶"), 30m) + "&Language=0").Get("/Order.aspx?Language=0");
+            MemberSignIn(b, member);
+            b.Post(new Dictionary<string, string> { { "Delivery", "1|0" } }, eventTarget: "DeliverySubmitButton");
+            Assert.Equal("￥40.00", Span(b, "Gross"));
+        }
+
+        [Fact]
+        public void MemberCannotOpenOrChangeAnotherMembersOrder()
+        {
+            long menuId, classId = NewShop(out menuId), memberId, otherId;
+            long product = NewProduct(classId, menuId, Unique("椅"), 30m);
+            string member = NewMember(out memberId), orderNum, otherNum, secret = Unique("他人");
+            NewMember(out otherId);
+            long own = NewOrder(memberId, product, 0, out orderNum), other = NewOrder(otherId, product, 0, out otherNum);
+            site.Sql("update orderTable set ConsigneeName=@p0 where OrderId=@p1", secret, other);
+            var b = site.NewBrowser().Get("/MemberOrderDetail.aspx?id=" + other + "&Language=0");
+            MemberSignIn(b, member);
+            Assert.DoesNotContain(secret, b.Text);
+
+            b.Get("/MemberOrderDetail.aspx?id=" + own + "&Language=0");
+            b.Post(new Dictionary<string, string> { { "OrderId", other.ToString() } }, "ControlButton1");
+            Assert.Equal(0, site.Sql("select PurchaserState from orderTable where OrderId=@p0", other));
+            b.Post(new Dictionary<string, string> { { "OrderId", other.ToString() } }, "ControlButton0");
+            Assert.Equal(1L, site.Sql("select count(*) from orderTable where OrderId=@p0", other));
+            // an order received meanwhile (page opened before) is no longer cancelled
+            b.Get("/MemberOrderDetail.aspx?id=" + own + "&Language=0");
+            site.Sql("update orderTable set PurchaserState=2 where OrderId=@p0", own);
+            b.Post(button: "ControlButton0");
+            Assert.Equal(1L, site.Sql("select count(*) from orderTable where OrderId=@p0", own));
+        }
+
+        [Fact]
         public void EmptyCartAndCheckoutWithoutChoices()
         {
             long menuId, classId = NewShop(out menuId), memberId;
@@ -322,6 +358,7 @@ namespace Site.Tests
             var b = site.NewBrowser().Get("/Cart.aspx?id=0&Language=0");
             Assert.Contains("购物车是空的", b.Text);
             Assert.Equal("总价：￥0.00", Span(b, "Gross"));
+            Assert.Contains("购物车是空的", b.Get("/Cart.aspx?Language=0").Text);
             b.Get("/Cart.aspx?id=" + NewProduct(classId, menuId, Unique("杯"), 5m) + "&Language=0").Post(button: "CharButton");
             Assert.Contains("购物车是空的", b.Text);
 

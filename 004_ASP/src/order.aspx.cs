@@ -128,7 +128,12 @@ public partial class Order : Page
         
         string [] MeDelivery = WhatDelivery.Split ('|');
 
-        float CurDeliveryMoney = Convert.ToSingle(MeDelivery[1]);        
+        DbFactory DbFactory = new DbFactory();
+        IDb db = DbFactory.DriverDb();
+        db.Open();
+        DataRow DrDelivery = db.TopRow("DeliveryMoney", "Delivery", "SiteLanguage=@p0 AND IsDel=0 AND DeliveryId=@p1", "", Website.GetLanguage(), MeDelivery[0]);
+        db.Close();
+        float CurDeliveryMoney = Convert.ToSingle(DrDelivery["DeliveryMoney"]);        
 
         DeliveryMoney.Text = _moneyUnit + CurDeliveryMoney;
         float FloatOldDeliveryMoney = 0;

@@ -49,7 +49,7 @@ namespace ASP
 		protected void Bind()
 		{
 		    //获取ID
-		    string Id1 = Request.QueryString["id"].Trim();
+		    string Id1 = (Request.QueryString["id"] ?? "").Trim();
 		    
 		    
 		    if (IsPostBack)

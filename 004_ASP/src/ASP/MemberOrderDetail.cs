@@ -282,13 +282,13 @@ namespace ASP {
                 this.GetLocalResourceObject("MemberOrderPage.Title").ToString(),
                 this.GetLocalResourceObject("MemberOrderDetailPage.Title").ToString(),
                 global::PelsaVio.Web.Website.GetLanguage());
-            string id = Request.QueryString["id"].Trim();
-            bool valid = global::PelsaVio.Web.Strings.RegexValid(id, "^[0-9_]{0,30}$");
+            string id = (Request.QueryString["id"] ?? "").Trim();
+            bool valid = global::PelsaVio.Web.Strings.RegexValid(id, "^[0-9_]{1,30}$");
             if (valid) {
                 global::PelsaVio.Data.DbFactory factory = new global::PelsaVio.Data.DbFactory();
                 global::PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
-                DataRow order = db.TopRow("*", "orderList", string.Format("SiteLanguage={0} AND OrderId={1}", global::PelsaVio.Web.Website.GetLanguage(), id), "OrderId DESC");
+                DataRow order = db.TopRow("*", "orderList", string.Format("SiteLanguage={0} AND OrderId={1} AND MemberId=@p0", global::PelsaVio.Web.Website.GetLanguage(), id), "OrderId DESC", Session["MemberId"]);
                 if (order != null) {
                     OrderId.Value = (string)order["OrderId"];
                     ConsigneeName.Text = (string)order["ConsigneeName"];
@@ -343,6 +343,10 @@ namespace ASP {
                 global::PelsaVio.Data.DbFactory factory = new global::PelsaVio.Data.DbFactory();
                 global::PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
+                if (db.TopRow("OrderId", "orderTable", "OrderId=@p0 AND MemberId=@p1 AND PurchaserState NOT IN(1,2)", "", id, Session["MemberId"]) == null) {
+                    db.Close();
+                    return;
+                }
                 string[,] fields = new string[,] { { "PurchaserState", "1", "int", "32" } };
                 db.Update("orderTable", fields, string.Format("OrderId ={0}", id));
                 db.Close();
@@ -359,6 +363,10 @@ namespace ASP {
                 global::PelsaVio.Data.DbFactory factory = new global::PelsaVio.Data.DbFactory();
                 global::PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
+                if (db.TopRow("OrderId", "orderTable", "OrderId=@p0 AND MemberId=@p1 AND PurchaserState=1 AND BargainorState=2", "", id, Session["MemberId"]) == null) {
+                    db.Close();
+                    return;
+                }
                 string[,] fields = new string[,] { { "PurchaserState", "2", "int", "32" } };
                 db.Update("orderTable", fields, string.Format("OrderId ={0}", id));
                 db.Close();
@@ -376,6 +384,10 @@ namespace ASP {
                 global::PelsaVio.Data.DbFactory factory = new global::PelsaVio.Data.DbFactory();
                 global::PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
+                if (db.TopRow("OrderId", "orderTable", "OrderId=@p0 AND OrderNum=@p1 AND MemberId=@p2 AND PurchaserState NOT IN(1,2)", "", id, orderNum, Session["MemberId"]) == null) {
+                    db.Close();
+                    return;
+                }
                 db.Delete("orderTable", string.Format("OrderId ={0}", id));
                 db.Delete("goods", string.Format("OrderNum='{0}'", orderNum));
                 db.Close();
