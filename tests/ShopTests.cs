@@ -323,6 +323,8 @@ namespace Site.Tests
             MemberSignIn(b, member);
             b.Post(new Dictionary<string, string> { { "Delivery", "1|0" } }, eventTarget: "DeliverySubmitButton");
             Assert.Equal("￥40.00", Span(b, "Gross"));
+            b.Post(new Dictionary<string, string> { { "Delivery", "1|10" }, { "OldDeliveryMoney", "100" } }, eventTarget: "DeliverySubmitButton");
+            Assert.Equal("￥40.00", Span(b, "Gross"));
         }
 
         [Fact]

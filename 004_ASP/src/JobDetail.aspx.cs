@@ -87,56 +87,62 @@ public partial class JobDetail : System.Web.UI.Page
         string Id = Request.QueryString["Id"].Trim();
 
         bool QueryStringValid = true;
-        QueryStringValid = Strings.RegexValid(MenuFileName, "^[a-z0-9_]{0,30}$") && Strings.RegexValid(Id, "^[0-9]{0,10}$");
+        QueryStringValid = Strings.RegexValid(MenuFileName, "^[a-z0-9_]{0,30}$") && Strings.RegexValid(Id, "^[0-9]{1,10}$");
         if (QueryStringValid == true) //验证通过
         {
             DbFactory df = new DbFactory();
             IDb dc = df.DriverDb();
             dc.Open();
-            DataRow dr = dc.TopRow("MenuId,MenuName,Title,JobContent,StartTime,EndTime", "jobList", string.Format("FileName='{0}' AND JobId={1}  AND SiteLanguage={2}", MenuFileName, Id, Website.GetLanguage()), "");
-            if (dr != null)
+            try
             {
-                string MenuName = (string)dr["MenuName"];
-                string Title = (string)dr["Title"];
-                string MenuId = (string)dr["MenuId"];
-
-                string DateTimeFormat = Website.GetMenuConfigHtmlValue("JobDateTimeFormat");
-                this.Page.Title = string.Format("{2} - {0} - {1}", MenuName, Website.GetHtmlValue("WebsiteTitle"), Title);
-                JobTitle.Text = Title;
-                string strTemp = (string)dr["JobContent"];
-                strTemp = strTemp.Replace("$JobName$", (string)dr["Title"]);
-                strTemp = strTemp.Replace("$StartTime$", Convert.ToDateTime(dr["StartTime"]).ToString(DateTimeFormat));
-                strTemp = strTemp.Replace("$EndTime$", Convert.ToDateTime(dr["EndTime"]).ToString(DateTimeFormat));
-                JobContent.Text = strTemp;
-
-                ResumeBt.Attributes.Add("onclick", string.Format("window.location='Resume.aspx?id={0}&FileName={1}&Language={2}';return false;", Id,MenuFileName, Website.GetLanguage()));
-
-                SideMenuTitle.Text = MenuName;
-                string ChannelHomeURL;
-                string BackURL;
-                if (Website.IsURLRewriter() == true)
+                DataRow dr = dc.TopRow("MenuId,MenuName,Title,JobContent,StartTime,EndTime", "jobList", string.Format("FileName='{0}' AND JobId={1}  AND SiteLanguage={2}", MenuFileName, Id, Website.GetLanguage()), "");
+                if (dr != null)
                 {
-                    ChannelHomeURL = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
-                    BackURL = string.Format("{0}-5_{1}.{2}", MenuFileName, Website.GetLanguage(), Website.HTMLExtension());
-                }
-                else
-                {
-                    ChannelHomeURL = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
-                    BackURL = string.Format("Job.aspx?FileName={0}&Language={1}", MenuFileName, Website.GetLanguage());
-                }
-                SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;<a href=\"{2}\" >{4}</a>&gt;{3}", ChannelHomeURL, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), BackURL, GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString (), MenuName);
+                    string MenuName = (string)dr["MenuName"];
+                    string Title = (string)dr["Title"];
+                    string MenuId = (string)dr["MenuId"];
 
-                PlealseLogin.Text = GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
-                DataRow drMenu = dc.TopRow("Encrypt", "menu", string.Format("MenuId={0}", MenuId), "");
-                //以下是主要模块(公告模块,会员管理模块,招聘模块,留言模块,友情链接模块,广告模块,投票模块)独自对最高转向界面(公告模块Index会员管理模块Login.aspx招聘模块Job.aspx留言模块view.aspx留言模块Profile.aspx友情链接模块View.html广告模块Index.aspx)进行的权限设置。
-                string AppenRole = string.Format("5_{0}_b", MenuId);
-                if (MemberLogin.RoleValidate((string)drMenu["Encrypt"], AppenRole) == true)
-                {
-                    NoLoginPanel.Visible = true;
-                    LoginPanel.Visible = false;
+                    string DateTimeFormat = Website.GetMenuConfigHtmlValue("JobDateTimeFormat");
+                    this.Page.Title = string.Format("{2} - {0} - {1}", MenuName, Website.GetHtmlValue("WebsiteTitle"), Title);
+                    JobTitle.Text = Title;
+                    string strTemp = (string)dr["JobContent"];
+                    strTemp = strTemp.Replace("$JobName$", (string)dr["Title"]);
+                    strTemp = strTemp.Replace("$StartTime$", Convert.ToDateTime(dr["StartTime"]).ToString(DateTimeFormat));
+                    strTemp = strTemp.Replace("$EndTime$", Convert.ToDateTime(dr["EndTime"]).ToString(DateTimeFormat));
+                    JobContent.Text = strTemp;
+
+                    ResumeBt.Attributes.Add("onclick", string.Format("window.location='Resume.aspx?id={0}&FileName={1}&Language={2}';return false;", Id,MenuFileName, Website.GetLanguage()));
+
+                    SideMenuTitle.Text = MenuName;
+                    string ChannelHomeURL;
+                    string BackURL;
+                    if (Website.IsURLRewriter() == true)
+                    {
+                        ChannelHomeURL = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
+                        BackURL = string.Format("{0}-5_{1}.{2}", MenuFileName, Website.GetLanguage(), Website.HTMLExtension());
+                    }
+                    else
+                    {
+                        ChannelHomeURL = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
+                        BackURL = string.Format("Job.aspx?FileName={0}&Language={1}", MenuFileName, Website.GetLanguage());
+                    }
+                    SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;<a href=\"{2}\" >{4}</a>&gt;{3}", ChannelHomeURL, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), BackURL, GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString (), MenuName);
+
+                    PlealseLogin.Text = GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
+                    DataRow drMenu = dc.TopRow("Encrypt", "menu", string.Format("MenuId={0}", MenuId), "");
+                    //以下是主要模块(公告模块,会员管理模块,招聘模块,留言模块,友情链接模块,广告模块,投票模块)独自对最高转向界面(公告模块Index会员管理模块Login.aspx招聘模块Job.aspx留言模块view.aspx留言模块Profile.aspx友情链接模块View.html广告模块Index.aspx)进行的权限设置。
+                    string AppenRole = string.Format("5_{0}_b", MenuId);
+                    if (MemberLogin.RoleValidate((string)drMenu["Encrypt"], AppenRole) == true)
+                    {
+                        NoLoginPanel.Visible = true;
+                        LoginPanel.Visible = false;
+                    }
                 }
             }
-            dc.Close();
+            finally
+            {
+                dc.Close();
+            }
         }
     }
     #endregion

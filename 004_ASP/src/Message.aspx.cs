@@ -19,7 +19,7 @@ public partial class Message : System.Web.UI.Page
 
     private void Page_PreInit(object sender, EventArgs e)
     {
-        string FileName = Request.QueryString["FileName"].Trim();
+        string FileName = (Request.QueryString["FileName"] ?? "").Trim();
         string Language = Web.Website.GetLanguage();
         string UICulture = "~/Master/" + Web.Website.GetUICulture();
         string TemplateMaster = UICulture + "/" + FileName + "-4_" + Language + ".master";
@@ -59,7 +59,7 @@ public partial class Message : System.Web.UI.Page
     }
     protected void Bind()
     {
-        string FileName = Request.QueryString["FileName"].Trim();
+        string FileName = (Request.QueryString["FileName"] ?? "").Trim();
         bool regexResult = Web.Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$");    //只允许小写字母、数字和下划线，最多30个字符
         if (regexResult)
         {

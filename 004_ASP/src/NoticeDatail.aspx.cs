@@ -64,32 +64,38 @@ public partial class NoticeDatail : System.Web.UI.Page
     {
         string Id = Request.QueryString["Id"].Trim();
         bool QueryStringValid = true;
-        QueryStringValid = Strings.RegexValid(Id, "^[0-9]{0,10}$");
+        QueryStringValid = Strings.RegexValid(Id, "^[0-9]{1,10}$");
         if (QueryStringValid == true) //验证通过
         {
             DbFactory df = new DbFactory();
             IDb dc = df.DriverDb();
             dc.Open();
-            DataRow dr = dc.TopRow("NoticeContent,Title,AddTime", "notice", string.Format("NoticeId={0}  AND SiteLanguage={1}", Id, Website.GetLanguage()), "");
-            if (dr != null)
+            try
             {
-                this.Page.Title = string.Format("{0} - {1}", (string)dr["Title"], Website.GetHtmlValue("WebsiteTitle"));
-                SideMenuTitle.Text = GetGlobalResourceObject("WebResourcesGlobal", "NoticeText").ToString ();
-                NoticeTitle.Text = (string)dr["Title"];
-                NoticeContent.Text = (string)dr["NoticeContent"];
+                DataRow dr = dc.TopRow("NoticeContent,Title,AddTime", "notice", string.Format("NoticeId={0}  AND SiteLanguage={1}", Id, Website.GetLanguage()), "");
+                if (dr != null)
+                {
+                    this.Page.Title = string.Format("{0} - {1}", (string)dr["Title"], Website.GetHtmlValue("WebsiteTitle"));
+                    SideMenuTitle.Text = GetGlobalResourceObject("WebResourcesGlobal", "NoticeText").ToString ();
+                    NoticeTitle.Text = (string)dr["Title"];
+                    NoticeContent.Text = (string)dr["NoticeContent"];
 
-                string ChannelHomeURL;
-                if (Website.IsURLRewriter() == true)
-                {
-                    ChannelHomeURL = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
+                    string ChannelHomeURL;
+                    if (Website.IsURLRewriter() == true)
+                    {
+                        ChannelHomeURL = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
+                    }
+                    else
+                    {
+                        ChannelHomeURL = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
+                    }
+                    SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;{2}", ChannelHomeURL, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), GetGlobalResourceObject("WebResourcesGlobal", "NoticeText").ToString ());
                 }
-                else
-                {
-                    ChannelHomeURL = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
-                }
-                SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;{2}", ChannelHomeURL, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), GetGlobalResourceObject("WebResourcesGlobal", "NoticeText").ToString ());
             }
-            dc.Close();
+            finally
+            {
+                dc.Close();
+            }
         }
     }
     #endregion

@@ -79,44 +79,47 @@ public partial class PicDetail : System.Web.UI.Page {
             DbFactory dbFactory = new DbFactory();
             IDb db = dbFactory.DriverDb();
             db.Open();
-            //取得图片信息
-            DataRow rowProduct = db.TopRow("MenuId,ClassName,PicClassId,Title,PicContent,PicPathBig,AddTime,PicShortContent", "picList", "FileName='" + FileName + "' AND PicId=" + Id + "  AND SiteLanguage=" + Website.GetLanguage(), "");
-            if (rowProduct != null) {
-                string dateTimeFormat = Website.GetMenuConfigHtmlValue("PicDateTimeFormat");
+            try {
+                //取得图片信息
+                DataRow rowProduct = db.TopRow("MenuId,ClassName,PicClassId,Title,PicContent,PicPathBig,AddTime,PicShortContent", "picList", "FileName='" + FileName + "' AND PicId=" + Id + "  AND SiteLanguage=" + Website.GetLanguage(), "");
+                if (rowProduct != null) {
+                    string dateTimeFormat = Website.GetMenuConfigHtmlValue("PicDateTimeFormat");
 
-                this.Page.Title = string.Format("{2} - {0} - {1}", (string)rowProduct["ClassName"],Website.GetHtmlValue("WebsiteTitle"), (string)rowProduct["Title"]);
+                    this.Page.Title = string.Format("{2} - {0} - {1}", (string)rowProduct["ClassName"],Website.GetHtmlValue("WebsiteTitle"), (string)rowProduct["Title"]);
 
-                PicTitle.Text = (string)rowProduct["Title"];
-                PicContent.Text = (string)rowProduct["PicContent"];
-                BigImage.ImageUrl = (string)rowProduct["PicPathBig"];
-                BigImage.Width = _width;
-                BigImage.Height = _height;
+                    PicTitle.Text = (string)rowProduct["Title"];
+                    PicContent.Text = (string)rowProduct["PicContent"];
+                    BigImage.ImageUrl = (string)rowProduct["PicPathBig"];
+                    BigImage.Width = _width;
+                    BigImage.Height = _height;
 
-                DataTable PicClassDataTeble = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", "MenuId=" + (string)rowProduct["MenuId"], "OrderId ASC");
+                    DataTable PicClassDataTeble = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", "MenuId=" + (string)rowProduct["MenuId"], "OrderId ASC");
 
-                PageSideMenu.MenuAttributer = "pic";
-                PageSideMenu.DataSource = PicClassDataTeble;
-                PageSideMenu.DataBind();
+                    PageSideMenu.MenuAttributer = "pic";
+                    PageSideMenu.DataSource = PicClassDataTeble;
+                    PageSideMenu.DataBind();
 
-                //当前位置
-                string url;
-                if (Website.IsURLRewriter()) {
-                    url = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
-                } else {
-                    url = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
+                    //当前位置
+                    string url;
+                    if (Website.IsURLRewriter()) {
+                        url = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
+                    } else {
+                        url = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
+                    }
+                    SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}&gt;{3}", url, this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), Function.PopulateSiteMapPath(PicClassDataTeble, "ClassName", "PicClassId", "ParentId", (string)rowProduct["PicClassId"], "FileName", "2"), this.GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString());
+
+                    PlealseLogin.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
+                    DataRow rowMenu = db.TopRow("Encrypt", "menu", "MenuId=" + (string)rowProduct["MenuId"], "");
+                    string definition = string.Format("2_{0}_b", (string)rowProduct["PicClassId"]);
+                    if (MemberLogin.RoleValidate((string)rowMenu["Encrypt"], definition)) {
+                        NoLoginPanel.Visible = true;
+                        LoginPanel.Visible = false;
+                    }
                 }
-                SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}&gt;{3}", url, this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), Function.PopulateSiteMapPath(PicClassDataTeble, "ClassName", "PicClassId", "ParentId", (string)rowProduct["PicClassId"], "FileName", "2"), this.GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString());
 
-                PlealseLogin.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
-                DataRow rowMenu = db.TopRow("Encrypt", "menu", "MenuId=" + (string)rowProduct["MenuId"], "");
-                string definition = string.Format("2_{0}_b", (string)rowProduct["PicClassId"]);
-                if (MemberLogin.RoleValidate((string)rowMenu["Encrypt"], definition)) {
-                    NoLoginPanel.Visible = true;
-                    LoginPanel.Visible = false;
-                }
+            } finally {
+                db.Close();
             }
-
-            db.Close();
         }
     }
 }

@@ -23,7 +23,7 @@ public partial class MessageList : Page
 
     void Page_PreInit(object sender, EventArgs e)
     {
-        string FileName = Request.QueryString["FileName"].Trim();
+        string FileName = (Request.QueryString["FileName"] ?? "").Trim();
 
         string Language = Website.GetLanguage();
         string MasterPath = string.Format("~/Master/{0}", Website.GetUICulture());
@@ -92,7 +92,7 @@ public partial class MessageList : Page
 
     protected void Bind()
     {
-        string FileName = Request.QueryString["FileName"].Trim();
+        string FileName = (Request.QueryString["FileName"] ?? "").Trim();
 
 
         bool WhetherValid = Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$");
@@ -115,74 +115,80 @@ public partial class MessageList : Page
             IDb db = DbFactory.DriverDb();
 
             db.Open();
-             myConfigDataRow = db.TopRow("*", "messageConfig", string.Format("FileName='{0}' AND SiteLanguage={1} ",FileName, Website.GetLanguage()), "");
-            if (myConfigDataRow != null)
+            try
             {
-                string MenuName = (string)myConfigDataRow["MenuName"];
+                 myConfigDataRow = db.TopRow("*", "messageConfig", string.Format("FileName='{0}' AND SiteLanguage={1} ",FileName, Website.GetLanguage()), "");
+                if (myConfigDataRow != null)
+                {
+                    string MenuName = (string)myConfigDataRow["MenuName"];
                 
-                this.Page.Title = string.Format("{0} - {1}", MenuName, Website.GetHtmlValue("WebsiteTitle"));
+                    this.Page.Title = string.Format("{0} - {1}", MenuName, Website.GetHtmlValue("WebsiteTitle"));
 
-                SideMenuTitle.Text = MenuName;
-                PageMainContentTitle.Text = MenuName;
+                    SideMenuTitle.Text = MenuName;
+                    PageMainContentTitle.Text = MenuName;
 
 
-                string Query;
-                string Secrecy = (string)myConfigDataRow["Secrecy"];
-                string MenuId = (string)myConfigDataRow["MenuId"];
+                    string Query;
+                    string Secrecy = (string)myConfigDataRow["Secrecy"];
+                    string MenuId = (string)myConfigDataRow["MenuId"];
 
-                if (Secrecy == "2")
-                {
-                    MessageListLi.Visible = false;
-                    MessageListRepeater.Visible = false;
-                    Query = "MenuId='0' ";
-                }
-                else if (Secrecy == "1")
-                {
-                    Query = string.Format ("MenuId={0} AND IsAuditing='1' ",MenuId);
-                }
-                else
-                {
-                    Query = string.Format("MenuId={0} ", MenuId);
-                }
+                    if (Secrecy == "2")
+                    {
+                        MessageListLi.Visible = false;
+                        MessageListRepeater.Visible = false;
+                        Query = "MenuId='0' ";
+                    }
+                    else if (Secrecy == "1")
+                    {
+                        Query = string.Format ("MenuId={0} AND IsAuditing='1' ",MenuId);
+                    }
+                    else
+                    {
+                        Query = string.Format("MenuId={0} ", MenuId);
+                    }
 
-                MessageListPager.RecordCount = db.Scalar("count(MessageId)", "message", Query);
+                    MessageListPager.RecordCount = db.Scalar("count(MessageId)", "message", Query);
 
-                DataTable DtProductList = db.DataTablePageSplit("*", "message", Query, "MessageId DESC", MessageListPager.CurrentPageIndex.ToString(), MessageListPager.PageSize.ToString(), "MessageId");
+                    DataTable DtProductList = db.DataTablePageSplit("*", "message", Query, "MessageId DESC", MessageListPager.CurrentPageIndex.ToString(), MessageListPager.PageSize.ToString(), "MessageId");
 
-                MessageListRepeater.DataSource = DtProductList;
-                MessageListRepeater.DataBind();
+                    MessageListRepeater.DataSource = DtProductList;
+                    MessageListRepeater.DataBind();
 
           
-                string PageHref;
-                if (Website.IsURLRewriter())
-                {
-                    PageHref = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
+                    string PageHref;
+                    if (Website.IsURLRewriter())
+                    {
+                        PageHref = string.Format("index_{0}.{1}", Website.GetLanguage(), Website.HTMLExtension());
+                    }
+                    else
+                    {
+                        PageHref = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
+                    }
+
+                    SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;{2}", PageHref, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), MenuName);
+
+
+
+                    PlealseLogin.Text = GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
+
+                    DataRow MenuDataRow = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)myConfigDataRow["MenuId"]), "");
+
+                    string Mid = string.Format("4_{0}_a", (string)myConfigDataRow["MessageConfigId"]);
+
+
+                    bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
+                    if (WhetherSecure)
+                    {
+                        NoLoginPanel.Visible = true;
+                        LoginPanel.Visible = false;
+                    }
                 }
-                else
-                {
-                    PageHref = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
-                }
 
-                SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;{2}", PageHref, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), MenuName);
-
-
-
-                PlealseLogin.Text = GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
-
-                DataRow MenuDataRow = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)myConfigDataRow["MenuId"]), "");
-
-                string Mid = string.Format("4_{0}_a", (string)myConfigDataRow["MessageConfigId"]);
-
-
-                bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
-                if (WhetherSecure)
-                {
-                    NoLoginPanel.Visible = true;
-                    LoginPanel.Visible = false;
-                }
             }
-
-            db.Close();
+            finally
+            {
+                db.Close();
+            }
 
         }
     }

@@ -137,7 +137,7 @@ public partial class Order : Page
 
         DeliveryMoney.Text = _moneyUnit + CurDeliveryMoney;
         float FloatOldDeliveryMoney = 0;
-        FloatOldDeliveryMoney = Convert.ToSingle(OldDeliveryMoney.Value);
+        FloatOldDeliveryMoney = Convert.ToSingle(ViewState["OldDeliveryMoney"]);
 
         float CurGross = Convert.ToSingle(CartObj.GetGross()) + CurDeliveryMoney - FloatOldDeliveryMoney;
         CartObj.SetGross(CurGross);
@@ -145,6 +145,7 @@ public partial class Order : Page
        
 
         OldDeliveryMoney.Value = CurDeliveryMoney.ToString();
+        ViewState["OldDeliveryMoney"] = CurDeliveryMoney;
 
         Gross.Text = _moneyUnit + CurGross.ToString("0.00");
     }
@@ -203,46 +204,52 @@ public partial class Order : Page
              DbFactory f = new DbFactory();
             IDb db = f.DriverDb();
             db.Open();
+            try
+            {
 
-            string[,] OrderItem = new string[14, 4]{ 
-            { "OrderNum", OrderNum,"NVarChar","50" }, 
-            { "MemberId", MemberId, "int", "0"  },
-            { "ConsigneeName", ConsigneeName.Text, "NVarChar", "50"  },  
-            { "ConsigneeEmail", ConsigneeEmail.Text, "NVarChar", "50" },
-            { "ConsigneeTel", ConsigneeTel.Text, "NVarChar", "50"  },
-            { "ConsigneeAddress", ConsigneeAddress.Text, "NVarChar", "50"  },
-            { "ConsigneePost", ConsigneePost.Text, "NVarChar", "50"   }, 
-            { "ConsigneeRemark", ConsigneeRemark.Text, "NText", "0"   }, 
-            { "TotalPrices", CartObj.GetGross(), "NVarChar", "50"  }, 
-            { "DeliveryId", DeliveryId, "int", "0" }, 
-            { "PaymentId", PaymentId, "int", "0"   },
-            { "AddTime", DateTime.Now.ToString(), "DateTime", "0"  },
-            { "AddIP", Function.GetIP(), "NVarChar", "0"},
-            { "SiteLanguage", Website.GetLanguage(), "int", "0"}
-            };
+                string[,] OrderItem = new string[14, 4]{ 
+                { "OrderNum", OrderNum,"NVarChar","50" }, 
+                { "MemberId", MemberId, "int", "0"  },
+                { "ConsigneeName", ConsigneeName.Text, "NVarChar", "50"  },  
+                { "ConsigneeEmail", ConsigneeEmail.Text, "NVarChar", "50" },
+                { "ConsigneeTel", ConsigneeTel.Text, "NVarChar", "50"  },
+                { "ConsigneeAddress", ConsigneeAddress.Text, "NVarChar", "50"  },
+                { "ConsigneePost", ConsigneePost.Text, "NVarChar", "50"   }, 
+                { "ConsigneeRemark", ConsigneeRemark.Text, "NText", "0"   }, 
+                { "TotalPrices", CartObj.GetGross(), "NVarChar", "50"  }, 
+                { "DeliveryId", DeliveryId, "int", "0" }, 
+                { "PaymentId", PaymentId, "int", "0"   },
+                { "AddTime", DateTime.Now.ToString(), "DateTime", "0"  },
+                { "AddIP", Function.GetIP(), "NVarChar", "0"},
+                { "SiteLanguage", Website.GetLanguage(), "int", "0"}
+                };
 
           
 
-            db.Insert("orderTable", OrderItem);
+                db.Insert("orderTable", OrderItem);
 
-            Hashtable myHashtable = Session["GoodsList" + Website.GetLanguage()]  as Hashtable;
+                Hashtable myHashtable = Session["GoodsList" + Website.GetLanguage()]  as Hashtable;
 
-            foreach (DictionaryEntry de in myHashtable)
-            {
-                string[,] goodItem = new string[3, 4]{ 
-            { "OrderNum", OrderNum,"NVarChar","50" }, 
-            { "ProductId", de.Key.ToString(), "int", "0"  },
-            { "Num", de.Value.ToString(), "int", "0"  }
+                foreach (DictionaryEntry de in myHashtable)
+                {
+                    string[,] goodItem = new string[3, 4]{ 
+                { "OrderNum", OrderNum,"NVarChar","50" }, 
+                { "ProductId", de.Key.ToString(), "int", "0"  },
+                { "Num", de.Value.ToString(), "int", "0"  }
            
-            };
+                };
 
-                db.Insert("goods", goodItem);
+                    db.Insert("goods", goodItem);
+                }
+
+                CartObj.Char();
+                CartObj.GrossChar();
+
             }
-
-            CartObj.Char();
-            CartObj.GrossChar();
-
-            db.Close();
+            finally
+            {
+                db.Close();
+            }
 
             OrderSendPanel.Visible = true;
             NoLoginPanel.Visible = false;

@@ -83,9 +83,9 @@ namespace ASP {
         }
         
         private void Page_PreInit(object sender, EventArgs e) {
-            string fileName = Request.QueryString["FileName"].Trim();
+            string fileName = (Request.QueryString["FileName"] ?? "").Trim();
             string language = global::PelsaVio.Web.Website.GetLanguage();
-            string id = Request.QueryString["Id"].Trim();
+            string id = (Request.QueryString["Id"] ?? "").Trim();
             string masterFolder = string.Format("~/Master/{0}", global::PelsaVio.Web.Website.GetUICulture());
             string masterFile = string.Format("{0}/{1}-D1_{2}_{3}.master", masterFolder, fileName, id, language);
             if (global::PelsaVio.Web.FSO.FileValid(Server.MapPath(masterFile))) {
@@ -121,45 +121,48 @@ namespace ASP {
         }
         
         protected void Bind() {
-            string fileName = Request.QueryString["FileName"].Trim();
-            string id = Request.QueryString["Id"].Trim();
-            bool valid = global::PelsaVio.Web.Strings.RegexValid(fileName, "^[a-z0-9_]{0,30}$") && global::PelsaVio.Web.Strings.RegexValid(id, "^[0-9]{0,10}$");
+            string fileName = (Request.QueryString["FileName"] ?? "").Trim();
+            string id = (Request.QueryString["Id"] ?? "").Trim();
+            bool valid = global::PelsaVio.Web.Strings.RegexValid(fileName, "^[a-z0-9_]{0,30}$") && global::PelsaVio.Web.Strings.RegexValid(id, "^[0-9]{1,10}$");
             if (valid) {
                 global::PelsaVio.Data.DbFactory factory = new global::PelsaVio.Data.DbFactory();
                 global::PelsaVio.Data.IDb db = factory.DriverDb();
                 db.Open();
-                DataRow article = db.TopRow("MenuId,ClassName,ArticleClassId,Title,ArticleContent,Author,AddTime", "articleList", string.Format("FileName='{0}' AND ArticleId={1}  AND SiteLanguage={2}", fileName, id, global::PelsaVio.Web.Website.GetLanguage()), "");
-                if (article != null) {
-                    string dateTimeFormat = global::PelsaVio.Web.Website.GetMenuConfigHtmlValue("ArticleDateTimeFormat");
-                    this.Page.Title = string.Format("{2} - {0} - {1}", (string)article["ClassName"], global::PelsaVio.Web.Website.GetHtmlValue("WebsiteTitle"), (string)article["Title"]);
-                    ArticleTitle.Text = (string)article["Title"];
-                    Author.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "ArticleAuthorText").ToString() + (string)article["Author"];
-                    AddTime.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "ArticleAddTimeText").ToString() + Convert.ToDateTime((string)article["AddTime"]).ToString(dateTimeFormat);
-                    ArticleContent.Text = (string)article["ArticleContent"];
-                    DataTable classTable = db.DataTable("ClassName,FileName,ParentId,ArticleClassId", "articleClass", string.Format("MenuId={0}", (string)article["MenuId"]), "OrderId ASC");
-                    PageSideMenu.MenuAttributer = "article";
-                    PageSideMenu.DataSource = classTable;
-                    ((System.Web.UI.Control)PageSideMenu).DataBind();
-                    string homeUrl;
-                    if (global::PelsaVio.Web.Website.IsURLRewriter()) {
-                        homeUrl = string.Format("index_{0}.{1}", global::PelsaVio.Web.Website.GetLanguage(), global::PelsaVio.Web.Website.HTMLExtension());
-                    } else {
-                        homeUrl = string.Format("Index.aspx?Language={0}", global::PelsaVio.Web.Website.GetLanguage());
+                try {
+                    DataRow article = db.TopRow("MenuId,ClassName,ArticleClassId,Title,ArticleContent,Author,AddTime", "articleList", string.Format("FileName='{0}' AND ArticleId={1}  AND SiteLanguage={2}", fileName, id, global::PelsaVio.Web.Website.GetLanguage()), "");
+                    if (article != null) {
+                        string dateTimeFormat = global::PelsaVio.Web.Website.GetMenuConfigHtmlValue("ArticleDateTimeFormat");
+                        this.Page.Title = string.Format("{2} - {0} - {1}", (string)article["ClassName"], global::PelsaVio.Web.Website.GetHtmlValue("WebsiteTitle"), (string)article["Title"]);
+                        ArticleTitle.Text = (string)article["Title"];
+                        Author.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "ArticleAuthorText").ToString() + (string)article["Author"];
+                        AddTime.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "ArticleAddTimeText").ToString() + Convert.ToDateTime((string)article["AddTime"]).ToString(dateTimeFormat);
+                        ArticleContent.Text = (string)article["ArticleContent"];
+                        DataTable classTable = db.DataTable("ClassName,FileName,ParentId,ArticleClassId", "articleClass", string.Format("MenuId={0}", (string)article["MenuId"]), "OrderId ASC");
+                        PageSideMenu.MenuAttributer = "article";
+                        PageSideMenu.DataSource = classTable;
+                        ((System.Web.UI.Control)PageSideMenu).DataBind();
+                        string homeUrl;
+                        if (global::PelsaVio.Web.Website.IsURLRewriter()) {
+                            homeUrl = string.Format("index_{0}.{1}", global::PelsaVio.Web.Website.GetLanguage(), global::PelsaVio.Web.Website.HTMLExtension());
+                        } else {
+                            homeUrl = string.Format("Index.aspx?Language={0}", global::PelsaVio.Web.Website.GetLanguage());
+                        }
+                        SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}&gt;{3}",
+                            homeUrl,
+                            this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"),
+                            global::PelsaVio.Web.Function.PopulateSiteMapPath(classTable, "ClassName", "ArticleClassId", "ParentId", (string)article["ArticleClassId"], "FileName", "1"),
+                            this.GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString());
+                        PlealseLogin.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
+                        DataRow menu = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)article["MenuId"]), "");
+                        string role = string.Format("1_{0}_b", (string)article["ArticleClassId"]);
+                        if (global::PelsaVio.Web.MemberLogin.RoleValidate((string)menu["Encrypt"], role)) {
+                            NoLoginPanel.Visible = true;
+                            LoginPanel.Visible = false;
+                        }
                     }
-                    SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}&gt;{3}",
-                        homeUrl,
-                        this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"),
-                        global::PelsaVio.Web.Function.PopulateSiteMapPath(classTable, "ClassName", "ArticleClassId", "ParentId", (string)article["ArticleClassId"], "FileName", "1"),
-                        this.GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString());
-                    PlealseLogin.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
-                    DataRow menu = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)article["MenuId"]), "");
-                    string role = string.Format("1_{0}_b", (string)article["ArticleClassId"]);
-                    if (global::PelsaVio.Web.MemberLogin.RoleValidate((string)menu["Encrypt"], role)) {
-                        NoLoginPanel.Visible = true;
-                        LoginPanel.Visible = false;
-                    }
+                } finally {
+                    db.Close();
                 }
-                db.Close();
             }
         }
     }

@@ -133,92 +133,98 @@ namespace ASP
 				DbFactory Fact = new DbFactory();
 				IDb db = Fact.DriverDb();
 				db.Open();
-				
-				//获取选择的数据项
-				DataRow mdr = db.TopRow("MenuId,ClassName,PicClassId","picClass",
-				                        string.Format("FileName='{0}' AND SiteLanguage={1} ",FileName,Website.GetLanguage()),"");
-				if (mdr != null)
+				try
 				{
-
-					
-					 //修改TITLE
-					this.Page.Title = String.Format("{0} - {1}",(string)mdr["ClassName"],Website.GetHtmlValue("WebsiteTitle"));
-					//设置专题名称
-					this.picListTitle = (string)mdr["ClassName"];
-					this.PageMainContentTitle.Text = this.picListTitle;
-					
-					
-					//获取分类
-					
-					DataTable rsClassList = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", String.Format("MenuId={0}",(string)mdr["MenuId"]),"OrderId ASC");
-					//显示左边菜单
-					PageSideMenu.MenuAttributer = "pic";
-					PageSideMenu.DataSource = rsClassList;
-					PageSideMenu.DataBind();
-					
-					string San;
-					if (Website.IsURLRewriter())
-					{
-						San = String.Format("index_{0}.{1}",Website.GetLanguage(),Website.HTMLExtension());
-					}else
-					{
-						San = String.Format("Index.aspx?Language={0}",Website.GetLanguage());
-					}
-					//导航目录
-					this.SiteMapPath.Text = String.Format("<a href=\"{0}\" >{1}</a>{2}",San,this.GetGlobalResourceObject("WebResourcesGlobal","TopPageName"),Function.PopulateSiteMapPath(rsClassList,
-				                                                                                                                    "ClassName",
-				                                                                                                                    "PicClassId",
-				                                                                                                                    "ParentId",
-				                                                                                                                    (string)mdr["PicClassId"],
-				                                                                                                                    "FileName",
-				                                                                                                                    "2"));
-					
-						//获取子类
-					string ClassId = (string)mdr["PicClassId"];
-					string ChildIdList = Function.ChildIdList(rsClassList,"PicClassId","ParentId",ClassId,true);
-					//图片总条数
-					
-					
-					
-					string Condition = String.Format("MenuId={0} AND PicClassId IN({1})",(string)mdr["MenuId"],ChildIdList);
-					
-					PicListPager.RecordCount = db.Scalar("count(PicId)","PicList",Condition);
-					
-					//图片列表
-					DataTable rsList = db.DataTablePageSplit("ClassName,PicId,Title,PicPathSmall,PicShortContent,FileName",
-					                                      "PicList",
-					                                      Condition,
-					                                      "AddTime DESC,PicClassId ASC,OrderId ASC",
-					                                      PicListPager.CurrentPageIndex.ToString(),
-					                                      PicListPager.PageSize.ToString(),"PicId");
-					
-
-
-					
-					
-					
-					
-					
-					
-					PicList.DataSource = rsList;
-					PicList.DataBind();
-					
-					 //需要登陆才能浏览
-				    PlealseLogin.Text =  this.GetGlobalResourceObject("WebResourcesGlobal","PlealseLoginText").ToString();
-					//读取角色
-					DataRow mdr1 = db.TopRow("Encrypt","menu",
-				                        				string.Format("MenuId={0}",(string)mdr["MenuId"]),"");
-					string Role = String.Format("2_{0}_a",(string)mdr["PicClassId"]);
-					if (MemberLogin.RoleValidate((string)mdr1["Encrypt"],Role))
-					{
-						this.NoLoginPanel.Visible = true;
-						this.LoginPanel.Visible = false;
-					}
-					
-				}
 				
-				//关闭数据库
-				db.Close();
+					//获取选择的数据项
+					DataRow mdr = db.TopRow("MenuId,ClassName,PicClassId","picClass",
+					                        string.Format("FileName='{0}' AND SiteLanguage={1} ",FileName,Website.GetLanguage()),"");
+					if (mdr != null)
+					{
+
+					
+						 //修改TITLE
+						this.Page.Title = String.Format("{0} - {1}",(string)mdr["ClassName"],Website.GetHtmlValue("WebsiteTitle"));
+						//设置专题名称
+						this.picListTitle = (string)mdr["ClassName"];
+						this.PageMainContentTitle.Text = this.picListTitle;
+					
+					
+						//获取分类
+					
+						DataTable rsClassList = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", String.Format("MenuId={0}",(string)mdr["MenuId"]),"OrderId ASC");
+						//显示左边菜单
+						PageSideMenu.MenuAttributer = "pic";
+						PageSideMenu.DataSource = rsClassList;
+						PageSideMenu.DataBind();
+					
+						string San;
+						if (Website.IsURLRewriter())
+						{
+							San = String.Format("index_{0}.{1}",Website.GetLanguage(),Website.HTMLExtension());
+						}else
+						{
+							San = String.Format("Index.aspx?Language={0}",Website.GetLanguage());
+						}
+						//导航目录
+						this.SiteMapPath.Text = String.Format("<a href=\"{0}\" >{1}</a>{2}",San,this.GetGlobalResourceObject("WebResourcesGlobal","TopPageName"),Function.PopulateSiteMapPath(rsClassList,
+					                                                                                                                    "ClassName",
+					                                                                                                                    "PicClassId",
+					                                                                                                                    "ParentId",
+					                                                                                                                    (string)mdr["PicClassId"],
+					                                                                                                                    "FileName",
+					                                                                                                                    "2"));
+					
+							//获取子类
+						string ClassId = (string)mdr["PicClassId"];
+						string ChildIdList = Function.ChildIdList(rsClassList,"PicClassId","ParentId",ClassId,true);
+						//图片总条数
+					
+					
+					
+						string Condition = String.Format("MenuId={0} AND PicClassId IN({1})",(string)mdr["MenuId"],ChildIdList);
+					
+						PicListPager.RecordCount = db.Scalar("count(PicId)","PicList",Condition);
+					
+						//图片列表
+						DataTable rsList = db.DataTablePageSplit("ClassName,PicId,Title,PicPathSmall,PicShortContent,FileName",
+						                                      "PicList",
+						                                      Condition,
+						                                      "AddTime DESC,PicClassId ASC,OrderId ASC",
+						                                      PicListPager.CurrentPageIndex.ToString(),
+						                                      PicListPager.PageSize.ToString(),"PicId");
+					
+
+
+					
+					
+					
+					
+					
+					
+						PicList.DataSource = rsList;
+						PicList.DataBind();
+					
+						 //需要登陆才能浏览
+					    PlealseLogin.Text =  this.GetGlobalResourceObject("WebResourcesGlobal","PlealseLoginText").ToString();
+						//读取角色
+						DataRow mdr1 = db.TopRow("Encrypt","menu",
+					                        				string.Format("MenuId={0}",(string)mdr["MenuId"]),"");
+						string Role = String.Format("2_{0}_a",(string)mdr["PicClassId"]);
+						if (MemberLogin.RoleValidate((string)mdr1["Encrypt"],Role))
+						{
+							this.NoLoginPanel.Visible = true;
+							this.LoginPanel.Visible = false;
+						}
+					
+					}
+				
+				}
+				finally
+				{
+					//关闭数据库
+					db.Close();
+				}
 			}
 		}
 		
