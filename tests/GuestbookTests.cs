@@ -225,5 +225,17 @@ namespace Site.Tests
             b.Get("/manage/Message.aspx?MenuId=" + mine).Post(new Dictionary<string, string> { { "MessageConfigId", id }, { "Secrecy", before == "2" ? "1" : "2" } }, "Save");
             Assert.Equal(before, site.Sql(sql, int.Parse(menuId)).ToString());
         }
+
+        [Fact]
+        public void AManagerWithoutTheBoardRightsChangesNoMessage()
+        {
+            string file, menuId = PhoneBoard(out file), title = "求助" + file;
+            string messageId = AddMessage(menuId, title);
+            var b = ManagerWith(site, "").Get("/manage/MessageList.aspx?MenuId=" + menuId);
+            b.Post(button: RowButton(b, title, "EditBt"));
+            b.Post(new Dictionary<string, string> { { "Answer", "答" } }, "Edit");
+            b.Post(button: RowButton(b, title, "DelBt"));
+            Assert.Equal("|0|0", site.Sql("select Answer||'|'||IsAnswer||'|'||IsAuditing from Message where MessageId=@p0", int.Parse(messageId)));
+        }
     }
 }

@@ -128,5 +128,23 @@ namespace Site.Tests
             b.Post(button: row + "EditBt").Post(new Dictionary<string, string> { { "Remark", "改" } }, "Edit");
             Assert.Equal("", site.Sql("select Remark from Resume where ResumeId=@p0", id));
         }
-}
+
+        [Fact]
+        public void AManagerWithoutTheJobRightsChangesNoPostingOrSettings()
+        {
+            var admin = site.Admin();
+            string file, menuId = JobMenu(admin, out file), title = Unique("职位");
+            string template = admin.Get("/manage/JobConfig.aspx?MenuId=" + menuId).Value("JobContentTemplate");
+            site.Sql("insert into Job(MenuId,Title,JobContent,StartTime,EndTime,SiteLanguage) values(@p0,@p1,'c',@p2,@p3,0)", menuId, title, Day(0), Day(30));
+            var b = ManagerWith(site, "").Get("/manage/JobList.aspx?MenuId=" + menuId);
+            string row = RowOf(b, "JobList", title);
+            b.Post(button: row + "DelBt");
+            b.Post(new Dictionary<string, string> { { "JobTitle", title }, { "EndTime", Day(9) } }, "Save");
+            b.Post(button: row + "EditBt").Post(new Dictionary<string, string> { { "JobTitle", title + "改" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Assert.Equal(1L, site.Sql("select count(*) from Job where Title=@p0", title));
+            b.Get("/manage/JobConfig.aspx?MenuId=" + menuId).Post(new Dictionary<string, string> { { "JobContentTemplate", "x" } }, "Save");
+            Assert.Equal(template, site.Sql("select JobContentTemplate from JobConfig where MenuId=@p0", menuId));
+        }
+    }
 }

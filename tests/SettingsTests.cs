@@ -143,6 +143,24 @@ namespace Site.Tests
             Assert.Equal(0L, site.Sql("select count(*) from log where Info=@p0", old));
         }
 
+        [Fact]
+        public void ManagerWithoutTheRightsChangesNoSettingsAndDeletesNoLog()
+        {
+            var b = ManagerWith(site, "");
+            string v = Guid.NewGuid().ToString("N");
+            b.Get("/manage/Website.aspx").Post(new Dictionary<string, string> { { "WebsiteName", v } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            b.Get("/manage/MemberAgreement.aspx").Post(new Dictionary<string, string> { { "AgreementContent", v } }, "Save");
+            b.Get("/manage/MenuConfig.aspx").Post(new Dictionary<string, string> { { "MoneyUnit", v } }, "Save");
+            Assert.NotEqual(v, Xml("Website.xml", "/Doc/Info[Language=0]/WebsiteName"));
+            Assert.NotEqual(v, Xml("RegisterAgreement.xml", "/Doc/MemberAgreement[Language='0']/AgreementContent"));
+            Assert.NotEqual(v, Xml("MenuConfig.xml", "/Doc/MenuConfig[Language='0']/MoneyUnit"));
+            site.Sql("insert into log (ManagerName,Url,Info,AddTime,AddIp) values ('admin','/manage/x.aspx',@p0,@p1,'127.0.0.1')", v,
+                DateTime.Now.AddDays(-8).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+            Delete(b.Get("/manage/SysLog.aspx"), v);
+            Assert.Equal(1L, site.Sql("select count(*) from log where Info=@p0", v));
+        }
+
         // Pages through the log (newest first) to the row holding text, then clicks its delete button.
         static void Delete(Browser b, string text)
         {

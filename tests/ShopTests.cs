@@ -389,6 +389,24 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void AManagerWithoutTheShopRightChangesNoPaymentOrDeliveryMethod()
+        {
+            long menuId;
+            NewShop(out menuId);
+            string pay = Unique("网银"), del = Unique("顺丰");
+            site.Sql("insert into Payment(PaymentName,MenuId,SiteLanguage) values(@p0,@p1,0)", pay, menuId);
+            site.Sql("insert into Delivery(DeliveryName,DeliveryMoney,MenuId,SiteLanguage) values(@p0,5,@p1,0)", del, menuId);
+            var b = ManagerWith(site, "").Get("/manage/PaymentConfig.aspx?MenuId=" + menuId);
+            b.Post(button: RowButton(b, pay, "DelBt"));
+            b.Post(new Dictionary<string, string> { { "PaymentName", pay } }, "Save");
+            b.Get("/manage/DeliveryConfig.aspx?MenuId=" + menuId).Post(button: RowButton(b, del, "DelBt"));
+            b.Post(new Dictionary<string, string> { { "DeliveryName", del }, { "DeliveryMoney", "1" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Assert.Equal(1L, site.Sql("select count(*) from Payment where PaymentName=@p0 and IsDel=0", pay));
+            Assert.Equal(1L, site.Sql("select count(*) from Delivery where DeliveryName=@p0 and IsDel=0", del));
+        }
+
+        [Fact]
         public void MarkupTypedIntoTheConsigneeFieldsShowsAsText()
         {
             long menuId, classId = NewShop(out menuId), memberId;

@@ -168,5 +168,16 @@ namespace Site.Tests
             Assert.Contains("您无此权限", b.Html);
             Assert.Equal("旧", site.Sql("select PageContent from SinglePage where SinglePageId=@p0", childId));
         }
+
+        [Fact]
+        public void AManagerWithoutTheRightOnTheRootPageSavesNoContent()
+        {
+            string file = Unique("p");
+            long menuId = NewMenu("关于" + file, file);
+            var b = ManagerWith(site, "").Get("/manage/Page.aspx?MenuId=" + menuId);
+            b.Post(new Dictionary<string, string> { { "PageContent", "改" } }, "UpDate");
+            Assert.Contains("您无此权限", b.Html);
+            Assert.Equal("", site.Sql("select PageContent from SinglePage where MenuId=@p0 and ParentId=0", menuId));
+        }
     }
 }

@@ -50,6 +50,13 @@ public partial class manage_Website : System.Web.UI.Page
 	/// </summary>
 	protected void Save_Click(object sender, EventArgs e)
 	{
+		if (!ManagerLogin.ValidateRole("C_Website.aspx"))
+		{
+			Msg.CssClass = "errorMsg";
+			Msg.Text = "您无此权限";
+			Msg.Visible = true;
+			return;
+		}
 		string siteLanguage = ManageSiteInfo.SiteLanguage();
 		string path = Server.MapPath("~/App_Data/Website.xml");
 		XmlProvider xml = new XmlProvider(path);

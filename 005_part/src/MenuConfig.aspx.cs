@@ -66,6 +66,13 @@ public partial class manage_MenuConfig : System.Web.UI.Page
 
     protected void Save_Click(object sender, EventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("C_MenuConfig.aspx"))
+        {
+            Msg.CssClass = "errorMsg";
+            Msg.Text = "您无此权限";
+            Msg.Visible = true;
+            return;
+        }
         #region 更新全局配置文件
 
         string SiteLanguage = ManageSiteInfo.SiteLanguage();

@@ -65,6 +65,14 @@ public partial class manage_JobConfig : System.Web.UI.Page
         {
             return;
         }
+        if (!ManagerLogin.ValidateRole(string.Format("5_{0}_a", ManageSiteInfo.GetMenuId())))
+        {
+            Msg.CssClass = "errorMsg";
+            Msg.Text = "您无此权限";
+            Msg.Visible = true;
+            MsgUpdatePanel.Update();
+            return;
+        }
 
         this.SaveConfig();
     

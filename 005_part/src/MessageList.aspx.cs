@@ -84,6 +84,11 @@ public partial class manage_MessageList : System.Web.UI.Page
 
     protected void MessageList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(String.Format("4_{0}_a", ManageSiteInfo.GetMenuId())))
+        {
+            e.Cancel = true;
+            return;
+        }
         int index = e.RowIndex;
         string Id = MessageList.DataKeys[index].Values[0].ToString();
         int deleteId;
@@ -252,6 +257,14 @@ public partial class manage_MessageList : System.Web.UI.Page
     {
         if (base.IsValid)//开启验证判断 如果验证成功继续执行
         {
+            if (!ManagerLogin.ValidateRole(String.Format("4_{0}_b", ManageSiteInfo.GetMenuId())))
+            {
+                Msg.CssClass = "errorMsg";
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             DbFactory df = new DbFactory();
             IDb db = df.DriverDb();
             db.Open();

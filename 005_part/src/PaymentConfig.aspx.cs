@@ -58,6 +58,11 @@ public partial class manage_PaymentConfig : System.Web.UI.Page
 
     protected void PaymentList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(String.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+        {
+            e.Cancel = true;
+            return;
+        }
         int index = e.RowIndex;
         string Id = PaymentList.DataKeys[index].Values[0].ToString();
         int deleteId;
@@ -84,6 +89,14 @@ public partial class manage_PaymentConfig : System.Web.UI.Page
     {
         if (base.IsValid)//开启验证判断 如果验证成功继续执行
         {
+            if (!ManagerLogin.ValidateRole(String.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+            {
+                Msg.CssClass = "errorMsg";
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             string SType = SaveType.Text.Trim();
 
             if (SType == "添加")

@@ -59,6 +59,15 @@ public partial class manage_Page : System.Web.UI.Page
         DbFactory df=new DbFactory();
         IDb driver=df.DriverDb();
         driver.Open();
+        DataRow singlePageRow=driver.TopRow("SinglePageId","singlePage","MenuId=@p0 AND ParentId=0","",menuId);
+        if(singlePageRow!=null && !ManagerLogin.ValidateRole(string.Format("0_{0}_a",singlePageRow[0].ToString())))
+        {
+            driver.Close();
+            Msg.CssClass="errorMsg";
+            Msg.Text="您无此权限";
+            Msg.Visible=true;
+            return;
+        }
         string[,] updates={{"Title",menuName,"NVarChar","0"},{"FileName",fileName,"NVarChar","32"},{"PageContent",PageContent.Value.ToString(),"NText","0"}};
         driver.Update("singlePage",updates,string.Format("MenuId={0} AND ParentId =0",menuId));
         driver.Close();

@@ -49,6 +49,11 @@ public partial class manage_DeliveryConfig : System.Web.UI.Page
 
     protected void DeliveryList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(string.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+        {
+            e.Cancel = true;
+            return;
+        }
         //得到该行的物理绑定Key
         int RowIndex = e.RowIndex;
         string Id = DeliveryList.DataKeys[RowIndex].Values[0].ToString();
@@ -69,6 +74,14 @@ public partial class manage_DeliveryConfig : System.Web.UI.Page
     {
         if (this.IsValid)
         {
+            if (!ManagerLogin.ValidateRole(string.Format("m{0}_g", ManageSiteInfo.GetMenuId())))
+            {
+                this.Msg.CssClass = "errorMsg";
+                this.Msg.Text = "您无此权限";
+                this.Msg.Visible = true;
+                this.MsgUpdatePanel.Update();
+                return;
+            }
             //保存类型
             string saveType = this.SaveType.Text.Trim();
 

@@ -79,6 +79,14 @@ public partial class manage_JobList : System.Web.UI.Page
 
             if (saveType == "添加")
             {
+                if (!ManagerLogin.ValidateRole(string.Format("5_{0}_d", menuId)))
+                {
+                    this.Msg.CssClass = "errorMsg";
+                    this.Msg.Text = "您无此权限";
+                    this.Msg.Visible = true;
+                    this.MsgUpdatePanel.Update();
+                    return;
+                }
                 //添加
                 DbFactory dbFactory = new DbFactory();
                 IDb idb = dbFactory.DriverDb();
@@ -99,6 +107,14 @@ public partial class manage_JobList : System.Web.UI.Page
             }
             else
             {
+                if (!ManagerLogin.ValidateRole(string.Format("5_{0}_b", menuId)))
+                {
+                    this.Msg.CssClass = "errorMsg";
+                    this.Msg.Text = "您无此权限";
+                    this.Msg.Visible = true;
+                    this.MsgUpdatePanel.Update();
+                    return;
+                }
 
                 DbFactory dbFactory = new DbFactory();
                 IDb idb = dbFactory.DriverDb();
@@ -151,6 +167,11 @@ public partial class manage_JobList : System.Web.UI.Page
 
     protected void JobList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole(string.Format("5_{0}_c", ManageSiteInfo.GetMenuId())))
+        {
+            e.Cancel = true;
+            return;
+        }
         //得到该行的物理绑定Key
         int RowIndex = e.RowIndex;
         string Id = this.JobList.DataKeys[RowIndex].Values[0].ToString();

@@ -42,6 +42,11 @@ public partial class manage_LogList : System.Web.UI.Page
 
     protected void LogList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("C_SysLog.aspx"))
+        {
+            e.Cancel = true;
+            return;
+        }
         int index = e.RowIndex;
         string myId = LogList.DataKeys[index].Values[0].ToString();
 

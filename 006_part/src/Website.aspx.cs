@@ -62,6 +62,13 @@ public partial class manage_MemberAgreement : System.Web.UI.Page
     }
     protected void Save_Click(object sender, EventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("C_MemberAgreement.aspx"))
+        {
+            Msg.CssClass = "errorMsg";
+            Msg.Text = "您无此权限";
+            Msg.Visible = true;
+            return;
+        }
 
         String SiteLanguage = ManageSiteInfo.SiteLanguage();
 
