@@ -271,5 +271,40 @@ namespace Site.Tests
             Assert.Contains("您无此权限", b.Html);
             Assert.Equal("r", Sql("select group_concat(CustomTagRemark) from CustomTag where CustomTagName like @p0", name + "%"));
         }
+
+        [Fact]
+        public void ManagerWithoutTheDeleteRightDeletesNoCustomTag()
+        {
+            string name = "标签" + Key();
+            Sql("insert into CustomTag (CustomTagName,CustomTagContent,CustomTagRemark,SiteLanguage) values (@p0,'c','r',0)", name);
+            Click(ManagerWith(site, "D_CustomTag.aspx_a,D_CustomTag.aspx_b,").Get("/manage/CustomTag.aspx"), name, "DelBt");
+            Assert.Equal(1L, Sql("select count(*) from CustomTag where CustomTagName=@p0", name));
+        }
+
+        [Fact]
+        public void ManagerWithoutTheRightsAddsEditsOrDeletesNoPoll()
+        {
+            long id = NewPoll();
+            string title = (string)Sql("select Title from Vote where VoteId=@p0", id);
+            var b = ManagerWith(site, "D_Notice.aspx_a,").Get("/manage/Vote.aspx");
+            b.Post(new Dictionary<string, string> { { "VoteTitle", title + "新" }, { "TypeList", "true" }, { "LockedList", "false" }, { "LabelStr", "甲" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Click(b, title, "EditBt").Post(new Dictionary<string, string> { { "VoteTitle", title + "改" } }, "Save");
+            Click(b, title, "DelBt");
+            Assert.Equal(title, Sql("select group_concat(Title) from Vote where Title like @p0", title + "%"));
+        }
+
+        [Fact]
+        public void ManagerWithoutTheRightsAddsEditsOrDeletesNoNotice()
+        {
+            string title = "公告" + Key();
+            Sql("insert into Notice (Title,NoticeContent,SiteLanguage) values (@p0,'<p>正文</p>',0)", title);
+            var b = ManagerWith(site, "D_Vote.aspx_a,").Get("/manage/Notice.aspx");
+            b.Post(new Dictionary<string, string> { { "NoticeTitle", title + "新" } }, "Save");
+            Assert.Contains("您无此权限", b.Html);
+            Click(b, title, "EditBt").Post(new Dictionary<string, string> { { "NoticeTitle", title + "改" } }, "Save");
+            Click(b, title, "DelBt");
+            Assert.Equal(title, Sql("select group_concat(Title) from Notice where Title like @p0", title + "%"));
+        }
     }
 }

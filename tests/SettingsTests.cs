@@ -125,6 +125,16 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ManagerWithoutTheRightChangesNoPenName()
+        {
+            var b = ManagerWith(site, "C_Website.aspx,").Get("/manage/ChangeMyInformation.aspx");
+            string name = b.Value("PenName");
+            b.Post(new Dictionary<string, string> { { "PenName", "改" + name } }, "Chanage");
+            Assert.Contains("您无此权限", b.Html);
+            Assert.Equal(name, site.Sql("select PenName from manager where ManagerName=@p0", name));
+        }
+
+        [Fact]
         public void LogRowIsDeletedOnlyWhenOlderThanSevenDays()
         {
             var b = site.Admin();

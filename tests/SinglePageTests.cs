@@ -168,5 +168,16 @@ namespace Site.Tests
             Assert.Contains("您无此权限", b.Html);
             Assert.Equal("旧", site.Sql("select PageContent from SinglePage where SinglePageId=@p0", childId));
         }
+
+        [Fact]
+        public void ManagerWithoutTheDeleteRightOnAChildPageDeletesNothing()
+        {
+            string file = Unique("p"), child = Unique("c");
+            long menuId = NewMenu("单页" + file, file);
+            long childId = AddPage(menuId, PageId(file), "子", child, "旧");
+            var b = ManagerWith(site, "0_" + PageId(file) + "_b,0_" + childId + "_a,0_" + childId + "_c,").Get("/manage/PageChild.aspx?MenuId=" + menuId);
+            b.Post(button: RowButton(b, child, "DelBt"));
+            Assert.Equal(1L, site.Sql("select count(*) from SinglePage where SinglePageId=@p0", childId));
+        }
     }
 }

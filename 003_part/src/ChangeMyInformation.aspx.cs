@@ -47,6 +47,13 @@ public partial class manage_ChangeMyInformation : System.Web.UI.Page
  
     protected void Chanage_Click(object sender, EventArgs e) {
         if (this.IsValid) {
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole("C_ChangeMyInformation.aspx")) {
+                this.Msg.CssClass = "errorMsg";
+                this.Msg.Text = "您无此权限";
+                this.Msg.Visible = true;
+                this.MsgUpdatePanel.Update();
+                return;
+            }
             DbFactory fac = new DbFactory();
             IDb db = fac.DriverDb();
             db.Open();

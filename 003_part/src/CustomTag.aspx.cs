@@ -70,6 +70,12 @@ public partial class manage_CustomTag : System.Web.UI.Page
 	protected void NoticeList_RowDeleting(object sender, GridViewDeleteEventArgs e)
 	{
 		int i = e.RowIndex;
+		//删除权限
+		if (!ManagerLogin.ValidateRole("D_CustomTag.aspx_c"))
+		{
+			e.Cancel = true;
+			return;
+		}
 		string id = CustomTagList.DataKeys[i].Values[0].ToString();
 		DbFactory dbFactory = new DbFactory();
 		IDb database = dbFactory.DriverDb();

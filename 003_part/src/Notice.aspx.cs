@@ -67,6 +67,11 @@ public partial class manage_Notice : System.Web.UI.Page
     protected void NoticeList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
         int RowIndex = e.RowIndex;
+        if (!ManagerLogin.ValidateRole("D_Notice.aspx_c"))
+        {
+            e.Cancel = true;
+            return;
+        }
         string NoticeId = NoticeList.DataKeys[RowIndex].Values[0].ToString();
         DbFactory df = new DbFactory();
         IDb db = df.DriverDb();
@@ -132,6 +137,15 @@ public partial class manage_Notice : System.Web.UI.Page
         if (IsValid)
         {
             string savetype = SaveType.Text.Trim();
+            //添加须有添加权限，编辑须有编辑权限
+            if (!ManagerLogin.ValidateRole(savetype == "添加" ? "D_Notice.aspx_a" : "D_Notice.aspx_b"))
+            {
+                Msg.CssClass = "errorMsg";
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             ///添加
             if (savetype == "添加")
             {

@@ -136,6 +136,10 @@ public partial class manage_PageChild : System.Web.UI.Page
     {
         int rowindex = e.RowIndex;
         string id = this.PageList.DataKeys[rowindex].Values[0].ToString();
+        if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("0_{0}_b", id))) {
+            e.Cancel = true;
+            return;
+        }
         DbFactory fac = new DbFactory();
         IDb db = fac.DriverDb();
         db.Open();

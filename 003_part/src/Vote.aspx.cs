@@ -39,6 +39,10 @@ public partial class manage_Vote : System.Web.UI.Page
     }
     protected void VoteList_RowDeleting(object sender, GridViewDeleteEventArgs e) {
         int rowindex = e.RowIndex;
+        if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Vote.aspx_c")) {
+            e.Cancel = true;
+            return;
+        }
         string id = VoteList.DataKeys[rowindex].Values[0].ToString();
         DbFactory fac = new DbFactory();
         IDb db = fac.DriverDb();
@@ -76,6 +80,14 @@ public partial class manage_Vote : System.Web.UI.Page
     protected void Save_Click(object sender, EventArgs e) {
         if (this.IsValid) {
             string type = this.SaveType.Text.Trim();
+            //添加须有添加权限，编辑须有编辑权限
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole(type == "添加" ? "D_Vote.aspx_a" : "D_Vote.aspx_b")) {
+                this.Msg.CssClass = "errorMsg";
+                this.Msg.Text = "您无此权限";
+                this.Msg.Visible = true;
+                this.MsgUpdatePanel.Update();
+                return;
+            }
             if (type == "添加") {
                 int Num = 0;
                 string Labels = "";
