@@ -226,5 +226,19 @@ namespace Site.Tests
             b.Post(button: RowOf(b, "ArticleList", title) + "DelBt");
             Assert.Equal(title, site.Sql("select Title from Article where ArticleId=@p0 and ArticleClassId=@p1", id, other));
         }
+
+        [Fact]
+        public void ManagerLackingTheRightCannotEditOrDeleteAClass()
+        {
+            string menuFile = Unique("rc"), file = Unique("c");
+            long menuId = AddMenu(site.Admin(), "权限", menuFile);
+            long cls = AddClassRow(menuId, ClassId(menuFile), file);
+            var b = ManagerWith(site, "1_" + cls + "_f,").Get("/manage/ArticleClass.aspx?MenuId=" + menuId);
+            string row = RowOf(b, "ArticleClassList", ">" + file + "<");
+            b.Post(button: row + "EditBt").Post(new Dictionary<string, string> { { row + "ClassName", "改" } }, row + "UpdateBt");
+            Assert.Equal(file, site.Sql("select ClassName from ArticleClass where ArticleClassId=@p0", cls));
+            b.Get("/manage/ArticleClass.aspx?MenuId=" + menuId).Post(button: row + "DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from ArticleClass where ArticleClassId=@p0", cls));
+        }
     }
 }

@@ -71,5 +71,28 @@ namespace Site.Tests
             Assert.Contains("会员删除成功", b.Html);
             Assert.Equal(0L, site.Sql("select count(*) from member where MemberName=@p0", name));
         }
+
+        [Fact]
+        public void ManagerLackingTheRightCannotEditOrDeleteAMemberNorChangeAGroup()
+        {
+            string name = Unique("keep"), title = Unique("组");
+            site.Sql("insert into member(MemberName,Password,FullName,SiteLanguage,RoleId) values(@p0,'x','张三',0,2)", name);
+            long role = (long)site.Sql("insert into memberRole(Title,SiteLanguage) values(@p0,0); select last_insert_rowid()", title);
+            var b = ManagerWith(site, "C_Member.aspx,C_MemberRole.aspx,").Get("/manage/Member.aspx");
+            string row = ManagerTests.Row(b, "MemberList", ">" + name + "<");
+            b.Post(button: row + "$EditBt").Post(new Dictionary<string, string> { { "FullName", "李四" } }, "Save");
+            Assert.Equal("张三", site.Sql("select FullName from member where MemberName=@p0", name));
+            b.Post(button: row + "$DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from member where MemberName=@p0", name));
+
+            b.Get("/manage/MemberRole.aspx");
+            row = ManagerTests.Row(b, "MemberRoleList", ">" + title + "<");
+            b.Post(button: row + "$EditBt").Post(new Dictionary<string, string> { { "RoleTitle", title + "2" } }, "Save");
+            Assert.Equal(title, site.Sql("select Title from memberRole where RoleId=@p0", role));
+            b.Post(button: row + "$DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from memberRole where RoleId=@p0", role));
+            b.Post(new Dictionary<string, string> { { "AddRoleTitle", title + "3" } }, "AddClass");
+            Assert.Equal(0L, site.Sql("select count(*) from memberRole where Title=@p0", title + "3"));
+        }
     }
 }

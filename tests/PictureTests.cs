@@ -227,6 +227,22 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ManagerLackingTheRightCannotEditOrDeleteAClass()
+        {
+            string file = Unique("cx"), sub = Unique("sub");
+            string id = NewMenu(file);
+            site.Sql("insert into PicClass (MenuId,ParentId,ClassName,FileName,SiteLanguage) values (@p0,@p1,'子',@p2,0)", int.Parse(id), int.Parse(ClassId(file)), sub);
+            NewPic(id, ClassId(sub), "图" + sub);
+            var b = ManagerWith(site, "2_" + ClassId(sub) + "_f,").Get("/manage/PicClass.aspx?MenuId=" + id);
+            string row = RowOf(b, "PicClassList", sub);
+            b.Post(button: row + "EditBt").Post(new Dictionary<string, string> { { row + "ClassName", "改" } }, row + "UpdateBt");
+            Assert.Equal("子", site.Sql("select ClassName from PicClass where FileName=@p0", sub));
+            b.Get("/manage/PicClass.aspx?MenuId=" + id).Post(button: row + "DelBt");
+            Assert.Equal(1L, site.Sql("select count(*) from PicClass where FileName=@p0", sub));
+            Assert.Equal(1L, site.Sql("select count(*) from Pic where Title=@p0", "图" + sub));
+        }
+
+        [Fact]
         public void PublicGridPagesThroughTheClassAndItsSubclasses()
         {
             string file = Unique("pg"), sub = Unique("sub");

@@ -309,5 +309,14 @@ namespace Site.Tests
             m.Post(new Dictionary<string, string> { { "ProductName", "改" + w }, { "EditId", inC.ToString() } }, "Save");
             Assert.Equal("inC" + w, site.Sql("select ProductName from Product where ProductId=@p0", inC));
         }
+
+        [Fact]
+        public void ManagerLackingTheRightCannotSaveTheConfig()
+        {
+            long menu = NewMenu(site.Admin(), Word());
+            var b = ManagerWith(site, "").Get("/manage/Product.aspx?MenuId=" + menu);
+            b.Post(new Dictionary<string, string> { { "AttributeNum", "1" }, { "Attribute0", "产地" } }, "Save");
+            Assert.Equal(0, Convert.ToInt32(site.Sql("select AttributeNum from ProductConfig where MenuId=@p0", menu)));
+        }
 }
 }

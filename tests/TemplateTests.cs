@@ -196,6 +196,20 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void ManagerLackingTheRightCannotEnableUpdateOrDeleteAPackage()
+        {
+            string before = DefaultTemplate, package = CopyOfPlain();
+            try
+            {
+                var b = ManagerWith(site, "C_Template.aspx,").Get("/manage/Template.aspx");
+                foreach (var id in new[] { "EnabledBt", "UpdateBt", "DelBt" }) b.Post(button: Button(b, package, id));
+                Assert.Equal(before, DefaultTemplate);
+                Assert.True(Directory.Exists(SitePath("Template/" + package)));
+            }
+            finally { Restore(before, package); }
+        }
+
+        [Fact]
         public void AFailingInstallIsRetriedFiveTimesThenReported()
         {
             string before = DefaultTemplate, package = CopyOfPlain();

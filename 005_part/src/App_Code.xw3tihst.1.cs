@@ -79,6 +79,11 @@ public class manage_ArticleClass : System.Web.UI.Page, System.Web.SessionState.I
     {
         int delRow = e.RowIndex;
         string classId = ArticleClassList.DataKeys[delRow].Values[0].ToString();
+        if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("1_{0}_e", classId)))
+        {
+            e.Cancel = true;
+            return;
+        }
 
         PelsaVio.Data.DbFactory df = new PelsaVio.Data.DbFactory();
         PelsaVio.Data.IDb DB = df.DriverDb();
@@ -105,6 +110,11 @@ public class manage_ArticleClass : System.Web.UI.Page, System.Web.SessionState.I
 
     protected void ArticleClassList_RowUpdating(object sender, GridViewUpdateEventArgs e)
     {
+        if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("1_{0}_d", ArticleClassList.DataKeys[e.RowIndex].Values[0])))
+        {
+            e.Cancel = true;
+            return;
+        }
         //验证
         if (IsValid)
         {

@@ -53,6 +53,11 @@ public partial class manage_MemberRole : System.Web.UI.Page
     }
     protected void MemberRoleList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!ManagerLogin.ValidateRole("D_MemberRole.aspx_c"))
+        {
+            e.Cancel = true;
+            return;
+        }
         int RowIndex = e.RowIndex;
         string RoleId = MemberRoleList.DataKeys[RowIndex].Values[0].ToString();
 
@@ -125,6 +130,14 @@ public partial class manage_MemberRole : System.Web.UI.Page
     {
         if (this.IsValid == false) // 只有在有效的情况下才执行后面的
         {
+            return;
+        }
+        if (!ManagerLogin.ValidateRole("D_MemberRole.aspx_a"))
+        {
+            Msg.CssClass = "errorMsg";
+            Msg.Text = "您无此权限";
+            Msg.Visible = true;
+            MsgUpdatePanel.Update();
             return;
         }
 
@@ -244,6 +257,14 @@ public partial class manage_MemberRole : System.Web.UI.Page
     {
         if (this.IsValid == false)
         {
+            return;
+        }
+        if (!ManagerLogin.ValidateRole("D_MemberRole.aspx_b"))
+        {
+            Msg.CssClass = "errorMsg";
+            Msg.Text = "您无此权限";
+            Msg.Visible = true;
+            MsgUpdatePanel.Update();
             return;
         }
         System.Text.StringBuilder RoleListText = new System.Text.StringBuilder();

@@ -63,6 +63,11 @@ public partial class manage_PicClass : System.Web.UI.Page
     {
         int picclassIdRowIndex=e.RowIndex;
         string picclassId=PicClassList.DataKeys[picclassIdRowIndex].Values[0].ToString();
+        if(!ManagerLogin.ValidateRole(string.Format("2_{0}_e",picclassId)))
+        {
+            e.Cancel=true;
+            return;
+        }
         DbFactory df=new DbFactory();
         IDb driver=df.DriverDb();
         driver.Open();
@@ -84,6 +89,11 @@ public partial class manage_PicClass : System.Web.UI.Page
     }
     protected void PicClassList_RowUpdating(object sender, GridViewUpdateEventArgs e)
     {
+        if(!ManagerLogin.ValidateRole(string.Format("2_{0}_d",PicClassList.DataKeys[e.RowIndex].Values[0])))
+        {
+            e.Cancel=true;
+            return;
+        }
         if(IsValid)
         {
             int classNameRowIndex=e.RowIndex;

@@ -60,6 +60,11 @@ using System; using System.Data; using System.Configuration; using System.Collec
     //会员资料GridView删除事件
     protected void MemberList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
+        if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Member.aspx_b"))
+        {
+            e.Cancel = true;
+            return;
+        }
         int RowIndex = e.RowIndex;
         string id = MemberList.DataKeys[RowIndex].Values[0].ToString();
         //执行删除操作
@@ -180,6 +185,13 @@ using System; using System.Data; using System.Configuration; using System.Collec
     {
         if (IsValid)
         {
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Member.aspx_a"))
+            {
+                Msg.Text = "您无此权限";
+                Msg.Visible = true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             string PasswordStr = PassWord.Text;
             if (PasswordStr != "" && PasswordStr != null)
             {

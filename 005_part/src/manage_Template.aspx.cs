@@ -93,6 +93,14 @@ using System; using System.Data; using System.Configuration; using System.Collec
         switch (commandName)
         {
             case "TemplateEnabled":
+                if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Template.aspx_a"))
+                {
+                    Msg.CssClass = "errorMsg";
+                    Msg.Text = "您无此权限";
+                    Msg.Visible = true;
+                    MsgUpdatePanel.Update();
+                    return;
+                }
                 try
                 {
                     TemplateEnabled(commandArgument);
@@ -129,6 +137,14 @@ using System; using System.Data; using System.Configuration; using System.Collec
                 break;
 
             case "UpdateTemplate":
+                if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Template.aspx_b"))
+                {
+                    Msg.CssClass = "errorMsg";
+                    Msg.Text = "您无此权限";
+                    Msg.Visible = true;
+                    MsgUpdatePanel.Update();
+                    return;
+                }
                 try
                 {
                     TemplateEnabled(commandArgument);
@@ -163,6 +179,14 @@ using System; using System.Data; using System.Configuration; using System.Collec
                 break;
 
             case "DeleteTemplate":
+                if (!PelsaVio.Web.ManagerLogin.ValidateRole("D_Template.aspx_c"))
+                {
+                    Msg.CssClass = "errorMsg";
+                    Msg.Text = "您无此权限";
+                    Msg.Visible = true;
+                    MsgUpdatePanel.Update();
+                    return;
+                }
                 try
                 {
                     DeleteTemplate(commandArgument);

@@ -73,6 +73,13 @@ public partial class manage_Product : System.Web.UI.Page
         if(IsValid)
         {
             string menuId=ManageSiteInfo.GetMenuId();
+            if(!ManagerLogin.ValidateRole(string.Format("m{0}_h",menuId)))
+            {
+                Msg.Text="您无此权限";
+                Msg.Visible=true;
+                MsgUpdatePanel.Update();
+                return;
+            }
             string[] attributes=new string[15];
             for(int i=0;i<15;i++)
             {                                                      
