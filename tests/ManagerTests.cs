@@ -107,12 +107,12 @@ namespace Site.Tests
         public void AGroupsKeysDecideWhatItsManagersMayDo()
         {
             site.Admin();
-            var without = Manager(Group("C_Manager.aspx,D_Manager.aspx_b,")).Get("/manage/Manager.aspx");
+            var without = ManagerWith(site, "C_Manager.aspx,D_Manager.aspx_b,").Get("/manage/Manager.aspx");
             Assert.True(Disabled(without, "$Save"));
             Assert.True(Disabled(without, "$DelBt"));
             Assert.False(Disabled(without, "$EditBt"));
 
-            var with = Manager(Group("C_Manager.aspx,D_Manager.aspx_a,D_Manager.aspx_c,")).Get("/manage/Manager.aspx");
+            var with = ManagerWith(site, "C_Manager.aspx,D_Manager.aspx_a,D_Manager.aspx_c,").Get("/manage/Manager.aspx");
             Assert.False(Disabled(with, "$Save"));
             Assert.False(Disabled(with, "$DelBt"));
             Assert.True(Disabled(with, "$EditBt"));

@@ -184,11 +184,7 @@ namespace Site.Tests
         public void ManagerWithoutARightSeesItsButtonDisabled()
         {
             site.Admin();
-            string name = Unique("t");
-            long role = (long)site.Sql("insert into managerRole (Title,SiteLanguage,RoleList,IsAdmin) values (@p0,0,'C_Template.aspx,D_Template.aspx_a,',0); select last_insert_rowid();", name);
-            string hash = Md5("pw" + name);
-            site.Sql("insert into manager (ManagerName,Password,PenName,RoleId) values (@p0,@p1,@p0,@p2)", name, hash, "," + role + ",");
-            var b = site.NewBrowser().SignIn(name, "pw" + name).Get("/manage/Template.aspx");
+            var b = ManagerWith(site, "C_Template.aspx,D_Template.aspx_a,").Get("/manage/Template.aspx");
             Func<string, bool> disabled = id => Regex.IsMatch(b.Html, "<input[^>]*name=\"" + Regex.Escape(Button(b, "Plain", id)) + "\"[^>]*disabled=\"disabled\"");
             Assert.False(disabled("EnabledBt"));
             Assert.True(disabled("UpdateBt"));
