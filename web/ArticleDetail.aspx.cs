@@ -140,7 +140,7 @@ namespace ASP {
                         DataTable classTable = db.DataTable("ClassName,FileName,ParentId,ArticleClassId", "articleClass", string.Format("MenuId={0}", (string)article["MenuId"]), "OrderId ASC");
                         PageSideMenu.MenuAttributer = "article";
                         PageSideMenu.DataSource = classTable;
-                        ((System.Web.UI.Control)PageSideMenu).DataBind();
+                        PageSideMenu.DataBind();
                         string homeUrl;
                         if (global::PelsaVio.Web.Website.IsURLRewriter()) {
                             homeUrl = string.Format("index_{0}.{1}", global::PelsaVio.Web.Website.GetLanguage(), global::PelsaVio.Web.Website.HTMLExtension());
