@@ -102,9 +102,9 @@ public partial class MemberMessage : System.Web.UI.Page {
     protected void MessageListRepeater_ItemDataBound(object sender, RepeaterItemEventArgs e) {
         Table table=(Table)e.Item.FindControl("MessageTable");
         int fieldNum=Convert.ToInt32(((HiddenField)table.FindControl("FieldNumHiddenField")).Value);
-        string str=((Literal)table.FindControl("Answer")).Text;
+        string answer=((Literal)table.FindControl("Answer")).Text;
 
-        if (str==null || str=="") {
+        if (answer==null || answer=="") {
             table.Rows[17].Visible=false;//留言回复
         }
 

@@ -158,16 +158,16 @@ namespace ASP
 						PageSideMenu.DataSource = rsClassList;
 						PageSideMenu.DataBind();
 					
-						string San;
+						string homeUrl;
 						if (Website.IsURLRewriter())
 						{
-							San = String.Format("index_{0}.{1}",Website.GetLanguage(),Website.HTMLExtension());
+							homeUrl = String.Format("index_{0}.{1}",Website.GetLanguage(),Website.HTMLExtension());
 						}else
 						{
-							San = String.Format("Index.aspx?Language={0}",Website.GetLanguage());
+							homeUrl = String.Format("Index.aspx?Language={0}",Website.GetLanguage());
 						}
 						//导航目录
-						this.SiteMapPath.Text = String.Format("<a href=\"{0}\" >{1}</a>{2}",San,this.GetGlobalResourceObject("WebResourcesGlobal","TopPageName"),Function.PopulateSiteMapPath(rsClassList,
+						this.SiteMapPath.Text = String.Format("<a href=\"{0}\" >{1}</a>{2}",homeUrl,this.GetGlobalResourceObject("WebResourcesGlobal","TopPageName"),Function.PopulateSiteMapPath(rsClassList,
 					                                                                                                                    "ClassName",
 					                                                                                                                    "PicClassId",
 					                                                                                                                    "ParentId",
