@@ -52,7 +52,7 @@ public partial class Job : System.Web.UI.Page {
         this.MaintainScrollPositionOnPostBack =true;
 
         JobListPager.EnableUrlRewriting = Website.IsURLRewriter();
-        JobListPager.UrlRewritePattern = "./" + "%" + "FileName%-5_%Language%_{0}." + Website.HTMLExtension();
+        JobListPager.UrlRewritePattern = "./%FileName%-5_%Language%_{0}." + Website.HTMLExtension();
 
         JobListPager.RecordCount = 583640; //要显示的记录的总数
         JobListPager.PageIndexOutOfRangeErrorMessage = this.GetGlobalResourceObject("WebResourcesGlobal", "PageIndexOutOfRangeErrorMessage").ToString();//用户输入的页码超出了起始页和最后一页的指定范围
@@ -81,10 +81,10 @@ public partial class Job : System.Web.UI.Page {
             db.Open();
 
             //取得栏目信息
-            DataRow rowProductClass = db.TopRow("MenuId,MenuName,JobConfigId", "jobConfig", "FileName='" + FileName + "' AND SiteLanguage=" + Website.GetLanguage() + " ", "");
-            if (rowProductClass != null) {
-                string menuName = (string)rowProductClass["MenuName"];
-                string menuId = (string)rowProductClass["MenuId"];
+            DataRow rowJobConfig = db.TopRow("MenuId,MenuName,JobConfigId", "jobConfig", "FileName='" + FileName + "' AND SiteLanguage=" + Website.GetLanguage() + " ", "");
+            if (rowJobConfig != null) {
+                string menuName = (string)rowJobConfig["MenuName"];
+                string menuId = (string)rowJobConfig["MenuId"];
 
                 this.Page.Title = string.Format("{0} - {1}", menuName, Website.GetHtmlValue("WebsiteTitle"));
 
