@@ -18,8 +18,8 @@ public partial class MemberEdit : System.Web.UI.Page
 
     private void Page_PreInit(object sender, EventArgs e)
     {
-        string UICulture = "~/Master/" + Web.Website.GetUICulture();
-        string TemplateMaster = UICulture + "/MemberEdit.master";
+        string masterPath = "~/Master/" + Web.Website.GetUICulture();
+        string TemplateMaster = masterPath + "/MemberEdit.master";
         if (Web.FSO.FileValid(Server.MapPath(TemplateMaster)))
         {
             MasterPageFile = TemplateMaster;
@@ -27,7 +27,7 @@ public partial class MemberEdit : System.Web.UI.Page
         else
         {
             //二级的Master
-            TemplateMaster = UICulture + "/Page.master";
+            TemplateMaster = masterPath + "/Page.master";
             if (Web.FSO.FileValid(Server.MapPath(TemplateMaster)))
             {
                 MasterPageFile = TemplateMaster;
@@ -77,16 +77,16 @@ public partial class MemberEdit : System.Web.UI.Page
         SexList.Items.Add(li1);
         SexList.Items.Add(li2);
 
-        string ThisNameUrl;
+        string homeUrl;
         if (Web.Website.IsURLRewriter())
         {
-            ThisNameUrl = "index_" + Web.Website.GetLanguage() + "." + Web.Website.HTMLExtension();
+            homeUrl = "index_" + Web.Website.GetLanguage() + "." + Web.Website.HTMLExtension();
         }
         else
         {
-            ThisNameUrl = "Index.aspx?Language=" + Web.Website.GetLanguage() + "";
+            homeUrl = "Index.aspx?Language=" + Web.Website.GetLanguage() + "";
         }
-        SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;{2}", ThisNameUrl, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName").ToString(), GetLocalResourceObject("MemberEditPage.Title").ToString());
+        SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>&gt;{2}", homeUrl, GetGlobalResourceObject("WebResourcesGlobal", "TopPageName").ToString(), GetLocalResourceObject("MemberEditPage.Title").ToString());
 
         DbFactory df = new DbFactory();
         IDb db = df.DriverDb();
@@ -149,9 +149,9 @@ public partial class MemberEdit : System.Web.UI.Page
         DbFactory df = new DbFactory();
         IDb db = df.DriverDb();
         db.Open();
-        int num = db.Scalar("count('MemberName')", "Member", "MemberName='" + args.Value.ToString().Replace("'", "''") + "'");
+        int count = db.Scalar("count('MemberName')", "Member", "MemberName='" + args.Value.Replace("'", "''") + "'");
         db.Close();
-        if (num > 0)
+        if (count > 0)
         {
             args.IsValid = false;
         }
