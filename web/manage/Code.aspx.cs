@@ -42,7 +42,7 @@ public partial class manage_Code : System.Web.UI.Page
         string Vchar = "0,1,2,3,4,5,6,7,8,9";
         string[] VcArray = Vchar.Split(new Char[] { ',' });
         string VNum = "";
-        int j = -1;
+        int previous = -1;
         using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
         {
             byte[] buffer = new byte[1];
@@ -52,14 +52,14 @@ public partial class manage_Code : System.Web.UI.Page
                 {
                     rng.GetBytes(buffer);
                 } while (buffer[0] >= 250);
-                int intR = buffer[0] % 10;
+                int index = buffer[0] % 10;
                 // Two equal digits in a row restart the whole code from scratch.
-                if (j != -1 && j == intR)
+                if (previous != -1 && previous == index)
                 {
                     return RndNum(VcodeNum);
                 }
-                j = intR;
-                VNum += VcArray[intR];
+                previous = index;
+                VNum += VcArray[index];
             }
         }
         return VNum;
