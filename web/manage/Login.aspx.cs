@@ -23,7 +23,7 @@ public partial class manage_Login : System.Web.UI.Page
         if (IsValid)
         {
                 
-            if (ManagerLogin.Login(UserName.Text.ToString(), Password.Text.ToString()))
+            if (ManagerLogin.Login(UserName.Text, Password.Text))
             {
                 
                 // Returns to the page stored in the session before sign-in.

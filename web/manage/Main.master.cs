@@ -80,7 +80,7 @@ public partial class manage_Main : System.Web.UI.MasterPage
     }
     protected void SiteLanguageList_SelectedIndexChanged(object sender, EventArgs e)
     {
-        ManageSiteInfo.SetSiteLanguage(SiteLanguageList.SelectedValue.ToString());
+        ManageSiteInfo.SetSiteLanguage(SiteLanguageList.SelectedValue);
         SiteLanguageStr.Text = SiteLanguageList.SelectedItem.Text;
         // Ends the response here, so the label set above matters only if the redirect is removed.
         this.Response.Redirect("Desktop.aspx", true);
