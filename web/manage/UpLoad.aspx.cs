@@ -79,12 +79,11 @@ public partial class Manage_UpLoad : System.Web.UI.Page
             PicUpLoad.Visible = false;
             UploadBt.Visible = false;
 
-            string imgurl = "";
             ClientScriptManager cs = this.Page.ClientScript; //使用ClientScriptManager向客户端注册脚本
             // Both values are JavaScript-encoded because they come from the query string and go
             // into a script literal.
-            imgurl = string.Format("UpLoadOk('{0}','{1}')", HttpUtility.JavaScriptStringEncode(type), HttpUtility.JavaScriptStringEncode(uploadPath));
-            cs.RegisterStartupScript(this.GetType(), "topOk", imgurl, true);
+            string script = string.Format("UpLoadOk('{0}','{1}')", HttpUtility.JavaScriptStringEncode(type), HttpUtility.JavaScriptStringEncode(uploadPath));
+            cs.RegisterStartupScript(this.GetType(), "topOk", script, true);
         } 
     }
     private static bool IsInsideFolder(string path, string folder)
