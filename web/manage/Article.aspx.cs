@@ -260,12 +260,12 @@ public partial class manage_Article : System.Web.UI.Page
 	///</summary>
 	protected void ArticleList_RowDataBound(object sender, GridViewRowEventArgs e)
 	{
-		int dateIndex = e.Row.DataItemIndex - ArticleList.PageIndex * ArticleList.PageSize;//当前行的真正索引
-		if (dateIndex < 0)//出界->头部或底部返回
+		int rowIndex = e.Row.DataItemIndex - ArticleList.PageIndex * ArticleList.PageSize;//当前行的真正索引
+		if (rowIndex < 0)//出界->头部或底部返回
 		{
 			return;
 		}
-		string strClassId = ArticleList.DataKeys[dateIndex].Values[1].ToString();//栏目ID
+		string strClassId = ArticleList.DataKeys[rowIndex].Values[1].ToString();//栏目ID
 		Button delBt = (Button)e.Row.FindControl("DelBt");
 		Button editBt = (Button)e.Row.FindControl("EditBt");
 		if (delBt != null)
