@@ -33,10 +33,10 @@ public partial class manage_ChangeMyInformation : System.Web.UI.Page
         DbFactory fac = new DbFactory();
         IDb db = fac.DriverDb();
         db.Open();
-        int Ex = db.Scalar("count('ManagerName')",
+        int matchCount = db.Scalar("count('ManagerName')",
              "manager",selValues);
         db.Close();
-        if (Ex > 0) {
+        if (matchCount > 0) {
             args.IsValid = true;
         }
         else {
@@ -59,19 +59,17 @@ public partial class manage_ChangeMyInformation : System.Web.UI.Page
             db.Open();
             string[,] getStr;
             if (this.OldPassword.Text == "" | this.Password.Text == "" | this.AffirmPassword.Text == "") {
-                string[,] getStr0 ={
+                getStr = new string[,] {
                                       {"PenName",this.PenName.Text.ToString(),"NVarChar","32"}, 
                                       {"UpTime",System.DateTime.Now.ToString(),"DateTime","0"}
                                       };
-                getStr = getStr0;
             }
             else {
-                string[,] getStr1 ={
+                getStr = new string[,] {
                                       {"PenName",this.PenName.Text.ToString(),"NVarChar","32"}, 
                                       {"UpTime",System.DateTime.Now.ToString(),"DateTime","0"}, 
                                       {"Password",PelsaVio.Web.Function.MD5(this.Password.Text.ToString()),"NVarChar","32"}
                                       };
-                getStr = getStr1;
             }
             string Values = string.Format(
                 "ManagerName='{0}'", ((string)Session["ManagerName"] ?? "").Replace("'", "''"));
