@@ -349,7 +349,7 @@ public partial class manage_Message : System.Web.UI.Page
         RadioButtonList RegexRadioButtonList = (RadioButtonList)sender;
         PopupControlExtender MyPopupControlExtender = null;
 
-        string msg = RegexRadioButtonList.ID + "_";
+        string listId = RegexRadioButtonList.ID + "_";
         int fieldNum = 15;
 
         for (int i = 0; i < fieldNum; i++)
@@ -358,7 +358,7 @@ public partial class manage_Message : System.Web.UI.Page
             // Ids ending in 1 to 4 also contain "1_" (e.g. "RadioButtonList11_"), so this test can
             // match twice; the loop keeps the last match, which is the highest index, and that is
             // the full suffix.
-            if (msg.Contains(i.ToString() + "_"))
+            if (listId.Contains(i.ToString() + "_"))
             {
                 MyPopupControlExtender = (PopupControlExtender)PopupControlExtender0.Parent.FindControl("PopupControlExtender" + i);
             }
