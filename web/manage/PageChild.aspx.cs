@@ -47,7 +47,7 @@ public partial class manage_PageChild : System.Web.UI.Page
         this.ParentIdList.SelectedValue = (string)dr["SinglePageId"];
         string selValue=this.ParentIdList.SelectedItem.Text;
         int nIndex = selValue.LastIndexOf("┠");
-        int coutn = this.ParentIdList.Items.Count;
+        int itemCount = this.ParentIdList.Items.Count;
         for (int n = this.ParentIdList.SelectedIndex+1; n < this.ParentIdList.Items.Count; n++)
         {
             int i=this.ParentIdList.Items[n].Text.LastIndexOf("┠");
@@ -57,7 +57,7 @@ public partial class manage_PageChild : System.Web.UI.Page
             }
             else
             {
-                n = coutn;
+                n = itemCount;
             }
         }
         this.ParentIdList.Items.RemoveAt(this.ParentIdList.SelectedIndex);
@@ -220,11 +220,11 @@ public partial class manage_PageChild : System.Web.UI.Page
                 this.Bind();
             }
             else {
-                int Tid;
-                int.TryParse(EditId.Value, out Tid);
+                int editId;
+                int.TryParse(EditId.Value, out editId);
                  //首先，验证是否有操作子栏目的权限（所选上级及所编辑的栏目）
                        if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("0_{0}_a", this.ParentIdList.SelectedValue))
-                           || !PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("0_{0}_a", Tid))) {
+                           || !PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("0_{0}_a", editId))) {
                             this.Msg.CssClass = "errorMsg";
                             this.Msg.Text = "您无此权限";
                             this.Msg.Visible = true;
@@ -241,7 +241,7 @@ public partial class manage_PageChild : System.Web.UI.Page
                                              {"ParentId",this.ParentIdList.SelectedValue,"int","0"}, 
                                              {"PageContent",this.PageContent.Value.ToString(),"NText","0"}
                 };
-                string Values = string.Format("SinglePageId={0}",Tid);
+                string Values = string.Format("SinglePageId={0}",editId);
                 try {
                     db.Update("SinglePage", getStr, Values);
                 }
