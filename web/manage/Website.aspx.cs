@@ -69,8 +69,7 @@ public partial class manage_Website : System.Web.UI.Page
 			{ "Description" , Description.Text },
 			{ "CopyRight" , CopyRight.Text }
 		};
-		bool validate = xml.ValidateNode(string.Format("descendant::Info[Language={0}]",siteLanguage));
-		if (!validate)
+		if (!xml.ValidateNode(string.Format("descendant::Info[Language={0}]",siteLanguage)))
 		{
 			xml.CreateNode("Doc","Info", nodeList);
 		}
