@@ -21,8 +21,8 @@ public partial class Message : System.Web.UI.Page
     {
         string FileName = (Request.QueryString["FileName"] ?? "").Trim();
         string Language = Web.Website.GetLanguage();
-        string UICulture = "~/Master/" + Web.Website.GetUICulture();
-        string TemplateMaster = UICulture + "/" + FileName + "-4_" + Language + ".master";
+        string MasterPath = "~/Master/" + Web.Website.GetUICulture();
+        string TemplateMaster = MasterPath + "/" + FileName + "-4_" + Language + ".master";
 
         if (Web.FSO.FileValid(Server.MapPath(TemplateMaster)))
         {
@@ -31,7 +31,7 @@ public partial class Message : System.Web.UI.Page
         else
         {
             //二级的Master
-            TemplateMaster = UICulture + "/Message.master";
+            TemplateMaster = MasterPath + "/Message.master";
             if (Web.FSO.FileValid(Server.MapPath(TemplateMaster)))
             {
                 this.MasterPageFile = TemplateMaster;
@@ -39,7 +39,7 @@ public partial class Message : System.Web.UI.Page
 
             else
             {
-                TemplateMaster = UICulture + "/Page.master";
+                TemplateMaster = MasterPath + "/Page.master";
                 if (Web.FSO.FileValid(Server.MapPath(TemplateMaster)))
                 {
                     this.MasterPageFile = TemplateMaster;
@@ -60,8 +60,7 @@ public partial class Message : System.Web.UI.Page
     protected void Bind()
     {
         string FileName = (Request.QueryString["FileName"] ?? "").Trim();
-        bool regexResult = Web.Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$");    //只允许小写字母、数字和下划线，最多30个字符
-        if (regexResult)
+        if (Web.Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$"))    //只允许小写字母、数字和下划线，最多30个字符
         {
             if (Web.Website.IsURLRewriter())
             {
@@ -86,8 +85,8 @@ public partial class Message : System.Web.UI.Page
                 SideMenuTitle.Text = MenuName;
                 PageMainContentTitle.Text = MenuName;
 
-                int num = Convert.ToInt32((string)dr["FieldNum"]);
-                FieldNum.Value = num.ToString();
+                int fieldCount = Convert.ToInt32((string)dr["FieldNum"]);
+                FieldNum.Value = fieldCount.ToString();
                 MenuId.Value = (string)dr["MenuId"];
 
                 if ((string)dr["Secrecy"] == "2")
@@ -95,7 +94,7 @@ public partial class Message : System.Web.UI.Page
                     MessageListLi.Visible = false;  //隐藏列表链接
                 }
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < fieldCount; i++)
                 {
                     TableRow row = new TableRow();
                     TableCell cell0 = new TableCell();
@@ -157,9 +156,9 @@ public partial class Message : System.Web.UI.Page
                 PlealseLogin.Text = GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
 
                 //权限验证
-                DataRow dr2 = db.TopRow("Encrypt", "menu", "MenuId=" + (string)dr["MenuId"], "");
+                DataRow drMenu = db.TopRow("Encrypt", "menu", "MenuId=" + (string)dr["MenuId"], "");
                 string enkey = "4_" + (string)dr["MessageConfigId"] + "_b";  //4_编号_留言操作（b,添加留言）
-                if (Web.MemberLogin.RoleValidate((string)dr2["Encrypt"], enkey))
+                if (Web.MemberLogin.RoleValidate((string)drMenu["Encrypt"], enkey))
                 {
                     NoLoginPanel.Visible = true;
                     LoginPanel.Visible = false;
@@ -180,12 +179,12 @@ public partial class Message : System.Web.UI.Page
     {
         if (IsValid)
         {
-            int num = Convert.ToInt32(FieldNum.Value);
+            int fieldCount = Convert.ToInt32(FieldNum.Value);
             string[] fieldValue = new string[15];
 
             for (int i = 0; i < 15; i++)
             {
-                if (i < num)
+                if (i < fieldCount)
                 {
                     TextBox txb = (TextBox) MessageTable.FindControl("Field" + i.ToString());
                     fieldValue[i] = txb.Text;
