@@ -149,9 +149,9 @@ public partial class MessageList : Page
 
                     MessageListPager.RecordCount = db.Scalar("count(MessageId)", "message", Query);
 
-                    DataTable DtProductList = db.DataTablePageSplit("*", "message", Query, "MessageId DESC", MessageListPager.CurrentPageIndex.ToString(), MessageListPager.PageSize.ToString(), "MessageId");
+                    DataTable DtMessageList = db.DataTablePageSplit("*", "message", Query, "MessageId DESC", MessageListPager.CurrentPageIndex.ToString(), MessageListPager.PageSize.ToString(), "MessageId");
 
-                    MessageListRepeater.DataSource = DtProductList;
+                    MessageListRepeater.DataSource = DtMessageList;
                     MessageListRepeater.DataBind();
 
           
@@ -173,10 +173,10 @@ public partial class MessageList : Page
 
                     DataRow MenuDataRow = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)myConfigDataRow["MenuId"]), "");
 
-                    string Mid = string.Format("4_{0}_a", (string)myConfigDataRow["MessageConfigId"]);
+                    string RoleKey = string.Format("4_{0}_a", (string)myConfigDataRow["MessageConfigId"]);
 
 
-                    bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
+                    bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], RoleKey);
                     if (WhetherSecure)
                     {
                         NoLoginPanel.Visible = true;

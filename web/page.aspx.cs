@@ -98,9 +98,9 @@ public partial class PageView : System.Web.UI.Page
 
                 DataRow MenuDataRow = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)myDataRow["MenuId"]), "");
 
-                string Mid = string.Format("0_{0},", (string)myDataRow["SinglePageId"]);
+                string RoleKey = string.Format("0_{0},", (string)myDataRow["SinglePageId"]);
 
-                bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], Mid);
+                bool WhetherSecure = PelsaVio.Web.MemberLogin.RoleValidate((string)MenuDataRow["Encrypt"], RoleKey);
                 if (WhetherSecure)
                 {
                     NoLoginPanel.Visible = true;
