@@ -74,29 +74,28 @@ public partial class PicDetail : System.Web.UI.Page {
     protected void Bind() {
         string FileName = Request.QueryString["FileName"].Trim();
         string Id=Request.QueryString["Id"].Trim();
-        bool vFileName = Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$") && Strings.RegexValid(Id, "^[0-9]{0,10}$");
-        if (vFileName) {
+        if (Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$") && Strings.RegexValid(Id, "^[0-9]{0,10}$")) {
             DbFactory dbFactory = new DbFactory();
             IDb db = dbFactory.DriverDb();
             db.Open();
             try {
                 //取得图片信息
-                DataRow rowProduct = db.TopRow("MenuId,ClassName,PicClassId,Title,PicContent,PicPathBig,AddTime,PicShortContent", "picList", "FileName='" + FileName + "' AND PicId=" + Id + "  AND SiteLanguage=" + Website.GetLanguage(), "");
-                if (rowProduct != null) {
+                DataRow rowPic = db.TopRow("MenuId,ClassName,PicClassId,Title,PicContent,PicPathBig,AddTime,PicShortContent", "picList", "FileName='" + FileName + "' AND PicId=" + Id + "  AND SiteLanguage=" + Website.GetLanguage(), "");
+                if (rowPic != null) {
                     string dateTimeFormat = Website.GetMenuConfigHtmlValue("PicDateTimeFormat");
 
-                    this.Page.Title = string.Format("{2} - {0} - {1}", (string)rowProduct["ClassName"],Website.GetHtmlValue("WebsiteTitle"), (string)rowProduct["Title"]);
+                    this.Page.Title = string.Format("{2} - {0} - {1}", (string)rowPic["ClassName"],Website.GetHtmlValue("WebsiteTitle"), (string)rowPic["Title"]);
 
-                    PicTitle.Text = (string)rowProduct["Title"];
-                    PicContent.Text = (string)rowProduct["PicContent"];
-                    BigImage.ImageUrl = (string)rowProduct["PicPathBig"];
+                    PicTitle.Text = (string)rowPic["Title"];
+                    PicContent.Text = (string)rowPic["PicContent"];
+                    BigImage.ImageUrl = (string)rowPic["PicPathBig"];
                     BigImage.Width = _width;
                     BigImage.Height = _height;
 
-                    DataTable PicClassDataTeble = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", "MenuId=" + (string)rowProduct["MenuId"], "OrderId ASC");
+                    DataTable PicClassDataTable = db.DataTable("ClassName,FileName,ParentId,PicClassId", "picClass", "MenuId=" + (string)rowPic["MenuId"], "OrderId ASC");
 
                     PageSideMenu.MenuAttributer = "pic";
-                    PageSideMenu.DataSource = PicClassDataTeble;
+                    PageSideMenu.DataSource = PicClassDataTable;
                     PageSideMenu.DataBind();
 
                     //当前位置
@@ -106,11 +105,11 @@ public partial class PicDetail : System.Web.UI.Page {
                     } else {
                         url = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
                     }
-                    SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}&gt;{3}", url, this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), Function.PopulateSiteMapPath(PicClassDataTeble, "ClassName", "PicClassId", "ParentId", (string)rowProduct["PicClassId"], "FileName", "2"), this.GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString());
+                    SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}&gt;{3}", url, this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), Function.PopulateSiteMapPath(PicClassDataTable, "ClassName", "PicClassId", "ParentId", (string)rowPic["PicClassId"], "FileName", "2"), this.GetGlobalResourceObject("WebResourcesGlobal", "SiteMapPathContentText").ToString());
 
                     PlealseLogin.Text = this.GetGlobalResourceObject("WebResourcesGlobal", "PlealseLoginText").ToString();
-                    DataRow rowMenu = db.TopRow("Encrypt", "menu", "MenuId=" + (string)rowProduct["MenuId"], "");
-                    string definition = string.Format("2_{0}_b", (string)rowProduct["PicClassId"]);
+                    DataRow rowMenu = db.TopRow("Encrypt", "menu", "MenuId=" + (string)rowPic["MenuId"], "");
+                    string definition = string.Format("2_{0}_b", (string)rowPic["PicClassId"]);
                     if (MemberLogin.RoleValidate((string)rowMenu["Encrypt"], definition)) {
                         NoLoginPanel.Visible = true;
                         LoginPanel.Visible = false;

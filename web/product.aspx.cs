@@ -54,7 +54,7 @@ public partial class Product : System.Web.UI.Page {
         this.MaintainScrollPositionOnPostBack =true;
 
         ProductListPager.EnableUrlRewriting = Website.IsURLRewriter();
-        ProductListPager.UrlRewritePattern = "./" + "%" + "FileName%-3_%Language%_{0}." + Website.HTMLExtension();
+        ProductListPager.UrlRewritePattern = "./%FileName%-3_%Language%_{0}." + Website.HTMLExtension();
 
         ProductListPager.RecordCount = 583640; //要显示的记录的总数
         ProductListPager.PageIndexOutOfRangeErrorMessage = this.GetGlobalResourceObject("WebResourcesGlobal", "PageIndexOutOfRangeErrorMessage").ToString(); //用户输入的页码超出了起始页和最后一页的指定范围
@@ -84,8 +84,7 @@ public partial class Product : System.Web.UI.Page {
     /// </summary>
     protected void Bind() {
         string FileName = Request.QueryString["FileName"].Trim();
-        bool vFileName = Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$");
-        if (vFileName) {
+        if (Strings.RegexValid(FileName, "^[a-z0-9_]{0,30}$")) {
             DbFactory dbFactory = new DbFactory();
             IDb db = dbFactory.DriverDb();
             db.Open();
@@ -99,10 +98,10 @@ public partial class Product : System.Web.UI.Page {
                 productListTitle = menuName;
                 PageMainContentTitle.Text = productListTitle;
 
-                DataTable ProductClassDataTeble = db.DataTable("ClassName,FileName,ParentId,ProductClassId", "productClass", "MenuId=" + (string)rowProductClass["MenuId"], "OrderId ASC");
+                DataTable ProductClassDataTable = db.DataTable("ClassName,FileName,ParentId,ProductClassId", "productClass", "MenuId=" + (string)rowProductClass["MenuId"], "OrderId ASC");
 
                 PageSideMenu.MenuAttributer = "product";
-                PageSideMenu.DataSource = ProductClassDataTeble;
+                PageSideMenu.DataSource = ProductClassDataTable;
                 PageSideMenu.DataBind();
 
                 //当前位置
@@ -112,11 +111,11 @@ public partial class Product : System.Web.UI.Page {
                 } else {
                     url = string.Format("Index.aspx?Language={0}", Website.GetLanguage());
                 }
-                SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}", url, this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), Function.PopulateSiteMapPath(ProductClassDataTeble, "ClassName", "ProductClassId", "ParentId", (string)rowProductClass["ProductClassId"], "FileName", "3"));
+                SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}", url, this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), Function.PopulateSiteMapPath(ProductClassDataTable, "ClassName", "ProductClassId", "ParentId", (string)rowProductClass["ProductClassId"], "FileName", "3"));
 
 
                 string productClassId = (string)rowProductClass["ProductClassId"];
-                string childList = Function.ChildIdList(ProductClassDataTeble, "ProductClassId", "ParentId", productClassId, true);
+                string childList = Function.ChildIdList(ProductClassDataTable, "ProductClassId", "ParentId", productClassId, true);
 
                 string condition = "MenuId=" + (string)rowProductClass["MenuId"] + "" +
                     " AND ProductClassId IN(" + childList + ")";
