@@ -126,12 +126,12 @@ public partial class Order : Page
 
         DeliverySubmitHiddenField.Value = WhatDelivery;
         
-        string [] MeDelivery = WhatDelivery.Split ('|');
+        string [] DeliveryParts = WhatDelivery.Split ('|');
 
         DbFactory DbFactory = new DbFactory();
         IDb db = DbFactory.DriverDb();
         db.Open();
-        DataRow DrDelivery = db.TopRow("DeliveryMoney", "Delivery", "SiteLanguage=@p0 AND IsDel=0 AND DeliveryId=@p1", "", Website.GetLanguage(), MeDelivery[0]);
+        DataRow DrDelivery = db.TopRow("DeliveryMoney", "Delivery", "SiteLanguage=@p0 AND IsDel=0 AND DeliveryId=@p1", "", Website.GetLanguage(), DeliveryParts[0]);
         db.Close();
         float CurDeliveryMoney = Convert.ToSingle(DrDelivery["DeliveryMoney"]);        
 
@@ -195,8 +195,8 @@ public partial class Order : Page
 
             string MemberId = (string)Session["MemberId"];
 
-            string[] strArray = Request.Form["Delivery"].Trim().Split('|');
-            string DeliveryId = strArray[0];
+            string[] DeliveryParts = Request.Form["Delivery"].Trim().Split('|');
+            string DeliveryId = DeliveryParts[0];
 
             string PaymentId = Request.Form["Payment"].Trim();
 

@@ -126,7 +126,7 @@ public partial class Register : System.Web.UI.Page
 
     protected void MemberNameCustom_ServerValidate(object source, ServerValidateEventArgs args)
     {
-        string Member_Name = args.Value.ToString().Trim();
+        string Member_Name = args.Value.Trim();
         bool QueryStringValid;
         QueryStringValid = Strings.RegexValid(Member_Name, "^[a-z0-9_]{0,30}$");
         if (QueryStringValid == true) //验证通过
@@ -134,9 +134,9 @@ public partial class Register : System.Web.UI.Page
             DbFactory df = new DbFactory();
             IDb dc = df.DriverDb();
             dc.Open();
-            int ppp = (int)dc.Scalar("count('MemberName')", "Member", string.Format("MemberName='{0}'", Member_Name));
+            int MemberCount = dc.Scalar("count('MemberName')", "Member", string.Format("MemberName='{0}'", Member_Name));
             dc.Close();
-            if (ppp > 0)
+            if (MemberCount > 0)
             {
                 args.IsValid = false;
             }

@@ -163,7 +163,7 @@ public partial class Resume : System.Web.UI.Page
                 {
                     string[,] FieldSql = {  { "MenuId", (string)dr["MenuId"], "int","0" },
                                              { "JobTitle", JobTitle.Text, "NVarChar", "0" },
-                                             { "ResumeContent", ResumeContent.Value.ToString(),"NText","0" },
+                                             { "ResumeContent", ResumeContent.Value,"NText","0" },
                                              { "FullName", FullName.Text, "NVarChar","0" },
                                              { "AddTime",DateTime.Now.ToString(), "DateTime","0" },
                                              { "SiteLanguage", Website.GetLanguage(),"int","0" }
