@@ -107,8 +107,7 @@ public class Article : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
     {
         string _FileName = Request.QueryString["FileName"].Trim();
         //合法性验证
-        bool checkSubmit = Strings.RegexValid(_FileName, "^[a-z0-9_]{0,30}$");
-        if (checkSubmit)
+        if (Strings.RegexValid(_FileName, "^[a-z0-9_]{0,30}$"))
         {
             DbFactory dbFactory = new DbFactory();
             //创建数据库访问组件
@@ -137,11 +136,11 @@ public class Article : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
                 this.SiteMapPath.Text = string.Format("<a href=\"{0}\" >{1}</a>{2}", indexUrl, this.GetGlobalResourceObject("WebResourcesGlobal", "TopPageName"), Function.PopulateSiteMapPath(dt, "ClassName", "ArticleClassId", "ParentId", (string)csDr["ArticleClassId"], "FileName", "1"));
                 //应用分页设置
                 //取得栏目Id列表
-                string aCs = (string)csDr["ArticleClassId"];
-                string csList = Function.ChildIdList(dt, "ArticleClassId", "ParentId", aCs, true);
-                string def = string.Format("MenuId={0} AND ArticleClassId IN({1})", (string)csDr["MenuId"], csList);
-                ArticleListPager.RecordCount = db.Scalar("count(ArticleId)", "ArticleList", def);
-                DataTable articleListDt = db.DataTablePageSplit("[ClassName],[FileName],[ArticleId],[Title],[Author],[AddTime]", "ArticleList", def, "AddTime DESC,ArticleClassId ASC,OrderId ASC", ArticleListPager.CurrentPageIndex.ToString(), ArticleListPager.PageSize.ToString(), "ArticleId");
+                string articleClassId = (string)csDr["ArticleClassId"];
+                string csList = Function.ChildIdList(dt, "ArticleClassId", "ParentId", articleClassId, true);
+                string condition = string.Format("MenuId={0} AND ArticleClassId IN({1})", (string)csDr["MenuId"], csList);
+                ArticleListPager.RecordCount = db.Scalar("count(ArticleId)", "ArticleList", condition);
+                DataTable articleListDt = db.DataTablePageSplit("[ClassName],[FileName],[ArticleId],[Title],[Author],[AddTime]", "ArticleList", condition, "AddTime DESC,ArticleClassId ASC,OrderId ASC", ArticleListPager.CurrentPageIndex.ToString(), ArticleListPager.PageSize.ToString(), "ArticleId");
                 this.ArticleList.DataSource = articleListDt;
                 ArticleList.DataBind();
                 //显示只有登录才能观看的提示文字
@@ -150,8 +149,8 @@ public class Article : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
                 //验证面板权限
                 DataRow mcDr = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)csDr["MenuId"]), "");
                 string[] visitStr = new string[3];
-                visitStr[0] = 1 + "";
-                visitStr[1] = string.Format("{0}", (string)csDr["ArticleClassId"]);
+                visitStr[0] = "1";
+                visitStr[1] = (string)csDr["ArticleClassId"];
                 visitStr[2] = "a";
                 string roleEncrypt = string.Format("{0}_{1}_{2}", visitStr);
                 if (PelsaVio.Web.MemberLogin.RoleValidate((string)mcDr["Encrypt"], roleEncrypt))

@@ -126,8 +126,7 @@ public class ProductDetail : System.Web.UI.Page, System.Web.SessionState.IRequir
         string _FileName = Request.QueryString["FileName"].Trim();
         string _Id = Request.QueryString["Id"].Trim();
         //合法性验证
-        bool checkSubmit = Strings.RegexValid(_FileName, "^[a-z0-9_]{0,30}$") && Strings.RegexValid(_Id, "^[0-9]{0,10}$");
-        if (checkSubmit)
+        if (Strings.RegexValid(_FileName, "^[a-z0-9_]{0,30}$") && Strings.RegexValid(_Id, "^[0-9]{0,10}$"))
         {
             DbFactory dbFactory = new DbFactory();
             //创建数据库访问组件
@@ -187,8 +186,8 @@ public class ProductDetail : System.Web.UI.Page, System.Web.SessionState.IRequir
                     //验证面板权限
                     DataRow mc = db.TopRow("Encrypt", "menu", string.Format("MenuId={0}", (string)dr["MenuId"]), "");
                     string[] visitStr = new string[3];
-                    visitStr[0] = 3 + "";
-                    visitStr[1] = string.Format("{0}", (string)dr["ProductClassId"]);
+                    visitStr[0] = "3";
+                    visitStr[1] = (string)dr["ProductClassId"];
                     visitStr[2] = "b";
                     string roleEncrypt = string.Format("{0}_{1}_{2}", visitStr);
                     if (PelsaVio.Web.MemberLogin.RoleValidate((string)mc["Encrypt"], roleEncrypt))
