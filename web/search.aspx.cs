@@ -141,12 +141,12 @@ public class PelsaVioSearch : System.Web.UI.Page, System.Web.SessionState.IRequi
             dr.EndEdit();
         }
         //搜索信息类别
-        DataTable dtc = db.DataTable("ClassName,FileName", "articleClass", string.Format("(ClassName LIKE '%{0}%' ) AND SiteLanguage={1}", key, Website.GetLanguage()), "");
-        dtc.Columns.Add("url");
-        dtc.Columns["ClassName"].ColumnName = "title";
-        for (int i = 0; i < dtc.Rows.Count; i++)
+        DataTable dtArticleClass = db.DataTable("ClassName,FileName", "articleClass", string.Format("(ClassName LIKE '%{0}%' ) AND SiteLanguage={1}", key, Website.GetLanguage()), "");
+        dtArticleClass.Columns.Add("url");
+        dtArticleClass.Columns["ClassName"].ColumnName = "title";
+        for (int i = 0; i < dtArticleClass.Rows.Count; i++)
         {
-            DataRow dr = dtc.Rows[i];
+            DataRow dr = dtArticleClass.Rows[i];
             dr.BeginEdit();
             if (urlRewriter)
             {
@@ -160,11 +160,11 @@ public class PelsaVioSearch : System.Web.UI.Page, System.Web.SessionState.IRequi
             dt.ImportRow(dr);
         }
         //信息搜索
-        DataTable dta = db.DataTable("FileName,ArticleId,Title,ClassName", "articleList", string.Format("(Title LIKE '%{0}%' OR ArticleContent LIKE '%{0}%') AND SiteLanguage={1}", key, Website.GetLanguage()), "");
-        dta.Columns.Add("url");
-        for (int i = 0; i < dta.Rows.Count; i++)
+        DataTable dtArticle = db.DataTable("FileName,ArticleId,Title,ClassName", "articleList", string.Format("(Title LIKE '%{0}%' OR ArticleContent LIKE '%{0}%') AND SiteLanguage={1}", key, Website.GetLanguage()), "");
+        dtArticle.Columns.Add("url");
+        for (int i = 0; i < dtArticle.Rows.Count; i++)
         {
-            DataRow dr = dta.Rows[i];
+            DataRow dr = dtArticle.Rows[i];
             dr.BeginEdit();
             if (urlRewriter)
             {
@@ -178,12 +178,12 @@ public class PelsaVioSearch : System.Web.UI.Page, System.Web.SessionState.IRequi
             dt.ImportRow(dr);
         }
         //搜索图片类别
-        DataTable dtc2 = db.DataTable("ClassName,FileName", "picClass", string.Format("(ClassName LIKE '%{0}%' ) AND SiteLanguage={1}", key, Website.GetLanguage()), "");
-        dtc2.Columns.Add("url");
-        dtc2.Columns["ClassName"].ColumnName = "title";
-        for (int i = 0; i < dtc2.Rows.Count; i++)
+        DataTable dtPicClass = db.DataTable("ClassName,FileName", "picClass", string.Format("(ClassName LIKE '%{0}%' ) AND SiteLanguage={1}", key, Website.GetLanguage()), "");
+        dtPicClass.Columns.Add("url");
+        dtPicClass.Columns["ClassName"].ColumnName = "title";
+        for (int i = 0; i < dtPicClass.Rows.Count; i++)
         {
-            DataRow dr = dtc2.Rows[i];
+            DataRow dr = dtPicClass.Rows[i];
             dr.BeginEdit();
             if (urlRewriter)
             {
@@ -197,11 +197,11 @@ public class PelsaVioSearch : System.Web.UI.Page, System.Web.SessionState.IRequi
             dt.ImportRow(dr);
         }
         //图片搜索
-        DataTable dta2 = db.DataTable("FileName,picId,Title,ClassName", "picList", string.Format("(Title LIKE '%{0}%' OR picContent LIKE '%{0}%'OR PicShortContent LIKE '%{0}%') AND SiteLanguage={1}", key, Website.GetLanguage()), "");
-        dta2.Columns.Add("url");
-        for (int i = 0; i < dta2.Rows.Count; i++)
+        DataTable dtPic = db.DataTable("FileName,picId,Title,ClassName", "picList", string.Format("(Title LIKE '%{0}%' OR picContent LIKE '%{0}%'OR PicShortContent LIKE '%{0}%') AND SiteLanguage={1}", key, Website.GetLanguage()), "");
+        dtPic.Columns.Add("url");
+        for (int i = 0; i < dtPic.Rows.Count; i++)
         {
-            DataRow dr = dta2.Rows[i];
+            DataRow dr = dtPic.Rows[i];
             dr.BeginEdit();
             if (urlRewriter)
             {
@@ -215,12 +215,12 @@ public class PelsaVioSearch : System.Web.UI.Page, System.Web.SessionState.IRequi
             dt.ImportRow(dr);
         }
         //搜索商品类别
-        DataTable dtc3 = db.DataTable("ClassName,FileName", "productClass", string.Format("(ClassName LIKE '%{0}%' ) AND SiteLanguage={1}", key, Website.GetLanguage()), "");
-        dtc3.Columns.Add("url");
-        dtc3.Columns["ClassName"].ColumnName = "title";
-        for (int i = 0; i < dtc3.Rows.Count; i++)
+        DataTable dtProductClass = db.DataTable("ClassName,FileName", "productClass", string.Format("(ClassName LIKE '%{0}%' ) AND SiteLanguage={1}", key, Website.GetLanguage()), "");
+        dtProductClass.Columns.Add("url");
+        dtProductClass.Columns["ClassName"].ColumnName = "title";
+        for (int i = 0; i < dtProductClass.Rows.Count; i++)
         {
-            DataRow dr = dtc3.Rows[i];
+            DataRow dr = dtProductClass.Rows[i];
             dr.BeginEdit();
             if (urlRewriter)
             {
@@ -234,12 +234,12 @@ public class PelsaVioSearch : System.Web.UI.Page, System.Web.SessionState.IRequi
             dt.ImportRow(dr);
         }
         //商品搜索
-        DataTable dta3 = db.DataTable("FileName,productId,ProductName,ClassName", "productList", string.Format("(ProductName LIKE '%{0}%' OR productContent LIKE '%{0}%'OR productShortContent LIKE '%{0}%') AND SiteLanguage={1}", key, Website.GetLanguage()), "");
-        dta3.Columns.Add("url");
-        dta3.Columns["ProductName"].ColumnName = "title";
-        for (int i = 0; i < dta3.Rows.Count; i++)
+        DataTable dtProduct = db.DataTable("FileName,productId,ProductName,ClassName", "productList", string.Format("(ProductName LIKE '%{0}%' OR productContent LIKE '%{0}%'OR productShortContent LIKE '%{0}%') AND SiteLanguage={1}", key, Website.GetLanguage()), "");
+        dtProduct.Columns.Add("url");
+        dtProduct.Columns["ProductName"].ColumnName = "title";
+        for (int i = 0; i < dtProduct.Rows.Count; i++)
         {
-            DataRow dr = dta3.Rows[i];
+            DataRow dr = dtProduct.Rows[i];
             dr.BeginEdit();
             if (urlRewriter)
             {
@@ -255,8 +255,8 @@ public class PelsaVioSearch : System.Web.UI.Page, System.Web.SessionState.IRequi
         this.SearchListPager.RecordCount = dt.Rows.Count;
         DataTable dtOut = dt.Clone();
         //拆分数据
-        int pagerCount = dt.Rows.Count;
-        for (int i = 0; i < pagerCount; i++)
+        int rowCount = dt.Rows.Count;
+        for (int i = 0; i < rowCount; i++)
         {
             if (i > SearchListPager.PageSize * (SearchListPager.CurrentPageIndex - 1) - 1 && i < SearchListPager.PageSize * SearchListPager.CurrentPageIndex)
             {
