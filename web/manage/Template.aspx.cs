@@ -1,4 +1,20 @@
-using System; using System.Data; using System.Configuration; using System.Collections; using System.Web; using System.Web.Security; using System.Web.UI; using System.Web.UI.WebControls; using System.Web.UI.WebControls.WebParts; using System.Web.UI.HtmlControls; using System.Collections.Generic; using System.IO; using System.Data.SqlClient; using System.Text; using System.Text.RegularExpressions; public partial class manage_Template : System.Web.UI.Page
+using System;
+using System.Data;
+using System.Configuration;
+using System.Collections;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Collections.Generic;
+using System.IO;
+using System.Data.SqlClient;
+using System.Text;
+using System.Text.RegularExpressions;
+
+public partial class manage_Template : System.Web.UI.Page
 {
     //读取当前使用的模板
     protected string _defaultTemplate;
