@@ -125,9 +125,9 @@ public partial class manage_Template : System.Web.UI.Page
                 }
                 catch
                 {
-                    int num = (int)Session["TemplateNum"];
-                    num++;
-                    if (num > 5)
+                    int templateNum = (int)Session["TemplateNum"];
+                    templateNum++;
+                    if (templateNum > 5)
                     {
                         Msg.CssClass = "errorMsg";
                         Msg.Text = "启用模板失败，可能对 /master 目录操作权限不足";
@@ -138,7 +138,7 @@ public partial class manage_Template : System.Web.UI.Page
                     }
                     else
                     {
-                        Session["TemplateNum"] = num;
+                        Session["TemplateNum"] = templateNum;
                         Msg.Text = "正在启用模板，请稍等。。。";
                         //刷新当前页
                         System.Web.UI.ClientScriptManager cs =  this.Page.ClientScript;
@@ -169,9 +169,9 @@ public partial class manage_Template : System.Web.UI.Page
                 }
                 catch
                 {
-                    int num = (int)Session["TemplateNum"];
-                    num++;
-                    if (num > 5)
+                    int templateNum = (int)Session["TemplateNum"];
+                    templateNum++;
+                    if (templateNum > 5)
                     {
                         Msg.CssClass = "errorMsg";
                         Msg.Text = "更新模板失败，可能对 /master 目录操作权限不足";
@@ -182,7 +182,7 @@ public partial class manage_Template : System.Web.UI.Page
                     }
                     else
                     {
-                        Session["TemplateNum"] = num;
+                        Session["TemplateNum"] = templateNum;
                         Msg.Text = "正在更新模板，请稍等。。。";
                         //刷新当前页
                         System.Web.UI.ClientScriptManager cs = this.Page.ClientScript;
