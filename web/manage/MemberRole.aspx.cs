@@ -65,8 +65,8 @@ public partial class manage_MemberRole : System.Web.UI.Page
         IDb db = dbfactory.DriverDb();
         db.Open();
         long RoleIdValue = long.Parse(RoleId);
-        int TemplateSheetNum = db.Scalar("count(roleId)", "memberList", string.Format("roleId={0}", RoleIdValue));
-        if (TemplateSheetNum > 0)
+        int MemberNum = db.Scalar("count(roleId)", "memberList", string.Format("roleId={0}", RoleIdValue));
+        if (MemberNum > 0)
         {
             db.Close();
             Msg.CssClass = "errorMsg";
@@ -164,10 +164,10 @@ public partial class manage_MemberRole : System.Web.UI.Page
         DbFactory dbfactory = new DbFactory();
         IDb db = dbfactory.DriverDb();
         db.Open();
-        int Sheet = db.Scalar("count([Title])", "memberRole", string.Format("Title='{0}' ", args.Value.ToString().Replace("'", "''")));
+        int SameTitleNum = db.Scalar("count([Title])", "memberRole", string.Format("Title='{0}' ", args.Value.ToString().Replace("'", "''")));
         db.Close();
 
-        if (Sheet > 0)
+        if (SameTitleNum > 0)
         {
             args.IsValid = false;
             return;
@@ -242,12 +242,12 @@ public partial class manage_MemberRole : System.Web.UI.Page
     protected void MemberRoleList_RowCommand(object sender, GridViewCommandEventArgs e)
     {
         string CommandName = e.CommandName;
-        string RowIndex = e.CommandArgument.ToString();
+        string EditRoleId = e.CommandArgument.ToString();
 
         switch (CommandName)
         {
             case "editMemberRole": MemberRoleEditPanel.CssClass = "";
-                EditId.Value = RowIndex;
+                EditId.Value = EditRoleId;
                 EditBind();
                 break;
         }
