@@ -91,9 +91,7 @@ public partial class manage_MenuConfig : System.Web.UI.Page
                                    {"MessageRowNum",MessageRowNum.Text},{"JobRowNum",JobRowNum.Text},{"JobDateTimeFormat",JobDateTimeFormat.Text}
                                };
 
-        bool Have = XmlDb.ValidateNode(string.Format("descendant::MenuConfig[Language='{0}']", SiteLanguage));
-
-        if (!Have)
+        if (!XmlDb.ValidateNode(string.Format("descendant::MenuConfig[Language='{0}']", SiteLanguage)))
         {
             XmlDb.CreateNode("Doc", "MenuConfig", ConfigData);
         }
