@@ -54,7 +54,7 @@ public partial class manage_MessageList : System.Web.UI.Page
                 strWhere = string.Format("MenuId={0} AND IsAnswer = ({1})", menuId, isAnswer);
             }
 
-            string SearchKey = (MessageTitleKey.Text);
+            string SearchKey = MessageTitleKey.Text;
             if (!(SearchKey == "" | SearchKey == null))
             {
                 strWhere = string.Format("{0} AND (Title LIKE '%{1}%' OR MessageContent LIKE '%{1}%') ", strWhere, SearchKey.Replace("'", "''"));
@@ -147,14 +147,14 @@ public partial class manage_MessageList : System.Web.UI.Page
     protected void MessageList_RowCommand(object sender, GridViewCommandEventArgs e)
     {
         string commandName = e.CommandName;
-        string commandArgument = (e.CommandArgument).ToString();
+        string commandArgument = e.CommandArgument.ToString();
         switch (commandName)
         {
             case "editMessage":
                 {
-                    string MenuId1 = ManageSiteInfo.GetMenuId();
+                    string MenuId = ManageSiteInfo.GetMenuId();
 
-                    if (!ManagerLogin.ValidateRole(String.Format("4_{0}_c", MenuId1)))
+                    if (!ManagerLogin.ValidateRole(String.Format("4_{0}_c", MenuId)))
                     {
                         AuditingLinkButton.Enabled = false;
                         NoAuditingLinkButton.Enabled = false;
@@ -165,7 +165,7 @@ public partial class manage_MessageList : System.Web.UI.Page
                         NoAuditingLinkButton.Enabled = true;
                     }
 
-                    if (!ManagerLogin.ValidateRole(String.Format("4_{0}_b", MenuId1)))
+                    if (!ManagerLogin.ValidateRole(String.Format("4_{0}_b", MenuId)))
                     {
                         Edit.Enabled = false;
                     }
@@ -176,15 +176,14 @@ public partial class manage_MessageList : System.Web.UI.Page
 
                     MessageEditPanel.CssClass = "";
                     EditId.Value = commandArgument;
-                    string Id = (commandArgument);
                     int messageId;
-                    int.TryParse(Id, out messageId);
-                    int menuId1;
-                    int.TryParse(MenuId1, out menuId1);
+                    int.TryParse(commandArgument, out messageId);
+                    int menuId;
+                    int.TryParse(MenuId, out menuId);
                     DbFactory df = new DbFactory();
                     IDb db = df.DriverDb();
                     db.Open();
-                    DataRow MessageConfig = db.TopRow("MessageConfigId,FieldNum,Field0,Field1,Field2,Field3,Field4,Field5,Field6,Field7,Field8,Field9,Field10,Field11,Field12,Field13,Field14", "MessageConfig", String.Format("MenuId={0}", menuId1), "");
+                    DataRow MessageConfig = db.TopRow("MessageConfigId,FieldNum,Field0,Field1,Field2,Field3,Field4,Field5,Field6,Field7,Field8,Field9,Field10,Field11,Field12,Field13,Field14", "MessageConfig", String.Format("MenuId={0}", menuId), "");
                     DataRow Message = db.TopRow("MemberId,IsAuditing,IsAnswer,Title,AddIp,AddTime,MessageId,MessageContent,Answer,Field0,Field1,Field2,Field3,Field4,Field5,Field6,Field7,Field8,Field9,Field10,Field11,Field12,Field13,Field14", "Message", String.Format("MessageId={0}", messageId), "");
                     db.Close();
 

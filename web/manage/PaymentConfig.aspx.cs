@@ -72,10 +72,10 @@ public partial class manage_PaymentConfig : System.Web.UI.Page
         IDb db = df.DriverDb();
         db.Open();
 
-        string[,] values2 = {
+        string[,] values = {
 						 {"IsDel","true","bit","0"}
                     };
-        db.Update("Payment", values2, String.Format("PaymentId ={0}", deleteId));
+        db.Update("Payment", values, String.Format("PaymentId ={0}", deleteId));
         db.Close();
         
         Bind();
@@ -106,7 +106,7 @@ public partial class manage_PaymentConfig : System.Web.UI.Page
                 db.Open();
 
                 string[,] values = {
-										 {"PaymentName",(PaymentName.Text),"NVarChar","32"},
+										 {"PaymentName",PaymentName.Text,"NVarChar","32"},
                                          {"PaymentContent", PaymentContent.Value.ToString(),"NText","0"},
 										 {"MenuId",ManageSiteInfo.GetMenuId() ,"int","0"},
 										 {"SiteLanguage",ManageSiteInfo.SiteLanguage() ,"int","0"}
@@ -127,8 +127,8 @@ public partial class manage_PaymentConfig : System.Web.UI.Page
                 db.Open();
 
                 string[,] values = {
-										 {"PaymentName",(PaymentName.Text),"NVarChar","32"},
-                                         {"PaymentContent",(PaymentContent.Value.ToString()),"NText","0"}
+										 {"PaymentName",PaymentName.Text,"NVarChar","32"},
+                                         {"PaymentContent",PaymentContent.Value.ToString(),"NText","0"}
                                     };
                 int editId;
                 int.TryParse(this.EditId.Value, out editId);
@@ -151,7 +151,7 @@ public partial class manage_PaymentConfig : System.Web.UI.Page
     protected void PaymentList_RowCommand(object sender, GridViewCommandEventArgs e)
     {
         string commandName = e.CommandName;
-        string commandArgument = (e.CommandArgument).ToString();
+        string commandArgument = e.CommandArgument.ToString();
         switch (commandName)
         {
             case "addPayment":
@@ -167,9 +167,8 @@ public partial class manage_PaymentConfig : System.Web.UI.Page
                     SaveType.Text = "编辑";
                     Save.Text = "编辑支付";
                     EditId.Value = commandArgument;
-                    string Id = (commandArgument);
                     int paymentId;
-                    int.TryParse(Id, out paymentId);
+                    int.TryParse(commandArgument, out paymentId);
                     DbFactory df = new DbFactory();
                     IDb db = df.DriverDb();
                     db.Open();
