@@ -291,17 +291,17 @@ public class manage_Pic : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         int rowIndex = e.Row.DataItemIndex - PicList.PageIndex * PicList.PageSize;
         if (rowIndex < 0)
             return;
-        string menuId = PicList.DataKeys[rowIndex].Values[1].ToString();
+        string classId = PicList.DataKeys[rowIndex].Values[1].ToString();
         Button delBt = (Button)e.Row.FindControl("DelBt");
         Button editBt = (Button)e.Row.FindControl("EditBt");
 
         if (delBt != null)
         {
-            if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("2_{0}_b", menuId)))
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("2_{0}_b", classId)))
             {
                 delBt.Enabled = false;
             }
-            if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("2_{0}_a", menuId)))
+            if (!PelsaVio.Web.ManagerLogin.ValidateRole(string.Format("2_{0}_a", classId)))
             {
                 editBt.Enabled = false;
             }
@@ -347,19 +347,19 @@ public class manage_Pic : System.Web.UI.Page, System.Web.SessionState.IRequiresS
                 DB.Open();
                 int picId;
                 int.TryParse(commandArg, out picId);
-                DataRow pickDr = DB.TopRow("Title,PicClassId,PicId,PicContent,PicShortContent,PicPathSmall,PicPathBig,AddTime", "Pic", string.Format("PicId={0}", picId), "");
+                DataRow picDr = DB.TopRow("Title,PicClassId,PicId,PicContent,PicShortContent,PicPathSmall,PicPathBig,AddTime", "Pic", string.Format("PicId={0}", picId), "");
                 DB.Close();
 
-                PicTitle.Text = (string)pickDr["Title"];
-                PicShortContent.Text = (string)pickDr["PicShortContent"];
-                PicContent.Value = (string)pickDr["PicContent"];
-                AddTime.Text = (string)pickDr["AddTime"];
-                PicClassList.SelectedValue = (string)pickDr["PicClassId"];
-                PicBigHyperLink.NavigateUrl = (string)pickDr["PicPathBig"];
-                PicSmallHyperLink.NavigateUrl = (string)pickDr["PicPathSmall"];
+                PicTitle.Text = (string)picDr["Title"];
+                PicShortContent.Text = (string)picDr["PicShortContent"];
+                PicContent.Value = (string)picDr["PicContent"];
+                AddTime.Text = (string)picDr["AddTime"];
+                PicClassList.SelectedValue = (string)picDr["PicClassId"];
+                PicBigHyperLink.NavigateUrl = (string)picDr["PicPathBig"];
+                PicSmallHyperLink.NavigateUrl = (string)picDr["PicPathSmall"];
 
-                PicSmall.Value = (string)pickDr["PicPathSmall"];
-                PicBig.Value = (string)pickDr["PicPathBig"];
+                PicSmall.Value = (string)picDr["PicPathSmall"];
+                PicBig.Value = (string)picDr["PicPathBig"];
                 break;
             default:
                 break;
