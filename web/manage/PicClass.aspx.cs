@@ -98,13 +98,13 @@ public partial class manage_PicClass : System.Web.UI.Page
         {
             int classNameRowIndex=e.RowIndex;
             string orderId=((TextBox)(PicClassList.Rows[classNameRowIndex].Cells[1].Controls[0])).Text.ToString();
-            string classNmae=((TextBox)(PicClassList.Rows[classNameRowIndex].FindControl("ClassName"))).Text.ToString();
+            string className=((TextBox)(PicClassList.Rows[classNameRowIndex].FindControl("ClassName"))).Text.ToString();
             string fileName=((TextBox)(PicClassList.Rows[classNameRowIndex].FindControl("FileName"))).Text.ToString();
             DbFactory df=new DbFactory();
             IDb driver=df.DriverDb();
             driver.Open();
             string[,] updates={
-                {"ClassName",classNmae,"NVarChar","0"},
+                {"ClassName",className,"NVarChar","0"},
                 {"FileName",fileName,"NVarChar","32"},
                 {"OrderId",orderId,"int","0"}
             };
@@ -139,13 +139,13 @@ public partial class manage_PicClass : System.Web.UI.Page
     protected void PicClassList_RowDataBound(object sender, GridViewRowEventArgs e)
     {
         
-        HiddenField _parentIdHf=(HiddenField)(e.Row.FindControl("ParentIdHiddenField"));
-        string _parentId="";
-        if(_parentIdHf!=null)
+        HiddenField parentIdHf=(HiddenField)(e.Row.FindControl("ParentIdHiddenField"));
+        string parentId="";
+        if(parentIdHf!=null)
         {
-            _parentId=_parentIdHf.Value.ToString();
+            parentId=parentIdHf.Value.ToString();
         }
-        if(_parentId=="0")
+        if(parentId=="0")
         {
             ((Button)(e.Row.FindControl("DelBt"))).Visible=false;
             ((Button)(e.Row.FindControl("EditBt"))).Visible=false;
