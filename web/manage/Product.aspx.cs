@@ -51,7 +51,7 @@ public partial class manage_Product : System.Web.UI.Page
         }
         DataRow productConfigRow=driver.TopRow("ProductConfigId,AttributeNum,Attribute0,Attribute1,Attribute2,Attribute3,Attribute4,Attribute5,Attribute6,Attribute7,Attribute8,Attribute9,Attribute10,Attribute11,Attribute12,Attribute13,Attribute14","ProductConfig",string.Format("MenuId={0}",menuId),"");
         driver.Close();
-        ProductConfigId.Value=((string)(productConfigRow["ProductConfigId"])).ToString();
+        ProductConfigId.Value=(string)productConfigRow["ProductConfigId"];
         int attributeNum=Convert.ToInt32((string)(productConfigRow["AttributeNum"]));
         AttributeNum.SelectedValue=attributeNum.ToString();
         for(int i=0;i<attributeNum;i++)
@@ -128,18 +128,18 @@ public partial class manage_Product : System.Web.UI.Page
     
     protected void CustomValidator1_ServerValidate(object source, ServerValidateEventArgs args)
     {
-        bool flag=true;
+        bool isValid=true;
         for(int i=0;i<Convert.ToInt32(AttributeNum.SelectedValue);i++)
         {
             TextBox txt =(TextBox)(Attribute0.Parent.FindControl("Attribute"+i.ToString()));
             string s=txt.Text.Trim();
             if(s==null || s=="")
             {
-                flag=false;
+                isValid=false;
                 i=15;
             }            
         }  
-        args.IsValid=flag;
+        args.IsValid=isValid;
     }
     protected void AttributeUpdatePanel_Init(object sender, EventArgs e)
     {
