@@ -1,4 +1,20 @@
-using System; using System.Data; using System.Configuration; using System.Collections; using System.Web; using System.Web.Security; using System.Web.UI; using System.Web.UI.WebControls; using System.Web.UI.WebControls.WebParts; using System.Web.UI.HtmlControls; using System.Collections.Generic; using System.IO; using System.Data.SqlClient; using System.Text; using System.Text.RegularExpressions; public partial class manage_Template : System.Web.UI.Page
+using System;
+using System.Data;
+using System.Configuration;
+using System.Collections;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Collections.Generic;
+using System.IO;
+using System.Data.SqlClient;
+using System.Text;
+using System.Text.RegularExpressions;
+
+public partial class manage_Template : System.Web.UI.Page
 {
     //读取当前使用的模板
     protected string _defaultTemplate;
@@ -109,9 +125,9 @@ using System; using System.Data; using System.Configuration; using System.Collec
                 }
                 catch
                 {
-                    int num = (int)Session["TemplateNum"];
-                    num++;
-                    if (num > 5)
+                    int templateNum = (int)Session["TemplateNum"];
+                    templateNum++;
+                    if (templateNum > 5)
                     {
                         Msg.CssClass = "errorMsg";
                         Msg.Text = "启用模板失败，可能对 /master 目录操作权限不足";
@@ -122,7 +138,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
                     }
                     else
                     {
-                        Session["TemplateNum"] = num;
+                        Session["TemplateNum"] = templateNum;
                         Msg.Text = "正在启用模板，请稍等。。。";
                         //刷新当前页
                         System.Web.UI.ClientScriptManager cs =  this.Page.ClientScript;
@@ -153,9 +169,9 @@ using System; using System.Data; using System.Configuration; using System.Collec
                 }
                 catch
                 {
-                    int num = (int)Session["TemplateNum"];
-                    num++;
-                    if (num > 5)
+                    int templateNum = (int)Session["TemplateNum"];
+                    templateNum++;
+                    if (templateNum > 5)
                     {
                         Msg.CssClass = "errorMsg";
                         Msg.Text = "更新模板失败，可能对 /master 目录操作权限不足";
@@ -166,7 +182,7 @@ using System; using System.Data; using System.Configuration; using System.Collec
                     }
                     else
                     {
-                        Session["TemplateNum"] = num;
+                        Session["TemplateNum"] = templateNum;
                         Msg.Text = "正在更新模板，请稍等。。。";
                         //刷新当前页
                         System.Web.UI.ClientScriptManager cs = this.Page.ClientScript;
