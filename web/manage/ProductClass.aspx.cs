@@ -61,8 +61,8 @@ public partial class manage_ProductClass : System.Web.UI.Page
     protected void ProductClassList_RowDeleting(object sender, GridViewDeleteEventArgs e)
     {
         int index = e.RowIndex;
-        string myReportId = ProductClassList.DataKeys[index].Values[0].ToString();
-        if (!ManagerLogin.ValidateRole(String.Format("3_{0}_e", myReportId)))
+        string productClassId = ProductClassList.DataKeys[index].Values[0].ToString();
+        if (!ManagerLogin.ValidateRole(String.Format("3_{0}_e", productClassId)))
         {
             e.Cancel = true;
             return;
@@ -72,7 +72,7 @@ public partial class manage_ProductClass : System.Web.UI.Page
         IDb myDb = myDbFactory.DriverDb();
         myDb.Open();
         DataTable myTable = myDb.DataTable("ProductClassId,ParentId", "ProductClass", String.Format("menuId={0}",ManageSiteInfo.GetMenuId()), "");
-        string idValue = Function.ChildIdList(myTable, "ProductClassId", "ParentId", myReportId, true);
+        string idValue = Function.ChildIdList(myTable, "ProductClassId", "ParentId", productClassId, true);
         myDb.Delete("ProductClass", String.Format("ProductClassId IN({0})", idValue));
         myDb.Delete("Product", String.Format("ProductClassId IN({0})", idValue));
         myDb.Close();

@@ -54,9 +54,9 @@ public partial class manage_LogList : System.Web.UI.Page
         IDb myDb = myDbFactory.DriverDb();
         myDb.Open();
 
-        DateTime bonus = DateTime.Now.AddDays( -7);
+        DateTime cutoff = DateTime.Now.AddDays( -7);
 
-        int count = myDb.Scalar("count(LogId)", "log", string.Format("LogId={0} AND AddTime<'{1}'", myId, bonus.ToString()));
+        int count = myDb.Scalar("count(LogId)", "log", string.Format("LogId={0} AND AddTime<'{1}'", myId, cutoff.ToString()));
         if (count <= 0)
         {
             Msg.CssClass = "errorMsg";
