@@ -143,11 +143,11 @@ public partial class manage_DeliveryConfig : System.Web.UI.Page
                 this.SaveType.Text = "编辑";
                 this.Save.Text = "编辑配送";
                 this.EditId.Value = id;
-                DbFactory dbFactory1 = new DbFactory();
-                IDb idb1 = dbFactory1.DriverDb();
-                idb1.Open();
-                System.Data.DataRow row = idb1.TopRow("DeliveryId,DeliveryName,DeliveryMoney,DeliveryContent", "Delivery", string.Format("DeliveryId={0}", id), "");
-                idb1.Close();
+                DbFactory dbFactory = new DbFactory();
+                IDb idb = dbFactory.DriverDb();
+                idb.Open();
+                System.Data.DataRow row = idb.TopRow("DeliveryId,DeliveryName,DeliveryMoney,DeliveryContent", "Delivery", string.Format("DeliveryId={0}", id), "");
+                idb.Close();
                 this.DeliveryContent.Value = (string)row["DeliveryContent"];
                 this.DeliveryName.Text = (string)row["DeliveryName"];
                 this.DeliveryMoney.Text = row["DeliveryMoney"].ToString();

@@ -44,10 +44,10 @@ public partial class manage_JobList : System.Web.UI.Page
         if (IsSearch.Value == "1")
         {
             strWhere = string.Format("MenuId={0}", menuId);
-            string obj = this.SearchKey.Text;
-            if (obj != "" & obj != null)
+            string key = this.SearchKey.Text;
+            if (key != "" & key != null)
             {
-                strWhere = string.Format("{0} AND (Title LIKE '%{1}%' OR JobContent LIKE '%{1}%')", strWhere, obj.Replace("'", "''"));
+                strWhere = string.Format("{0} AND (Title LIKE '%{1}%' OR JobContent LIKE '%{1}%')", strWhere, key.Replace("'", "''"));
             }
         }
         else
@@ -91,11 +91,11 @@ public partial class manage_JobList : System.Web.UI.Page
                 DbFactory dbFactory = new DbFactory();
                 IDb idb = dbFactory.DriverDb();
                 idb.Open();
-                string[,] juo ={ { "MenuId", menuId, "int", "0" },
+                string[,] jobFields ={ { "MenuId", menuId, "int", "0" },
                            { "Title", this.JobTitle.Text, "NVarChar", "0" },
                            { "JobContent", this.JobContent.Value.ToString(), "NText", "0" }, { "StartTime", this.StartTime.Text, "DateTime","0" },
                            { "EndTime", this.EndTime.Text, "DateTime","0" }, { "SiteLanguage",ManageSiteInfo.SiteLanguage(),"int","0" } };
-                idb.Insert("Job", juo);
+                idb.Insert("Job", jobFields);
                 idb.Close();
                 this.Msg.Text = "职位添加成功！";
                 this.Msg.Visible = true;
@@ -121,12 +121,12 @@ public partial class manage_JobList : System.Web.UI.Page
                 idb.Open();
                 string startTime = this.StartTime.Text.ToString();
                 string jobContent = this.JobContent.Value;
-                string[,] juo ={ 
+                string[,] jobFields ={ 
                            { "Title", this.JobTitle.Text, "NVarChar", "0" },
                            { "JobContent",jobContent, "NText", "0" },
                            { "StartTime", this.StartTime.Text, "DateTime","0" },
                            { "EndTime", this.EndTime.Text, "DateTime","0" } };
-                idb.Update("Job", juo, string.Format("JobId ={0}", int.Parse(this.EditId.Value)));
+                idb.Update("Job", jobFields, string.Format("JobId ={0}", int.Parse(this.EditId.Value)));
                 idb.Close();
                 this.Msg.Text = "职位更新成功！";
                 this.Msg.Visible = true;

@@ -164,11 +164,11 @@ public partial class manage_Manager : System.Web.UI.Page
             list.DataValueField = "RoleId";
             list.DataTextField = "Title";
             list.DataBind();
-            string selelctValue = ((HiddenField)e.Row.FindControl("RoleIdHiddenField")).Value;
+            string selectedRoleIds = ((HiddenField)e.Row.FindControl("RoleIdHiddenField")).Value;
             for (int i = 0; i < list.Items.Count; i++)
             {
-                string ss = list.Items[i].Value;
-                if (selelctValue.Contains("," + ss + ","))
+                string roleId = list.Items[i].Value;
+                if (selectedRoleIds.Contains("," + roleId + ","))
                 {
                     list.Items[i].Selected = true;
                     

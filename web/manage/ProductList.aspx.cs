@@ -91,10 +91,10 @@ public partial class manage_ProductList : System.Web.UI.Page
         {
             string attributeTemp = (string)dr["Attribute"+i.ToString()];
             string attributeNameTemp="AttributeName" + i.ToString();
-            Label attributeNameContorl = (Label)AttributeName0.Parent.FindControl(attributeNameTemp);
+            Label attributeNameControl = (Label)AttributeName0.Parent.FindControl(attributeNameTemp);
             if (attributeTemp != null)
             {
-                attributeNameContorl.Text = attributeTemp;
+                attributeNameControl.Text = attributeTemp;
             }
         }
 
@@ -159,20 +159,20 @@ public partial class manage_ProductList : System.Web.UI.Page
 
         string productClassId = ProductList.DataKeys[rowIndex].Values[1].ToString();
 
-        Button DelHyperLink = (Button)e.Row.FindControl("DelBt");
-        Button EdittHyperLink = (Button)e.Row.FindControl("EditBt");
-        if (DelHyperLink != null)
+        Button DelBt = (Button)e.Row.FindControl("DelBt");
+        Button EditBt = (Button)e.Row.FindControl("EditBt");
+        if (DelBt != null)
         {
             //验证删除权限
             if (!ManagerLogin.ValidateRole(string.Format("3_{0}_b", productClassId)))
             {
-                DelHyperLink.Enabled = false;
+                DelBt.Enabled = false;
             }
 
             //验证修改权限
             if (!ManagerLogin.ValidateRole(string.Format("3_{0}_a", productClassId)))
             {
-                EdittHyperLink.Enabled = false;
+                EditBt.Enabled = false;
             }
         }
     }
@@ -207,10 +207,10 @@ public partial class manage_ProductList : System.Web.UI.Page
             string[] attribute = new string[15];
             for (int i = 0; i < 15; i++)
             {
-                TextBox attributeContorl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
+                TextBox attributeControl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
                 if (i < Convert.ToInt32(AttributeNum.Value))
                 {
-                    attribute[i] = attributeContorl.Text;
+                    attribute[i] = attributeControl.Text;
                 }
                 else
                 {
@@ -278,8 +278,8 @@ public partial class manage_ProductList : System.Web.UI.Page
             Price.Text = "";
             for (int i = 0; i < Convert.ToInt32(AttributeNum.Value); i++)
             {
-                TextBox attributeContorl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
-                attributeContorl.Text = "";
+                TextBox attributeControl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
+                attributeControl.Text = "";
             }
             AddTime.Text = DateTime.Now.ToString();
             IsSearch.Value = "0";
@@ -302,10 +302,10 @@ public partial class manage_ProductList : System.Web.UI.Page
             string[] attribute = new string[15];
             for (int i = 0; i < 15; i++)
             {
-                TextBox attributeContorl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
+                TextBox attributeControl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
                 if (i < Convert.ToInt32(AttributeNum.Value))
                 {
-                    attribute[i] = attributeContorl.Text;
+                    attribute[i] = attributeControl.Text;
                 }
                 else
                 {
@@ -410,12 +410,12 @@ public partial class manage_ProductList : System.Web.UI.Page
         bool isvalid = true;
         for (int i = 0; i < attributeNum; i++)
         {
-            Label attributeNameContorl = (Label)AttributeName0.Parent.FindControl("AttributeName" + i.ToString());
-            TextBox attributeContorl = (TextBox)AttributeName0.Parent.FindControl("Attribute" + i.ToString());
-            string attributeTemp = attributeContorl.Text.Trim();
+            Label attributeNameControl = (Label)AttributeName0.Parent.FindControl("AttributeName" + i.ToString());
+            TextBox attributeControl = (TextBox)AttributeName0.Parent.FindControl("Attribute" + i.ToString());
+            string attributeTemp = attributeControl.Text.Trim();
             if (attributeTemp == null | attributeTemp == "")
             {
-                inputError = inputError + attributeNameContorl.Text+" ";
+                inputError = inputError + attributeNameControl.Text+" ";
                 isvalid = false;
             }
 	
@@ -467,8 +467,8 @@ public partial class manage_ProductList : System.Web.UI.Page
                 //属性	
                 for (int i = 0; i < 15; i++)
                 {
-                    TextBox attributeContorl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
-                    attributeContorl.Text = " ";
+                    TextBox attributeControl = (TextBox)Attribute0.Parent.FindControl("Attribute" + i.ToString());
+                    attributeControl.Text = " ";
                 }
 
                 break;
@@ -492,25 +492,25 @@ public partial class manage_ProductList : System.Web.UI.Page
                 db.Open();
 
                 DataRow dr = db.TopRow("ProductName,Price,ProductNumber,ProductClassId,ProductId,ProductContent,ProductShortContent,PicPathSmall,PicPathBig,AddTime,Attribute0,Attribute1,Attribute2,Attribute3,Attribute4,Attribute5,Attribute6,Attribute7,Attribute8,Attribute9,Attribute10,Attribute11,Attribute12,Attribute13,Attribute14", "Product", string.Format("ProductId={0}", productId), "");
-                DataRow dr1 = db.TopRow("ProductConfigId,AttributeNum,Attribute0,Attribute1,Attribute2,Attribute3,Attribute4,Attribute5,Attribute6,Attribute7,Attribute8,Attribute9,Attribute10,Attribute11,Attribute12,Attribute13,Attribute14", "ProductConfig", string.Format("MenuId={0}", menuId), "");
+                DataRow configRow = db.TopRow("ProductConfigId,AttributeNum,Attribute0,Attribute1,Attribute2,Attribute3,Attribute4,Attribute5,Attribute6,Attribute7,Attribute8,Attribute9,Attribute10,Attribute11,Attribute12,Attribute13,Attribute14", "ProductConfig", string.Format("MenuId={0}", menuId), "");
               
                 db.Close();
                 //属性	
-                int attributeNumInt = Convert.ToInt32((string)dr1["AttributeNum"]);
+                int attributeNumInt = Convert.ToInt32((string)configRow["AttributeNum"]);
                 AttributeNum.Value = attributeNumInt.ToString();
                 for (int i = 0; i < attributeNumInt; i++)
                 {
-                    string attribute1Temp = (string)dr1["Attribute"+i.ToString()];
+                    string configAttributeTemp = (string)configRow["Attribute"+i.ToString()];
                     string attributeTemp = (string)dr["Attribute" + i.ToString()];
                     
 
                     string attributeNameTemp = "AttributeName" + i.ToString();
-                    Label attributeNameContorl = (Label)AttributeName0.Parent.FindControl(attributeNameTemp);
-                    TextBox attributeContorl = (TextBox)AttributeName0.Parent.FindControl("Attribute" + i.ToString());
-                    if (attribute1Temp != null & attributeTemp !=null)
+                    Label attributeNameControl = (Label)AttributeName0.Parent.FindControl(attributeNameTemp);
+                    TextBox attributeControl = (TextBox)AttributeName0.Parent.FindControl("Attribute" + i.ToString());
+                    if (configAttributeTemp != null & attributeTemp !=null)
                     {
-                        attributeNameContorl.Text = attribute1Temp;
-                        attributeContorl.Text = attributeTemp;
+                        attributeNameControl.Text = configAttributeTemp;
+                        attributeControl.Text = attributeTemp;
                     }
 
                 }

@@ -153,8 +153,8 @@ public partial class manage_ResumeList : System.Web.UI.Page
 
                     string menuId = ManageSiteInfo.GetMenuId();
 
-                    long jobid;
-                    if (!long.TryParse(cmdArg, out jobid))
+                    long resumeId;
+                    if (!long.TryParse(cmdArg, out resumeId))
                     {
                         break;
                     }
@@ -165,7 +165,7 @@ public partial class manage_ResumeList : System.Web.UI.Page
                     DbFactory dbfactory = new DbFactory();
                     IDb db = dbfactory.DriverDb();
                     db.Open();
-                    DataRow dr = db.TopRow("*", "Resume", string.Format("ResumeId={0}", jobid),"");
+                    DataRow dr = db.TopRow("*", "Resume", string.Format("ResumeId={0}", resumeId),"");
                     db.Close();
 
                     this.ShowResumeId.Text = (string)dr["ResumeId"];
