@@ -145,8 +145,7 @@ public partial class manage_ManagerRole : System.Web.UI.Page
         for (int i = 0; i < myTableRes.Rows.Count; i++)
         {
             DataRow rowRes = myTableRes.Rows[i];
-            int attributer1 = (int)rowRes["Attributer"];
-            string resType = attributer1.ToString();
+            string resType = ((int)rowRes["Attributer"]).ToString();
             string resMenuId =  ((int)rowRes["MenuId"]).ToString();
 
             DataTable myTableSub1 = null;

@@ -81,9 +81,7 @@ public partial class manage_MemberAgreement : System.Web.UI.Page
                 {"GuestRoleId",GuestRoleIdList.SelectedValue}
         };
         
-        Boolean ns = XmlP.ValidateNode(String.Format("descendant::MemberAgreement[Language='{0}']", SiteLanguage));
-        
-        if (ns == false)
+        if (!XmlP.ValidateNode(String.Format("descendant::MemberAgreement[Language='{0}']", SiteLanguage)))
         {
             XmlP.CreateNode("Doc", "MemberAgreement", Attributes);
         }

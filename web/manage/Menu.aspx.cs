@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Data;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -472,8 +471,7 @@ public partial class manage_Menu : System.Web.UI.Page, System.Web.SessionState.I
         LocationList.DataValueField = "key";
         LocationList.DataTextField = "value";
         LocationList.DataBind();
-        SortedList attributers = provider.Attributer;
-        AttributerList.DataSource = attributers;
+        AttributerList.DataSource = provider.Attributer;
         AttributerList.DataValueField = "key";
         AttributerList.DataTextField = "value";
         AttributerList.DataBind();

@@ -97,8 +97,7 @@ public partial class manage_OrderList : System.Web.UI.Page
             return;
         }
         String Key = this.EditId.Value;
-        Boolean V = Strings.RegexValid(Key, "^[0-9]{0,30}$");
-        if (V)
+        if (Strings.RegexValid(Key, "^[0-9]{0,30}$"))
         {
             DbFactory DbF = new DbFactory();
             IDb Db;
@@ -128,8 +127,7 @@ public partial class manage_OrderList : System.Web.UI.Page
             return;
         }
         String Key = this.EditId.Value;
-        Boolean V = Strings.RegexValid(Key, "^[0-9]{0,30}$");
-        if (V)
+        if (Strings.RegexValid(Key, "^[0-9]{0,30}$"))
         {
             DbFactory DbF = new DbFactory();
             IDb Db;
@@ -157,8 +155,7 @@ public partial class manage_OrderList : System.Web.UI.Page
             return;
         }
         String Key = this.EditId.Value;
-        Boolean V = Strings.RegexValid(Key, "^[0-9]{0,30}$");
-        if (V)
+        if (Strings.RegexValid(Key, "^[0-9]{0,30}$"))
         {
             DbFactory DbF = new DbFactory();
             IDb Db;
@@ -187,8 +184,7 @@ public partial class manage_OrderList : System.Web.UI.Page
         }
         String OrderId = this.EditId.Value;
         String OrderNum = this.OrderNum.Text.Trim();
-        Boolean V = Strings.RegexValid(OrderId + OrderNum,"^[0-9]{0,30}$");
-        if (V)
+        if (Strings.RegexValid(OrderId + OrderNum,"^[0-9]{0,30}$"))
         { 
         DbFactory DbF = new DbFactory();
         IDb Db;
