@@ -146,7 +146,7 @@ public partial class manage_JobList : System.Web.UI.Page
     {
         try
         {
-            DateTime value=  Convert.ToDateTime(args.Value);
+            Convert.ToDateTime(args.Value);
             args.IsValid = true;
         }
         catch
