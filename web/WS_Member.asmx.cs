@@ -16,14 +16,11 @@ public class WS_Member : System.Web.Services.WebService {
     [WebMethod(EnableSession=true)]
     public bool Login(string memberName, string password)
     {
-        string name = memberName;
-        string pass = password;
-        bool flag = !Strings.RegexValid(name, @"^[a-zA-Z0-9]{0,12}$");
-        if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(pass) || flag)
+        if (string.IsNullOrEmpty(memberName) || string.IsNullOrEmpty(password) || !Strings.RegexValid(memberName, @"^[a-zA-Z0-9]{0,12}$"))
         {
             return false;
         }
-        return MemberLogin.Login(name, pass);
+        return MemberLogin.Login(memberName, password);
     }
     [WebMethod(EnableSession = true)]
     public void Out()
