@@ -17,8 +17,8 @@ public class WS_Vote : System.Web.Services.WebService
     [WebMethod(EnableSession = true)]
     public String[] Submit(String voteId, String valueList)
     {
-        int idd;
-        if (!(int.TryParse(voteId, out idd)))
+        int id;
+        if (!(int.TryParse(voteId, out id)))
             return null;
 
         String[] ValueArray = null;
@@ -52,9 +52,9 @@ public class WS_Vote : System.Web.Services.WebService
                     oldValueArray[i] = value.ToString();
                 }
             }
-            String Valuestr = String.Join("|", oldValueArray);
+            String newValueStr = String.Join("|", oldValueArray);
             ValueArray = oldValueArray;
-            String[,] strArray ={ { "ValueStr", Valuestr, "NText", "0" } };
+            String[,] strArray ={ { "ValueStr", newValueStr, "NText", "0" } };
             Idb.Update("Vote", strArray, string.Format("VoteId ={0}", voteId));
             Idb.Close();
             //把vote="1"记录到session
@@ -65,8 +65,8 @@ public class WS_Vote : System.Web.Services.WebService
     [WebMethod(EnableSession = true)]
     public String[] VoteValueList(String voteId)
     {
-        int idd;
-        if (!(int.TryParse(voteId, out idd)))
+        int id;
+        if (!(int.TryParse(voteId, out id)))
             return null;
         DbFactory factory = new DbFactory();
         IDb Idb = factory.DriverDb();
